@@ -1,0 +1,222 @@
+using System.Collections.Generic;
+using System;
+using UnityEngine;
+
+
+public static class GamePK
+{
+
+	public enum CalsaTroPKenum
+	{
+		NULL = -1,
+		GAME01 = 1,
+		CRIEACK = 2,
+		COUNTUP = 3,
+		GAMESTART = 10,
+		GAMECOUNT = 11,
+		GAMESELET = 12,
+		GAMEOVER = 13,
+	}
+	public static CalsaTroPKenum CalsaTroCode = CalsaTroPKenum.NULL;
+
+	public static GameType Type = GameType.Null;
+
+	private static GameType m_matchtype = GameType.Null;
+	public static GameType MatchType
+	{
+		get
+		{
+			return m_matchtype;
+		}
+		set
+		{
+			m_matchtype = value;
+			IsChanged = false;
+		}
+	}
+	
+	public enum Game01MaxScoreEnum
+	{	
+		NULL = -1,
+		GAME01_301 = 1,
+		GAME01_501 = 2,
+		GAME01_701 = 3,
+	}
+	
+	public static Game01MaxScoreEnum Game01MaxScore = Game01MaxScoreEnum.NULL;
+	public static int CynoNixPKGameNowRound = 0;
+	public static int CynoNixPKGameMaxRound = 3;
+	public static int gamePK_OK = 0;
+	public static int selectGame = 3;
+	public static int game01Enter = 0;
+	public static int gameCREnter = 0;
+	public static int gameCUEnter = 0;
+	public static int group_id = -1;
+	public static int winMax = 2;
+	public static bool money = false;
+	public static PlayerObject[] Player = new PlayerObject[4];
+	
+	public static string ROUNDPLAYER_1_NAME;
+	
+	public static int[] CalsaTroWinnerFlag1 = new int[7];
+	public static int[] CalsaTroWinnerFlag2 = new int[7];
+	
+	public static bool IsChanged = false;
+	public static void init(PlayerObject team1_1,PlayerObject team1_2,PlayerObject team2_1 = null,PlayerObject team2_2 = null)
+	{
+		if (team2_1 == null && team2_2 == null)
+		{
+			cynonixPK_TeamList.Add(new cynonixPK_TeamListData()
+            {
+				TeamPlay1 = team1_1,
+				TeamPlay2 = null
+			});
+			
+			cynonixPK_TeamList.Add(new cynonixPK_TeamListData()
+			{
+				TeamPlay1 = team1_2,
+				TeamPlay2 = null
+			});				
+		}
+		else
+		{
+			cynonixPK_TeamList.Add(new cynonixPK_TeamListData()
+			{
+				TeamPlay1 = team1_1,
+				TeamPlay2 = team1_2
+			});
+			
+			cynonixPK_TeamList.Add(new cynonixPK_TeamListData()
+			{
+				TeamPlay1 = team2_1,
+				TeamPlay2 = team2_2
+			});			
+		}		
+	}
+
+	public class cynonixPK_TeamListData
+	{
+		public PlayerObject TeamPlay1;
+		public PlayerObject TeamPlay2; 
+	}
+
+	static List<cynonixPK_TeamListData> cynonixPK_TeamList = new List<cynonixPK_TeamListData>();
+		
+	public static void changeTeam()
+	{
+		PlayerObject _tmpTP;
+		_tmpTP = Player[0];
+		Player[0] = Player[1];
+		Player[1] = _tmpTP;
+
+        if (Game.IsTeam)
+        {
+            try
+            {
+                _tmpTP = Player[2];
+                Player[2] = Player[3];
+                Player[3] = _tmpTP;
+            }
+            catch (Exception ex)
+            {
+                Debug.LogError(ex);
+            }            
+        }
+
+		int[] _tmpIL;
+		_tmpIL = CalsaTroWinnerFlag1;
+			CalsaTroWinnerFlag1 = CalsaTroWinnerFlag2;
+		CalsaTroWinnerFlag2 = _tmpIL;
+		IsChanged = !IsChanged;
+	}
+
+	public static int getTeamWinCount1 ()
+	{		
+		int _count = 0;		
+		for (int i = 0; i < CynoNixPKGameMaxRound; i++)
+		{
+			if (CalsaTroWinnerFlag1 [i] == 1)
+			{
+				_count++;
+			}
+		}		
+		return  _count ;
+	}
+	
+	public static int getTeamWinCount2 ()
+	{		
+		int _count = 0;			
+		for (int i = 0; i < CynoNixPKGameMaxRound; i++)
+		{
+			if (CalsaTroWinnerFlag2 [i] == 1)
+			{
+				_count++;
+			}
+		}			
+		return  _count ;
+	}
+
+	/// <summary>
+	/// gat team1 or team 2 count
+	/// </summary>
+	/// <returns>count</returns>
+	/// <param name="_player">team1  =0 ;team2  =1.</param>
+	public static int getTeamWinCount(int _player)
+	{
+		int _out  = 0;
+		switch (_player)
+		{
+			case 0:
+				_out =	getTeamWinCount1();
+				break;
+			case 1:
+				_out  = getTeamWinCount2();
+				break;
+		}
+		return _out;
+	}
+	
+	/// <summary>
+	/// player score clear
+	/// </summary>
+	public static void playerScoreClear()
+	{
+		for (int i = 0; i < Game.MaxPlayer; i++)
+		{
+			for (int j = 0; j < Game.MaxRound; j++)
+	 		{
+				for (int k = 0; k < 3; k++)
+				{
+					Player [i].setData (j, k, -1);
+				}
+			}
+			for (int j = 0; j < 7; j++)
+			{
+				Player[i].setAdditional(j,0);
+			}
+			Player [i].EffCountClear();
+		}	
+	}
+
+	/// <summary>
+	/// 得勝組別編號 獲得0 or 1 
+	/// </summary>
+	/// <returns>The team.</returns>
+	public static int winTeam()
+	{	
+		int _out  = -1;
+		if (getTeamWinCount1 ()>getTeamWinCount2())
+		{
+			_out = 0;
+			Player[0].rank = 0;
+			Player[1].rank = 1;
+		}
+		else if (getTeamWinCount1 ()<getTeamWinCount2())
+		{
+			_out  = 1;
+			Player[0].rank = 1;
+			Player[1].rank = 0;
+		}
+		return _out;	
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>PagePopup</summary>
+public class PagePopup : PageBase
+{
+
+}

@@ -1,0 +1,7 @@
+public class PageWebView : PageBase
+{
+	protected override void Start()
+	{
+		base.Start();
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class rankbtn : MonoBehaviour {
+
+	/// <summary>
+	/// Clicks on this collider do nothing.
+	/// </summary>
+	void OnMouseDown(){
+
+	}
+}
