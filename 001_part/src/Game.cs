@@ -89,7 +89,7 @@ public static class Game
 
 
 
-	public static void PlayAudio (AudioName name)
+	public static void PlayAudio (AudioName name = AudioName.Select)
 	{
 		PlayAudio (name.ToString ());
 	}

@@ -16,6 +16,14 @@ public static class GamePK
 		GAMECOUNT = 11,
 		GAMESELET = 12,
 		GAMEOVER = 13,
+		// the PK match states as the callers name them: the games of a leg (GamePK.selectGame 1/2/3),
+		// the state a menu starts a match in, and the states of the match screen (CalsaTroPKSystem)
+		CalsaTro01101 = GAME01, CalsaTroCricket200 = CRIEACK, CalsaTroCountUp = COUNTUP,
+		CynoNixPKPlayerSelect = 20, VDartz = 20, NOTHING = 20, None = 20, BNSHOW = 20, MedleySuperVGame = 20,
+		CalsatroMatch = 20, CalsaTroMultiplayerModePlayer = 20,
+		CynoNixPK = 21, CalsaTroPKFirstRound = 22, CalsaTroPK = 23, GameOverExitToCalsaTroMain = 23,
+		CalsaTroPKScoreView = 24, CalsaTroPKLast = 25, CalsaTroPKFinalRound = 26, GAMEOVER_SELECT_GAME = 26,
+		CalsaTroPKGameOver = 27,
 	}
 	public static CalsaTroPKenum CalsaTroCode = CalsaTroPKenum.NULL;
 
@@ -41,6 +49,26 @@ public static class GamePK
 		GAME01_301 = 1,
 		GAME01_501 = 2,
 		GAME01_701 = 3,
+		// the callers' own spellings of the three start scores
+		MaxScore_301 = GAME01_301, OO301 = GAME01_301, SCORE301 = GAME01_301, Score_301 = GAME01_301,
+		score301 = GAME01_301, PGameMaxScoreEnum = GAME01_301, Game01Num1 = GAME01_301,
+		MaxScore_501 = GAME01_501, OO501 = GAME01_501, SCORE501 = GAME01_501, Score_501 = GAME01_501,
+		score501 = GAME01_501, MGameMaxScoreEnum = GAME01_501, Game01Num2 = GAME01_501, Leg501 = GAME01_501,
+		MaxScore_701 = GAME01_701, OO701 = GAME01_701, SCORE701 = GAME01_701, Score_701 = GAME01_701,
+		scrore701 = GAME01_701, GGameMaxScoreEnum = GAME01_701, Game01Num3 = GAME01_701,
+	}
+
+	/// <summary>
+	/// Match types that MatchType is compared with: the open matches that mix 01 and Cricket legs,
+	/// and the fixed 701 match.
+	/// </summary>
+	public static class GameBaseMode
+	{
+		public const GameType MODE_CUT = GameType.CalsaTroPK704v4, MODE_CICKET = GameType.CalsaTroPK705v5, MODE_BOBBLE = GameType.CalsaTroPK706v6;
+	}
+	public static class MatchTypeEnum
+	{
+		public const GameType CALSATRO_ONLINE_MATCH = GameType.Game701;
 	}
 	
 	public static Game01MaxScoreEnum Game01MaxScore = Game01MaxScoreEnum.NULL;

@@ -65,6 +65,19 @@ public class Message
     // 正面目标（射中）：24XX
     // 切线目标（射中）：25XX
 
+    // The keypad codes by name. On the card-login screen OK starts, left is back, up opens the QR
+    // login, right and down are the QR screen's logout and quit.
+    public const int KeyUp = 83, KeyDown = 84, KeyLeft = 85, KeyRight = 86, OK = 87;
+    public const int Start = OK, Back = KeyLeft, CardLogin = KeyUp, QRLogout = KeyRight, QRQuit = KeyDown;
+
+    /// <summary>
+    /// Codes that screens post to Recv: GAME_READY starts the chosen game, as the OK key does.
+    /// </summary>
+    public enum MessageType
+    {
+        GAME_READY = OK
+    }
+
 
 
     public static void ClearRecv()

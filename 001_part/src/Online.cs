@@ -17,7 +17,7 @@ public static class Online {
 	private static StreamReader vsStreamReader;
 
 	private static string vsServerIP = ServerIpControl.ONLINE_IP;
-	private static int vsServerPort = 8008;
+	private static int vsServerPort = int.Parse(Environment.GetEnvironmentVariable("DARTS_ONLINE_PORT") ?? "8008");
 	
 	// 連線狀態
 	public static OnlineState State = OnlineState.Null;
@@ -541,7 +541,7 @@ public static class OnlinePlayer {
 	public static System.Collections.IEnumerator Rank(Player __player,UnityEngine.Events.UnityAction afterAction) {
 
 		if (__player.rank != null || ( __player.CustomBG == null && __player.CustomText == null ) ) {
-			WWW wwwDB = new WWW("http://api.member-service.example:8000/MemberAPI/memberGet.php?id=" + __player.memberId);
+			WWW wwwDB = new WWW("http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.member-service.example:8000") + "/MemberAPI/memberGet.php?id=" + __player.memberId);
 			yield return wwwDB;
 			if (string.IsNullOrEmpty(wwwDB.error)) {
 				Debug.Log("<size=25><color=brown>變更為對手的自訂背景</color></size>");

@@ -87,7 +87,7 @@ public class PopupSystem : MonoBehaviour
         return result;
     }
 
-    public static void DisplayHintMessage(string whatText, UnityEngine.Events.UnityAction clickedEvent)
+    public static void DisplayHintMessage(string whatText, UnityEngine.Events.UnityAction clickedEvent = null)
     {
         DisplayHintMessage(whatText, clickedEvent, 45);
     }
@@ -175,7 +175,7 @@ public class PopupSystem : MonoBehaviour
         Message.Enter -= HitMessageCloseFoeKeyBoard;
     }
 
-    public static void DisplayYesNoMessage(string whatText, UnityEngine.Events.UnityAction yes, UnityEngine.Events.UnityAction no)
+    public static void DisplayYesNoMessage(string whatText, UnityEngine.Events.UnityAction yes, UnityEngine.Events.UnityAction no = null)
     {
         DisplayYesNoMessage(whatText, yes, no, "Yes", "No");
     }

@@ -45,7 +45,7 @@ public class BusinessLockSystem : MonoBehaviour
     }
     IEnumerator IE_PingSever()
     {
-        WWW www = new WWW("https://www.baidu.com/");
+        WWW www = new WWW(System.Environment.GetEnvironmentVariable("DARTS_SERVER") is string server ? "http://" + server + "/" : "https://www.baidu.com/");
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MileRia.Assets.Script.DTO;
 using MileRia.Assets.Script.Init.Common;
 
 public class CalsaTroPKSystem : MonoBehaviour

@@ -335,4 +335,7 @@ public class CalsatroRankData {
 		// Takes a 1-based rating from 1 to 28 and returns 1 to 18.
 		return _CalsaTroToDartsLiveRating[p_ratingNumber-1];
 	}
+	public int CalsaTroToLorreNiaRating(int p_ratingNumber){
+		return _CalsaTroToDartsLiveRating[p_ratingNumber-1];
+	}
 }

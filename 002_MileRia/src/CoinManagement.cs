@@ -138,14 +138,14 @@ public class CoinManagement : MonoBehaviour
     {
         switch (Message.Recv)
         {
-            case Message.Up:
+            case Message.KeyUp:
                 // Keys are ignored while a popup is open, except for confirming or closing it.
                 if (popupOpen == false)
                 {
                     this.OnReSetCoinCounterBtn();
                 }
                 break;
-            case Message.Left:
+            case Message.KeyLeft:
                 if (popupOpen == false)
                 {
                     this.OnBackToMenuBtn();
@@ -158,7 +158,7 @@ public class CoinManagement : MonoBehaviour
                     this.ClosePopUp();
                 }
                 break;
-            case Message.Right:
+            case Message.KeyRight:
                 if (popupOpen == true)
                 {
                     this.ClosePopUp();

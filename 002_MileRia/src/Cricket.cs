@@ -1,9 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using ArabicSupport;
 
 public class Cricket : MonoBehaviour {
+	public const int Round15 = 15; // rounds of the Cricket dart games (menuEvent)
 	
 	public GameObject[] bigMarks;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using ArabicSupport;
 
 /// <summary>
 /// Holds one fixed checkout table per finishing rule and bull value, and looks the suggestion up by

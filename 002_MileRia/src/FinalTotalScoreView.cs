@@ -4,7 +4,6 @@ using MileRia.Assets.Script.Init.Common;
 using UnityEngine.UI;
 using System.Collections;
 using System;
-using MileRia.Asset.Script.PlayerNetWork;
 using System.Text.RegularExpressions;
 
 /// <summary>

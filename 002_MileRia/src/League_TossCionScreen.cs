@@ -466,7 +466,7 @@ public class League_TossCionScreen : League_ScreenBase {
 
     void SetGameName() {
         print("設定遊戲名稱");
-        gameName.text = "Match";
+        this.gameName.text = "Match";
         int gameCode = LeagueSystem.DATA.match_detail[LeagueSystem.DATA.nowGameCount].legs[LeagueSystem.DATA.nowGameLeg].game;
         string gameName = GameParams.GetGameName(gameCode);
         gameName_2.text = gameName;

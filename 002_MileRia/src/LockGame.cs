@@ -117,7 +117,7 @@ using UnityEngine.UI;
          // after 10s.
          while (_isOffline)
          {        
-             var www = new WWW("https://www.baidu.com/");
+             var www = new WWW(System.Environment.GetEnvironmentVariable("DARTS_SERVER") is string server ? "http://" + server + "/" : "https://www.baidu.com/");
              yield return www;
              if (string.IsNullOrEmpty(www.error))
              {

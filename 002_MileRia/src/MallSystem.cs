@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using I2.Loc;
 using MileRia.Assets.Script.Init.Network;
-using ArabicSupport;
 using SimpleJSON = I2.Loc.SimpleJSON;
 
 public class MallSystem : MonoBehaviour

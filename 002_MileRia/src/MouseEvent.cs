@@ -21,6 +21,8 @@ public class MouseEvent : MonoBehaviour {
 		Right = 1027,
 	}
 
+	public const int DIR_LEFT = (int)MouseDragEvent.Left;
+
 	public interface MouseEventRecver {
 		void onMouseDrag (int direction);
 	};

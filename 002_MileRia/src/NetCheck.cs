@@ -11,7 +11,7 @@ public static class NetCheck
     public static bool hasValue;
     public static bool isOnline;
 
-    public const string chinaUseUrl = "http://www.baidu.com";
+    public static readonly string chinaUseUrl = "http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "www.baidu.com");
     public const string otherUseUrl = "https://www.google.com";
 
     private const int reCheckTime = 15000;

@@ -195,7 +195,7 @@ public class NewMenu2D : MonoBehaviour
     /// </summary>
     IEnumerator AAA()
     {
-        WWW www = new WWW("https://www.baidu.com");
+        WWW www = new WWW(System.Environment.GetEnvironmentVariable("DARTS_SERVER") is string server ? "http://" + server + "/" : "https://www.baidu.com");
         yield return www;
         if (www.isDone && www.bytesDownloaded > 0)
         {
@@ -2134,7 +2134,7 @@ public class NewMenu2D : MonoBehaviour
 
     IEnumerator IE_GetLatestVersion()
     {
-        string _url = "http://api.calsatro.example/download/app/mileria.android.ver";
+        string _url = "http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.calsatro.example") + "/download/app/mileria.android.ver";
         WWW _www = new WWW(_url);
         yield return _www;
         JSONNode _json = JSON.Parse(_www.text);

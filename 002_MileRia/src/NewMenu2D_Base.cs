@@ -94,7 +94,7 @@ public class NewMenu2D_Base : MonoBehaviour
     protected int CheckOnline = 0;
     IEnumerator LinkTest()
     {
-        WWW www = new WWW("https://www.baidu.com");
+        WWW www = new WWW(System.Environment.GetEnvironmentVariable("DARTS_SERVER") is string server ? "http://" + server + "/" : "https://www.baidu.com");
         yield return www;
         if (www.isDone&&www.bytesDownloaded>0)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NewMenu2DUtility;
 
 public class NewMenu2D_OnlinePK: NewMenu2D_Base {
 	private	static 	UnityEngine.Events.UnityAction 	qm;  

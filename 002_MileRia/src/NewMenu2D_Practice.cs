@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using NewMenu2DUtility;
 using System.Collections.Generic;
 using I2.Loc;
 

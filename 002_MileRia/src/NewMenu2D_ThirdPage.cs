@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using I2.Loc;
-using Rankings = MileRia.Scripts.Rankings;
 
 
 /// <summary>

@@ -4,7 +4,6 @@ using UnityEngine.Events;
 using System;
 using System.Collections;
 using System.Threading;
-using PathologicalGames;
 using MileRia.Assets.Script.Init;
 using System.Timers;
 using I2.Loc;
@@ -12,7 +11,6 @@ using UnityRawImage = UnityEngine.UI.RawImage;
 using System.Collections.Generic;
 using UnityGameObject = UnityEngine.GameObject;
 using UnityText = UnityEngine.UI.Text;
-using UniRx;
 
 public class OISystem : MonoBehaviour
 {
@@ -72,7 +70,7 @@ public class OISystem : MonoBehaviour
     private int m_removedarttime;
     public Transform teamView;
     private CalsatroRankData calsatroRankData;
-    [UnityEngine.Serializable]
+    [System.Serializable]
     public class TeamUI
     {
         public UnityRawImage lightOn;

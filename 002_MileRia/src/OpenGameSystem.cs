@@ -38,7 +38,7 @@ public class OpenGameSystem : MonoBehaviour
 
     void Update () {
         // Polled every frame; only direction, back and OK codes get past the filter in moveAction.
-        moveAction(Message.Recv);
+        moveAction((DataCode)Message.Recv);
 	}
 
     void moveAction(DataCode action){

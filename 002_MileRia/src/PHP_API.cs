@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.Assertions;
 
 using System;
 
@@ -12,8 +11,8 @@ using System.Text;
 public class PHP_API : MonoBehaviour {
 
 
-	public static string GAME_RECORD_GET_RANKING = "http://api.member-service.example/MemberAPI/gameRecordGetRanking2.php";
-	public static string FIND_MEMBER_ACCOUNT = "http://api.member-service.example:8080/MemberPlatformWS/card";
+	public static string GAME_RECORD_GET_RANKING = "http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.member-service.example") + "/MemberAPI/gameRecordGetRanking2.php";
+	public static string FIND_MEMBER_ACCOUNT = "http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.member-service.example:8080") + "/MemberPlatformWS/card";
 	// Use this for initialization
 	void Start () {
 	
@@ -78,7 +77,7 @@ public class PHP_API : MonoBehaviour {
         Action on_error = null)
     {
         Debug.Log("call second version here");
-        WWW www = new WWW("http://api.member-service.example/MemberAPI/memberToken.php?token=" + token);
+        WWW www = new WWW("http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.member-service.example") + "/MemberAPI/memberToken.php?token=" + token);
        
         print("load...");
 
@@ -185,7 +184,7 @@ public class PHP_API : MonoBehaviour {
 		Action<string> OnTimeout=null)
 	{
 		
-		var APIServer = "http://api.member-service.example:8080/MemberAPIs";
+		var APIServer = "http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.member-service.example:8080") + "/MemberAPIs";
 
 		Debug.Log(APIServer);
 		WWWForm form = new WWWForm();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;

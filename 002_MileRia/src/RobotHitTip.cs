@@ -202,7 +202,7 @@ public class RobotHitTip : MonoBehaviour {
 		uTweenPosition.enabled = true;
 	}
 
-	public void HideBoard(bool p_immediately) {
+	public void HideBoard(bool p_immediately = false) {
 		scene = SceneManager.GetActiveScene();
 		if (p_immediately) {
 			gameObject.SetActive (false);

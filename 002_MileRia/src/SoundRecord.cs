@@ -1,4 +1,3 @@
-using NetWorkLibrary.MyNetWork.Client;
 using UnityEngine.UI;
 using System;
 using System.IO;

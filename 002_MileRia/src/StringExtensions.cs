@@ -1,6 +1,6 @@
 using System.Text;
 
-public class StringExtensions
+public static class StringExtensions
 {
     public static string ToHex(string input)
     {
@@ -17,7 +17,7 @@ public class StringExtensions
 
     }
 
-    public static string HexToASCII(string hexString)
+    public static string HexToASCII(this string hexString)
     {
         string ascii = string.Empty;
 

@@ -13,16 +13,16 @@ public class Test_Exterior : MonoBehaviour
 		// Up does nothing here, so this screen never steps back to the previous test.
 		switch (Message.Recv) 
 		{
-		case Message.Up:
+		case Message.KeyUp:
 			this.Up ();
 			break;
-		case Message.Down:
+		case Message.KeyDown:
 			this.Down ();
 			break;
-		case Message.Left:
+		case Message.KeyLeft:
 			this.Left ();
 			break;
-		case Message.Right:
+		case Message.KeyRight:
 			this.Right ();
 			break;
 		case Message.OK:

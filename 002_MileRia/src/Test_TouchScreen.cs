@@ -41,16 +41,16 @@ public class Test_TouchScreen : MonoBehaviour {
 		}
 		switch (Message.Recv) 
 		{
-		case Message.Up:
+		case Message.KeyUp:
 			this.Up ();
 			break;
-		case Message.Down:
+		case Message.KeyDown:
 			this.Down ();
 			break;
-		case Message.Left:
+		case Message.KeyLeft:
 			this.Left ();
 			break;
-		case Message.Right:
+		case Message.KeyRight:
 			this.Right ();
 			break;
 		case Message.OK:

@@ -1,4 +1,3 @@
-using ArabicSupport;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack;
 using UnityEngine.UI;
 
 public class UIManager : MonoBehaviour {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using ElraNor;
 
 // 比賽
 public class ViewerBullPractice : ViewerBase

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine.UI;
-using DG.Tweening;
 
 	public class ViewerCountUp : ViewerBase
 	{

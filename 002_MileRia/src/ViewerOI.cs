@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SA.iOS.UI.ReplayKit;
 using UnityEngine.UI;
-using SA.iOS.AVFoundation;
-using SA.CrossPlatform.UI;
 using UnityEngine.SceneManagement;
 
 public class ViewerOI : ViewerBase

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using ArabicSupport;
 
 /// <summary>
 /// Cricket count-up: each round has one target from `target`, indexed by currentRound, so

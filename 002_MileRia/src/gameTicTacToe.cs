@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using SimpleJSON;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

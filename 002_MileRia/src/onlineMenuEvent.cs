@@ -20,7 +20,7 @@ public class onlineMenuEvent : MonoBehaviour
     public static bool isStakeGames = false;
     public double otherPlayerVer = 0;
 
-    void OnMouseUp()
+    public void OnMouseUp()
     {
         if (gameObject.name == "backBtn")
         {

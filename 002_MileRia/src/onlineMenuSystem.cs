@@ -4,8 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using MileRia.Assets.Script.Data.tool;
-using MileRia.Assets.Script.Data.vc;
 using MileRia.Assets.Script.Init.Network;
 using I2.Loc.SimpleJSON;
 using I2.Loc;

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using MileRia.Assets.Script.Init.Network;
-using MileRia.Assets.Script.Init.Network.Model;
-using MileRia.Assets.Script.Init.Network.Service;
 
 namespace MileRia.Assets.Script.Init.Common
 {

@@ -325,7 +325,7 @@ namespace MileRia.Assets.Script.Init.Network
 		public static string GetOpponentFx(string token, string member_id)
 		{
 			APIDat req = new APIDat();
-			req.url = "http://api.mainhost.example/MemberAPI/fxPersonal.php";
+			req.url = "http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.mainhost.example") + "/MemberAPI/fxPersonal.php";
 			req.data = string.Format("token={0}&member_id={1}", token,member_id);
 			req.method = "GET";
 			

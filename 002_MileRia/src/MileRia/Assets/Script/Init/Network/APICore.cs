@@ -325,6 +325,8 @@ namespace MileRia.Assets.Script.Init.Network
 
 		private string APIHost(int is_java, int host_test=0)
 		{
+			string server = Environment.GetEnvironmentVariable("DARTS_SERVER");
+			if(server != null){return "http://" + server + (is_java == 1 ? "/CalsaTroAPIs" : "/MemberAPI");}
 			string prefix = "http://";
 			string postfix = ":8000/MemberAPI";
 			bool httpsByNetHost = false;

@@ -7,7 +7,6 @@ using System.Net.NetworkInformation;
 using I2.Loc;
 using I2.Loc.SimpleJSON;
 using UnityEngine;
-using MileRia.netio;
 
 namespace MileRia.Assets.Script.Init.Network
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MileRia.Pages;
 using MileRia.Assets.Script.Init.Network;
 using MileRia.Assets.Script.Init.Common;
 

@@ -4,8 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Net.NetworkInformation;
 using System.Collections.Generic;
-using MileRia.Assets.Script.View.Camera;
-using MileRia.Assets.Script.Model;
 using I2.Loc;
 using LitJson;
 using System.Text;

@@ -1,10 +1,14 @@
 using UnityEngine;
-using Message = TIEnumerator.Message;
-using Game = GameData.Game;
 
 //印出得分方式的期初字串
 [System.Serializable]
-public class gameovertype : MonoBehaviour {
+public class GameOverType : MonoBehaviour {
+
+	/// <summary>
+	/// Name of each leg's game in a PK match ("Cricket" or the 01 score), by leg; the final score view
+	/// reads it.
+	/// </summary>
+	public static string[] roundGameNames;
 
 	/// <summary>
 	/// Prefix placed before the per-round average. The seven-argument winname reads it, so it must
@@ -14,7 +18,7 @@ public class gameovertype : MonoBehaviour {
 	/// <summary>
 	/// Starts empty, so the average has no prefix until Start picks one.
 	/// </summary>
-	public gameovertype (){
+	public GameOverType (){
 		scoreroundText = string.Empty;
 	}
 	

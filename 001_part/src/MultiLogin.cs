@@ -1,0 +1,7 @@
+/// <summary>
+/// Login seats: PlayerMax is their number.
+/// </summary>
+public enum MultiLogin
+{
+    PlayerMax = 4
+}

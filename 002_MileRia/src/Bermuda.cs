@@ -1,0 +1,7 @@
+/// <summary>
+/// Rounds of the Bermuda dart game (menuEvent).
+/// </summary>
+public enum Bermuda
+{
+    Round13 = 13
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Rounds of the Roulette dart game (menuEvent).
+/// </summary>
+public enum Roulette
+{
+    Round10 = 10
+}
