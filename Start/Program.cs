@@ -31,7 +31,7 @@ public static class Program
             // The Loading scene's one script hands on to the scene that Loading.SceneIndex names.
             if (name == "Loading") new GameObject("Loading").AddComponent<Loading>();
         };
-        BuildInitScene();
+        Engine.Build(BuildInitScene);
 
         var lines = new Queue<string>();
         Thread reader = null;
@@ -147,7 +147,7 @@ public static class Program
         bluetooth.transform.GetChild(1).gameObject.SetActive(false);
 
         var popup = new GameObject("PopupManager");
-        Child(popup, "HintMessage").AddComponent<Text>();
+        Child(popup, "HintMessage", typeof(Text)).AddComponent<Animator>();
         var mask = Child(popup, "BlackMask");
         mask.AddComponent<RawImage>();
         mask.AddComponent<Button>();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -23,11 +22,22 @@ public class GameModesTests
 
 	void NewGame(GameType type, int rounds, params PlayerType[] seats)
 	{
-		Engine.Reset(Path.Combine(Path.GetTempPath(), "darts_gamemodes"));
+		Engine.Reset(TestData.NewFolder());
 		Engine.SetScenes(SceneMenu.sceneName);
 		UnityEngine.Random.InitState(1);
 		new GameObject("initObject", typeof(AudioSource), typeof(IdleSystem));
+		// The Init scene's popups, which every scene load clears.
+		GameObject popup = new GameObject("PopupManager", UI);
+		Build(popup.transform, "HintMessage", "BlackMask", "Loading", "YesNoMessage/Text", "YesNoMessage/BtnYes", "YesNoMessage/BtnNo",
+			"YesNoMessageOnline/Text", "YesNoMessageOnline/BtnYes", "YesNoMessageOnline/BtnNo", "YesNoMessageOnline/Name",
+			"YesNoMessageOnline/isHomeDarts", "YesNoMessageOnline/isSteelBoard");
+		foreach (string button in new[] { "BlackMask", "YesNoMessage/BtnYes", "YesNoMessage/BtnNo", "YesNoMessageOnline/BtnYes", "YesNoMessageOnline/BtnNo" })
+			popup.transform.Find(button).gameObject.AddComponent<Button>();
+		popup.AddComponent<PopupSystem>();
 		GameSettingDatas.GetInstance().LoadData();
+		// No key handler of another scene is left to take the darts.
+		foreach (FieldInfo f in typeof(Message).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		Message.ClearRecv();
 		Game.Type = type;
 		Game.MaxRound = rounds;
@@ -44,7 +54,7 @@ public class GameModesTests
 		}
 	}
 
-	T Mode<T, V>(params string[] paths) where T : gameSystem where V : ViewerBase
+	void Mode<T, V>(params string[] paths) where T : gameSystem where V : ViewerBase
 	{
 		GameObject manager = new GameObject("UIManager", UI);
 		Build(manager.transform, "DartTips/TipsRemoveDarts", "SettingPanelGroup/Header/HeaderBG", "SettingPanelGroup/Header/BtnSetting",
@@ -61,7 +71,6 @@ public class GameModesTests
 		Fill(t);
 		t._DataPush = manager.AddComponent<DataPush>();
 		mode = t;
-		return t;
 	}
 
 	void Start()
@@ -80,7 +89,7 @@ public class GameModesTests
 			Engine.Step(60);
 		}
 		mode.removeDartsFinishedButton.onClick.Invoke();
-		Engine.Step(2);
+		Engine.Step(10);
 	}
 
 	void PassToEnd()
@@ -110,7 +119,7 @@ public class GameModesTests
 		Mode<countUpSystem, ViewerCountUp>("roundScores/[0-4]");
 		Start();
 		Turn(40, 20, 82);       // T20 S20 D-bull
-		Assert.Equal("130", Txt("mainScore"));
+		Assert.Equal("130", Txt("scoreBox/1/3"));
 		Turn(57, 0);            // outer single 17, a miss, the third dart passed
 		Turn(81);               // bull (50 with the red-score setting)
 		Turn(39, 39, 39);
@@ -219,10 +228,10 @@ public class GameModesTests
 		Start();
 		for (int round = 0; round < 3; round++)
 		{
+			if (round > 0) Turn();  // player 2 passes
 			// The zones that hit player 2 this round are shown on player 2's box.
 			int zone = int.Parse(Txt("players/1/HitBox/HitIcon_1/Text"));
 			Turn(20 + zone, 20 + zone, 20 + zone);  // three damage a treble
-			if (round < 2) Turn();
 		}
 		Engine.Step(150);
 		AssertResultScene();
@@ -234,7 +243,7 @@ public class GameModesTests
 	public void FightingSevenScoresEachDartsGainAndRanksTheTotals()
 	{
 		NewGame(GameType.GAME_504, 1, PlayerType.Player, PlayerType.Player);
-		var f7 = Mode<gameFightingSeven, ViewerFightingSeven>("arrowScores/[0-2]", "arrowStorage/[0-2]", "slot_manager/slot1", "slot_manager/slot2", "slot_manager/slot3");
+		Mode<gameFightingSeven, ViewerFightingSeven>("arrowScores/[0-2]", "arrowStorage/[0-2]", "slot_manager/slot1", "slot_manager/slot2", "slot_manager/slot3");
 		ViewerFightingSeven viewer = root.GetComponent<ViewerFightingSeven>();
 		viewer.txt_diff = new Text[3];
 		Fill(viewer);
@@ -339,7 +348,7 @@ public class GameModesTests
 		Mode<gameCricketCountUp, ViewerCricketCountUp>("dartsTip/[0-2]/0", "RoundScores/[0-4]/Text");
 		Start();
 		Turn();
-		Engine.Step(600);       // the robot aims at T20, throws three darts and takes them out
+		Engine.Step(900);       // the robot aims at T20, throws three darts and takes them out
 		AssertResultScene();
 		int[][] darts = Game.Player[1].getData(0);
 		Assert.All(darts, d => Assert.InRange(d[0], 0, 82));
@@ -396,7 +405,7 @@ public class GameModesTests
 
 	static object Value(Type type, object v, Transform root, string name)
 	{
-		if (type.IsArray)
+		if (type.IsArray && type.GetArrayRank() == 1)
 		{
 			Type e = type.GetElementType();
 			Array a = (Array)v;
@@ -404,7 +413,7 @@ public class GameModesTests
 			for (int i = 0; i < a.Length; i++) a.SetValue(Value(e, a.GetValue(i), root, name + "/" + i), i);
 			return a;
 		}
-		if (v is UnityEngine.Object o ? o : v != null) return v;
+		if (v != null && !(v is UnityEngine.Object o && o == null)) return v;
 		if (root != null && type == typeof(GameObject)) return PathOf(root, name).gameObject;
 		if (root != null && typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly)
 		{
@@ -414,7 +423,7 @@ public class GameModesTests
 		if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
 		if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
 		if (typeof(UnityEventBase).IsAssignableFrom(type)) return Activator.CreateInstance(type);
-		if (type.IsClass && type.IsSerializable && type.Assembly == typeof(gameSystem).Assembly)
+		if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.Assembly == typeof(gameSystem).Assembly)
 		{
 			object x = Activator.CreateInstance(type, true);
 			Fill(x);

@@ -29,6 +29,7 @@ public class StartTests
     [Fact]
     public void TypedKeysReachMessageRecvAndTheIdleTimer()
     {
+        string data = TestData.NewFolder();
         var codes = new List<int>();
         Message.UpFunction up = () => codes.Add(83);
         Message.DownFunction down = () => codes.Add(84);
@@ -39,7 +40,7 @@ public class StartTests
         Message.Up += up; Message.Down += down; Message.Left += left; Message.Right += right; Message.Enter += enter; Message.HitArea += hit;
         try
         {
-            Program.Run(new StringReader("wait 1\nw\ns\na\nd\nenter\nhello\n120i\n"), new StringWriter(), TestData.NewFolder());
+            Program.Run(new StringReader("wait 1\nw\ns\na\nd\nenter\nhello\n120i\n"), new StringWriter(), data);
             Assert.Equal(new[] { 83, 84, 85, 86, 87, 20 }, codes.ToArray());
 
             IdleSystem.instance.isBackToMenu = true;

@@ -233,14 +233,14 @@ public static class Online {
 
             State = OnlineState.Null;
 			try {
-				WriteThread.Abort();
+				WriteThread.Interrupt(); // (Abort throws on .NET 10) each thread ends by itself once State is Null and the stream closed
 			}
 			catch (Exception ex) {
                 Log.Show("Online disconnect error : " + ex.ToString());
 			}
 
             try {
-				ReadThread.Abort();
+				ReadThread.Interrupt();
 			}
 			catch (Exception ex) {
                 Log.Show("Online disconnect error : " + ex.ToString());
@@ -256,7 +256,7 @@ public static class Online {
 			}
 
 			try {
-				OnlineThread.Abort();
+				OnlineThread.Interrupt();
 				OnlineThread.Join();
 			}
 			catch (Exception ex) {

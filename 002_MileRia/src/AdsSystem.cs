@@ -61,7 +61,7 @@ public class AdsSystem : MonoBehaviour {
 			Directory.CreateDirectory(m_adsfolderpathvideo);
 		}
         // Base address for downloads; each picture name is appended to it with no separator.
-        m_adsdownloadpath = "http://3.im.guokr.com";
+        m_adsdownloadpath = "http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "3.im.guokr.com");
 		m_adscounter = 0;
 		m_adsstatus = 0;
     }

@@ -53,17 +53,17 @@ public class AllYouCanPlayManger : MonoBehaviour {
     public static void starttime()
     {
         TimeSpan startTime = DateTime.Now - lastSendTime;
-        // The allowance is one hour for COUNTUP, two for CRICKET and three for ONLIN; any other
+        // The allowance is one hour for free_1h, two for free_2h and three for free_3h; any other
         // game type keeps the previous alltime.
         switch (Game.Type)
         {
-            case GameType.COUNTUP:
+            case GameType.free_1h:
                 alltime = hourAllPlay;
                 break;
-            case GameType.CRICKET:
+            case GameType.free_2h:
                 alltime = hourAllPlay * 2;
                 break;
-            case GameType.ONLIN:
+            case GameType.free_3h:
                 alltime = hourAllPlay * 3;
                 break;
         }
@@ -86,13 +86,13 @@ public class AllYouCanPlayManger : MonoBehaviour {
         else {
             switch (Game.Type)
             {
-                case GameType.COUNTUP:
+                case GameType.free_1h:
                     totalSecond = hourAllPlay;
                     break;
-                case GameType.CRICKET:
+                case GameType.free_2h:
                     totalSecond = hourAllPlay * 2;
                     break;
-                case GameType.ONLIN:
+                case GameType.free_3h:
                     totalSecond = hourAllPlay * 3;
                     break;
             }

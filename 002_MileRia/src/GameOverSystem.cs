@@ -654,7 +654,7 @@ public class GameOverSystem : MonoBehaviour
     /// </summary>
     IEnumerator IE_DownBounsTexture(int p_index, string p_TexturePath)
     {
-        WWW _www = new WWW("https://api.lottery-host.example:8043/" + p_TexturePath);
+        WWW _www = new WWW((System.Environment.GetEnvironmentVariable("DARTS_SERVER") is string server ? "http://" + server + "/" : "https://api.lottery-host.example:8043/") + p_TexturePath);
         yield return _www;
         if (string.IsNullOrEmpty(_www.error))
         {

@@ -1121,7 +1121,7 @@ public class League_MainScreen : League_ScreenBase
         }
         else
         {
-            WWW _www = new WWW("http://t1.dartsmembers.example/MemberAPI/fxPersonal.php?token=TOKEN_PLACEHOLDER");
+            WWW _www = new WWW("http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "t1.dartsmembers.example") + "/MemberAPI/fxPersonal.php?token=TOKEN_PLACEHOLDER");
             yield return _www;
             if (string.IsNullOrEmpty(_www.error))
             {
@@ -1318,7 +1318,7 @@ public class League_MainScreen : League_ScreenBase
             _path = LeagueSystem.DATA.team2.icon;
 
         // The icon path from the team data is appended directly to the download address.
-        WWW _www = new WWW("http://tw.dartsmembers.example:8000/MemberAPI/download/team/" + _path);
+        WWW _www = new WWW("http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "tw.dartsmembers.example:8000") + "/MemberAPI/download/team/" + _path);
 
         yield return _www;
 

@@ -185,7 +185,7 @@ public class PagePlayerInfo : PageBase
 
     public IEnumerator setUserNickName(string nickname) {
         PopupSystem.LoadingEnable();
-        string turl = "http://api.example:8080/MemberPlatformWS/member/accessibility?field=nickname&value="+nickname;
+        string turl = "http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.example:8080") + "/MemberPlatformWS/member/accessibility?field=nickname&value="+nickname;
         WWW nicknamecheck = new WWW(turl);
         yield return nicknamecheck;
         ShowLog("nicknamecheck:" + nicknamecheck.text);
@@ -194,7 +194,7 @@ public class PagePlayerInfo : PageBase
 
             if (nicknamecheck.text != null && nicknamecheck.text.CompareTo("true") == 0)
             {
-                string url = "http://api.example:8080/MemberPlatformWS/member";
+                string url = "http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.example:8080") + "/MemberPlatformWS/member";
 
                 Dictionary<string, string> uploadheaders = new Dictionary<string, string>();
                 uploadheaders.Add("WWW-Authenticate", PlayerInfoPool.webtokens[PlayerInfo.getCurrentPlayer()]);
@@ -234,7 +234,7 @@ public class PagePlayerInfo : PageBase
 
         try
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://api.example:8080/MemberPlatformWS/member");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "api.example:8080") + "/MemberPlatformWS/member");
             request.Method = "PUT";
             request.ContentType = "application/x-www-form-urlencoded";
             request.ContentLength = postData.Length;

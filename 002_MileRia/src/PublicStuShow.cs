@@ -7,9 +7,11 @@ using UnityEngine;
 public static class PublicStuShow
 {
     /// <summary>
-    /// The card number the card reader read last.
+    /// The card number the card reader read last. Reading it takes it, so each swipe is acted on
+    /// once by the screen that polls it.
     /// </summary>
-    public static string Card = string.Empty;
+    public static string Card { get { string c = card; card = string.Empty; return c; } set { card = value; } }
+    private static string card = string.Empty;
 
     private static int s_btstu = 0;
     private static int s_comstu = 0;

@@ -50,7 +50,7 @@ public class UpdateProgress : MonoBehaviour
     {
         while (isGetJson == false)
         {
-            WWW _www = new WWW("http://ftp.downloads.example/download/game-u3d.tar.gz.php");
+            WWW _www = new WWW("http://" + (System.Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "ftp.downloads.example") + "/download/game-u3d.tar.gz.php");
             // The coroutine resumes here once the request has finished.
             yield return _www;
             print("更新進度 回傳：" + _www.text);

@@ -249,6 +249,11 @@ public abstract class gameSystem : MonoBehaviour
 
 	void OkKey()
 	{
+		// The buttons stay wired after the game over has handed on to the result scene.
+		if (!enabled)
+		{
+			return;
+		}
 		if (gameOverFlag)
 		{
 			// OK skips the wait before the result scene.
@@ -297,7 +302,6 @@ public abstract class gameSystem : MonoBehaviour
 		{
 			// Waits for the darts to be removed: OK, the button, or the dart-time setting.
 			ShowRemoveDarts(true);
-			isWaitRemoveDarts = true;
 			float waitStart = Time.time;
 			int dartTime = GameSettingDatas.GetInstance().DartTime;
 			while (!isEnableUI || dartTime <= 0 || Time.time - waitStart < dartTime)
@@ -381,7 +385,7 @@ public abstract class gameSystem : MonoBehaviour
 	/// </summary>
 	public void returnDart()
 	{
-		if (currentDart == 0 && currentPlayer == 0 && currentRound == 0)
+		if (!enabled || (currentDart == 0 && currentPlayer == 0 && currentRound == 0))
 		{
 			return;
 		}
@@ -546,13 +550,9 @@ public abstract class gameSystem : MonoBehaviour
 
 	#region 可覆寫流程
 
-	protected virtual void gameInit()
-	{
-	}
+	protected virtual void gameInit() { }
 
-	protected virtual void frameUpdate()
-	{
-	}
+	protected virtual void frameUpdate() { }
 
 	/// <summary>
 	/// One dart: raises hitEvent; in the dictionary-based flow it also saves the state for a
@@ -603,10 +603,7 @@ public abstract class gameSystem : MonoBehaviour
 		viewerScript.OnNextRound(currentRound, currentPlayer);
 	}
 
-	protected virtual IEnumerator RoundEndEffect()
-	{
-		yield return null;
-	}
+	protected virtual IEnumerator RoundEndEffect() { yield return null; }
 
 	protected virtual void StopRoundEndEffect()
 	{
@@ -637,26 +634,15 @@ public abstract class gameSystem : MonoBehaviour
 		returnDartProcess();
 	}
 
-	protected virtual void passPlayerProcess()
-	{
-	}
+	protected virtual void passPlayerProcess() { }
 
-	protected virtual void passdart()
-	{
-	}
+	protected virtual void passdart() { }
 
-	protected virtual void passreturn()
-	{
-	}
+	protected virtual void passreturn() { }
 
-	protected virtual void removedartExtra()
-	{
-	}
+	protected virtual void removedartExtra() { }
 
-	protected virtual int[] GetRobotHitTarget()
-	{
-		return new int[] { 3, 20 };
-	}
+	protected virtual int[] GetRobotHitTarget() { return new int[] { 3, 20 }; }
 
 	/// <summary>
 	/// The seat with the highest total, the first seat on a tie.
@@ -674,10 +660,7 @@ public abstract class gameSystem : MonoBehaviour
 		return winner;
 	}
 
-	protected virtual IEnumerator GameOverWinnerEffect()
-	{
-		yield break;
-	}
+	protected virtual IEnumerator GameOverWinnerEffect() { yield break; }
 
 	/// <summary>
 	/// Ranks by total score (ties keep the seat order), writes the result lines with the mode's
@@ -753,50 +736,25 @@ public abstract class gameSystem : MonoBehaviour
 
 	#region 新流程 (Dictionary)
 
-	protected virtual bool UsingNewFlow()
-	{
-		return false;
-	}
+	protected virtual bool UsingNewFlow() { return false; }
 
-	protected virtual Dictionary<string, object> RuleProcess(int hit_score, int hit_zone, int times, int data)
-	{
-		return new Dictionary<string, object>();
-	}
+	protected virtual Dictionary<string, object> RuleProcess(int hit_score, int hit_zone, int times, int data) { return new Dictionary<string, object>(); }
 
-	protected virtual bool forceGameOver()
-	{
-		return false;
-	}
+	protected virtual bool forceGameOver() { return false; }
 
-	protected virtual int[] DoGetHitScore(int playerId)
-	{
-		return new int[] { 0, 1, 0, 0, 0 };
-	}
+	protected virtual int[] DoGetHitScore(int playerId) { return new int[] { 0, 1, 0, 0, 0 }; }
 
-	protected virtual string DoGetGameCustomScore(int playerId)
-	{
-		return string.Empty;
-	}
+	protected virtual string DoGetGameCustomScore(int playerId) { return string.Empty; }
 
-	protected virtual void DoResetHitTurn()
-	{
-	}
+	protected virtual void DoResetHitTurn() { }
 
-	protected virtual void DoSaveOldScore(Dictionary<string, object> dcmd)
-	{
-	}
+	protected virtual void DoSaveOldScore(Dictionary<string, object> dcmd) { }
 
-	protected virtual void DoSetPrevScore(Dictionary<string, object> dcmd)
-	{
-	}
+	protected virtual void DoSetPrevScore(Dictionary<string, object> dcmd) { }
 
-	protected virtual void DoUpdateView(Dictionary<string, object> result = null)
-	{
-	}
+	protected virtual void DoUpdateView(Dictionary<string, object> result = null) { }
 
-	protected virtual void UsingNewFlow_PlayAudio(int p_hit_score, int p_data, int p_times)
-	{
-	}
+	protected virtual void UsingNewFlow_PlayAudio(int p_hit_score, int p_data, int p_times) { }
 
 	#endregion
 }

@@ -6,6 +6,7 @@ public static partial class Server
 	/// <summary>The paths that Route does not name: leagues and SuperV.</summary>
 	static Reply More(string end, Req q)
 	{
+		if (FxFiles(end, q) is Reply fx) return fx;
 		switch (end)
 		{
 			case "leagueMatchList.php": return LeagueList(q);
@@ -13,7 +14,7 @@ public static partial class Server
 			case "leagueTeamRank.php": return LeagueRank(q);
 			case "supervMachineSchedule.php": return q.F.ContainsKey("jsonData") ? SuperVResult(q) : SuperV(q);
 		}
-		return null;
+		return Mall(end, q) ?? Stakes(end, q);
 	}
 
 	/// <summary>A league is kept as its detail (season, name, win, scores, team1, team2, match_detail) with its id and

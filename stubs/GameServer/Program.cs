@@ -38,7 +38,7 @@ public static partial class Server
 
 	public class Req
 	{
-		public string Method, Path, Host, Token;
+		public string Method, Path, Host, Ip, Token;
 		public Dictionary<string, string> F = new Dictionary<string, string>();
 		public string this[string key] => F.TryGetValue(key, out var v) ? v : "";
 	}
@@ -52,7 +52,7 @@ public static partial class Server
 	static void Serve(HttpListenerContext ctx)
 	{
 		Reply r;
-		var q = new Req { Method = ctx.Request.HttpMethod, Host = ctx.Request.UserHostName };
+		var q = new Req { Method = ctx.Request.HttpMethod, Host = ctx.Request.UserHostName, Ip = ctx.Request.RemoteEndPoint?.Address.ToString() };
 		try
 		{
 			string raw = ctx.Request.RawUrl ?? "/";
@@ -68,7 +68,7 @@ public static partial class Server
 			q.Token = ctx.Request.Headers["WWW-Authenticate"] ?? ctx.Request.Headers["Authorization"] ?? ctx.Request.Headers["token"] ?? q["token"];
 			lock (Lock)
 			{
-				r = Route(q, body) ?? Error(404, "no such path");
+				r = Route(q) ?? Error(404, "no such path");
 			}
 		}
 		catch (Exception e)
@@ -220,7 +220,7 @@ public static partial class Server
 
 	// ---------------------------------------------------------------- the paths
 
-	static Reply Route(Req q, byte[] body)
+	static Reply Route(Req q)
 	{
 		string p = q.Path.TrimEnd('/');
 		if (p.StartsWith("/_admin/")) return Admin(p.Substring(8), q);
@@ -239,7 +239,7 @@ public static partial class Server
 			(_, "bundle") => Bundle(q),
 			(_, "version") => Version(q),
 			(_, "mileria.android.ver") => AppVersion(),
-			(_, "echo.php") => Json(new JsonObject { ["cip"] = "127.0.0.1", ["time"] = Now }),
+			(_, "echo.php") => Json(new JsonObject { ["cip"] = q.Ip, ["time"] = Now }),
 			(_, "login.php") => Login(q),
 			(_, "memberToken.php") => MemberToken(q),
 			(_, "card") => Cards(q),
@@ -252,7 +252,6 @@ public static partial class Server
 			(_, "machineStatus.php") => MachineStatus(q),
 			(_, "consume.php") => CoinPay(q),
 			(_, "fxGetUsed.php") => FxUsed(q),
-			(_, "fxPersonal.php") => FxPersonal(q),
 			(_, "memberGet.php") => MemberGet(q),
 			(_, "rankingsList.php") => Rankings(q),
 			(_, "announcement.php") => Announcements(q),
@@ -433,12 +432,13 @@ public static partial class Server
 		return Json(new JsonObject { ["result"] = kept > 0 ? "1" : "0", ["count"] = kept });
 	}
 
-	// /vpointAdd.php (token, action=game, mac, gameType): one V point for each game played; /vpointGet.php (token).
+	// /vpointAdd.php (token, action=game, mac, gameType): the game is noted; V points are a balance, which only the
+	// stand-in's own credit path changes. /vpointGet.php (token): the member's V points.
 	static Reply VPointAdd(Req q)
 	{
 		var m = MemberByToken(q.Token);
 		if (m == null) return Error(401, "invalid token");
-		m["vpoint"] = I(m["vpoint"]) + 1;
+		List("vpoint_games").Add(new JsonObject { ["member_id"] = S(m["member_id"]), ["mac"] = q["mac"], ["game"] = q["gameType"], ["time"] = Now });
 		Save();
 		return VPointGet(q);
 	}
@@ -491,15 +491,6 @@ public static partial class Server
 	{
 		var m = q["card_no"].Length > 0 ? MemberByCard(q["card_no"]) : MemberByToken(q.Token);
 		return m == null ? Error(401, "invalid member") : Json(m["fx"]?.DeepClone() ?? new JsonObject());
-	}
-
-	// /fxPersonal.php and FxPersonal_IP: the member's own items and the ones in use ({personal, used}).
-	static Reply FxPersonal(Req q)
-	{
-		if (q["type"].Length > 0 && q.Token.Length == 0) return Json(new JsonArray(Items("mall").Select(x => x.DeepClone()).ToArray()));
-		var m = q["member_id"].Length > 0 ? MemberById(q["member_id"]) : MemberByToken(q.Token);
-		if (m == null) return Error(401, "invalid member");
-		return Json(new JsonObject { ["personal"] = m["items"]?.DeepClone() ?? new JsonArray(), ["used"] = m["used"]?.DeepClone() ?? new JsonArray(), ["fx"] = m["fx"]?.DeepClone() ?? new JsonObject() });
 	}
 
 	// memberGet.php?id=: an opponent's rank, consume rank and effects.
@@ -564,7 +555,8 @@ public static partial class Server
 		return Json(new JsonObject { ["status"] = "1" });
 	}
 
-	// ADVERTISING_IP?mac=: [{url}] of the ads for that machine (an ad without a mac is for all), each under /ads/.
+	// ADVERTISING_IP?mac=: [{url}] of the ads for that machine (an ad without a mac is for all), each under /ads/;
+	// a file is served from its kept content, or from its data (base64) when it is an image.
 	static Reply Ads(Req q) =>
 		Json(new JsonArray(Items("ads").Where(x => S(x["mac"]) == "" || S(x["mac"]) == q["mac"])
 			.Select(x => (JsonNode)new JsonObject { ["url"] = "http://" + q.Host + "/ads/" + S(x["file"]) }).ToArray()));
@@ -572,7 +564,7 @@ public static partial class Server
 	static Reply AdFile(string file)
 	{
 		var ad = Items("ads").LastOrDefault(x => S(x["file"]) == file);
-		return ad == null ? Text("", 404) : new Reply(200, "application/octet-stream", Encoding.UTF8.GetBytes(S(ad["content"])));
+		return ad == null ? Text("", 404) : new Reply(200, "application/octet-stream", ad["data"] != null ? Convert.FromBase64String(S(ad["data"])) : Encoding.UTF8.GetBytes(S(ad["content"])));
 	}
 
 	// SEND_FEEDBACK_IP (id, type, opinion, photo): keeps the feedback.
@@ -584,16 +576,15 @@ public static partial class Server
 		return Json(new JsonObject { ["result"] = "1", ["count"] = List("feedback").Count });
 	}
 
-	// VersionVPoint_IP (token, platform, version): the new-version reward, once per member and version.
+	// VersionVPoint_IP (token, platform, version): the claim of the new-version reward is noted once per member and
+	// version; it credits nothing (only the stand-in's own credit path does). The answer gives the member's V points.
 	static Reply VersionVPoint(Req q)
 	{
 		var m = MemberByToken(q.Token);
 		if (m == null) return Error(200, "invalid token");
-		string key = q["platform"] + "/" + q["version"];
-		var got = (m["rewards"] ??= new JsonArray()).AsArray();
-		if (got.Any(x => S(x) == key)) return Error(200, "already rewarded");
-		got.Add(key);
-		m["vpoint"] = I(m["vpoint"]) + 1;
+		var claims = (m["rewards"] ??= new JsonArray()).AsArray();
+		if (claims.Any(x => S(x) == q["platform"] + "/" + q["version"])) return Error(200, "already claimed");
+		claims.Add(q["platform"] + "/" + q["version"]);
 		Save();
 		return Json(new JsonObject { ["vpoint"] = I(m["vpoint"]).ToString() });
 	}
@@ -612,7 +603,7 @@ public static partial class Server
 
 	// POST /_admin/<list> with a JSON object adds it to that list of the data (members, machines, prices,
 	// announcements, ads, versions, app_versions, mall, leagues ...); a member's balance always starts at 0.
-	// POST /_admin/credit (member_id or account, pay.gft, pay.vch): credits a member's balance.
+	// POST /_admin/credit (member_id or account, pay.gft, pay.vch, vpoint): credits a member's balances.
 	// GET /_admin/data: the whole data.
 	static Reply Admin(string what, Req q)
 	{
@@ -625,6 +616,7 @@ public static partial class Server
 			m["balance"] ??= new JsonObject();
 			foreach (var k in new[] { "pay.gft", "pay.vch" })
 				m["balance"][k] = Balance(m, k) + I(JsonValue.Create(q[k]));
+			m["vpoint"] = I(m["vpoint"]) + I(JsonValue.Create(q["vpoint"]));
 			Save();
 			return Json(View(m, q));
 		}
@@ -632,8 +624,7 @@ public static partial class Server
 		foreach (var kv in q.F) o[kv.Key] = kv.Value.StartsWith("[") || kv.Value.StartsWith("{") ? JsonNode.Parse(kv.Value) : kv.Value;
 		if (what == "members")
 		{
-			o.Remove("balance");
-			o.Remove("token");
+			foreach (var k in new[] { "balance", "vpoint", "token", "items", "used" }) o.Remove(k);
 			o["member_id"] = NextId("member").ToString();
 			if (o["card"] != null) o["cards"] = new JsonArray(S(o["card"]));
 		}

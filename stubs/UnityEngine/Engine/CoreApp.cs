@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Application, Screen, SystemInfo, Debug, and Network (a console machine without devices).
+// Stand-in for the Unity engine's Application, Screen, SystemInfo, Debug, Network and Ping (a console machine without devices).
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Resources (blank art and sound, text assets from the Resources folder), TextAsset, PlayerPrefs and JsonUtility.
+// Stand-in for the Unity engine's Resources (blank art and sound, text assets from the Resources folder, prefabs a host adds), TextAsset, PlayerPrefs and JsonUtility.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +32,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
+            if (Engine.Prefabs.TryGetValue(path, out var prefab) && systemTypeInstance.IsAssignableFrom(typeof(GameObject))) return prefab;
             var key = systemTypeInstance.FullName + "|" + path;
             if (cache.TryGetValue(key, out var o) && o) return o;
             string name = Path.GetFileName(path), file = textExt.Select(e => Path.Combine(Engine.ResourcesPath, path + e)).FirstOrDefault(File.Exists);

@@ -21,14 +21,23 @@ namespace UnityStandIn
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static Action<string> SceneLoaded;
         public static Vector3 MousePosition { get => Input.mouse; set => Input.mouse = value; }
+        public static Action<string, object[]> AndroidCall; // the board's side of the Android bridge: each void call made on it
+        public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
+
+        // takes an object built (active, inside Build) out of the scene: the prefab Resources.Load gives for the path
+        public static GameObject AddPrefab(string path, GameObject template)
+        {
+            foreach (var g in Tree(template, true).ToArray()) { objects.Remove(g); foreach (var mb in g.comps.OfType<MonoBehaviour>()) behaviours.Remove(mb); }
+            return Prefabs[path] = template;
+        }
 
         public static void Reset(string dataPath)
         {
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); startQueue.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             LoadedScenes.Clear(); Exceptions.Clear(); reported.Clear(); scenes = new string[0]; activeScene = ""; activeIndex = -1;
-            pendingLoad = null; SceneLoaded = null; building = 0; SceneManager.ClearEvents(); QuitRequested = false;
-            Time.Reset(); Input.Reset(); Screen.Reset(); Resources.cache.Clear(); Debug.unityLogger.logEnabled = true;
+            pendingLoad = null; SceneLoaded = null; AndroidCall = null; Prefabs.Clear(); building = 0; SceneManager.ClearEvents(); QuitRequested = false;
+            Time.Reset(); Input.Reset(); Screen.Reset(); Resources.cache.Clear(); UnityEngine.Random.InitState(0); Debug.unityLogger.logEnabled = true;
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
             PlayerPrefs.Load();
@@ -374,11 +383,12 @@ namespace UnityStandIn
             if (parts.Length == 0) return null;
             foreach (var g in objects)
             {
-                if (g.nm != parts[parts.Length - 1] || !g.activeInHierarchy) continue;
+                if (g.nm != parts[parts.Length - 1]) continue;
                 var t = g.tr;
                 int i = parts.Length - 2;
                 for (; i >= 0; i--) { t = t.p; if (t == null || t.go.nm != parts[i]) break; }
-                if (i < 0 && (!abs || t.p == null)) return g;
+                // Unity checks only the path's first object for being active: the rest is found as Transform.Find does
+                if (i < 0 && (!abs || t.p == null) && t.go.activeInHierarchy) return g;
             }
             return null;
         }

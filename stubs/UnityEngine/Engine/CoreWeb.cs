@@ -33,7 +33,8 @@ namespace UnityEngine
             {
                 if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 {
-                    var path = new Uri(url).LocalPath;
+                    // "file:///" + an absolute path (as the scripts write it) gives "//path", which is the same file on Unix
+                    var path = OperatingSystem.IsWindows() ? new Uri(url).LocalPath : Uri.UnescapeDataString(url.Substring(7));
                     if (File.Exists(path)) data = File.ReadAllBytes(path); else err = "Couldn't open file " + path;
                     return;
                 }

@@ -13,6 +13,7 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         Material material_;

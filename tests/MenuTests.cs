@@ -1,0 +1,456 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Engine = UnityStandIn.Engine;
+
+// The menu, its settings and the coin-operated business mode, from the Init scene on. The test does
+// Unity's part of each scene: the objects the code finds, the serialized fields filled with children
+// named after them, the prefabs and the buttons the scene wires. Keys go in through Message.Recv.
+public class MenuTests
+{
+	const int Up = 83, Down = 84, Back = 85, Next = 86, OK = 87;
+	static readonly Type[] UI = { typeof(RectTransform), typeof(Text), typeof(RawImage), typeof(Image), typeof(Outline) };
+	static readonly Type[] Pages = { typeof(NewMenu2D_Main), typeof(NewMenu2D_OnlinePK), typeof(NewMenu2D_League), typeof(NewMenu2D_Medley),
+		typeof(NewMenu2D_01Game), typeof(NewMenu2D_Cricket), typeof(NewMenu2D_FunZone), typeof(NewMenu2D_Practice), typeof(NewMenu2D_Setting),
+		typeof(NewMenu2D_ThirdPage), typeof(NewMenu2D_FourPage), typeof(NewMenu2D_MedleThirdPage), typeof(NewMenu2D_AllYouCanPlay),
+		typeof(NewMenu2D_Rankings), typeof(NewMenu2D_LeagueList), typeof(NewMenu2D_LeagueRankList), typeof(NewMenu2D_LeagueRankings),
+		typeof(NewMenu2D_DailyRankingsInquiry), typeof(GambleRankings1), typeof(NewMenu2D_Setting_Normal), typeof(NewMenu2D_Setting_Advanced),
+		typeof(NewMenu2D_Setting_Round), typeof(NewMenu2D_Setting_FeedBack), typeof(NewMenu2D_Setting_GameInformation), typeof(NewMenu2D), typeof(menuctrl) };
+	static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
+	{
+		["Loading"] = () => new GameObject("Loading").AddComponent<Loading>(),
+		["NewMenu2D"] = Menu2D,
+		["PlayerLogin"] = () => Put<PlayerLoginSystem>(null, "PlayerLoginSystem"),
+		["cardLogin"] = CardLogin,
+		["Menu"] = Menu3D,
+	};
+
+	// 1. Choosing a game: keys move through the columns, Back returns one; 01 -> 501 -> 2P sets the game and
+	// loads PlayerLogin, whose start key seats two players and loads the game's scene.
+	[Fact]
+	public void ChoosingAGameFromTheMenuLoadsItsLoginThenItsScene()
+	{
+		Boot();
+		Keys(Down, Down, Next);
+		Assert.Equal(NewMenu2D.MainItemState.Game01, NewMenu2D.instance.curState);
+		Keys(Back);
+		Assert.Equal(NewMenu2D.MainItemState.MAIN, NewMenu2D.instance.curState);
+		Keys(Next, Down, Next);
+		Assert.Equal(NewMenu2D.MainItemState.Player, NewMenu2D.instance.curState);
+		Keys(Down, OK);
+		Assert.Equal(GameType.Game202, Game.Type);
+		Assert.Equal((501, 15, 2), (Game.MaxScore, Game.MaxRound, Game.MaxPlayer));
+		Assert.Equal("PlayerLogin", Engine.LoadedScenes.Last());
+		Keys(OK, OK, OK);
+		Assert.Equal("GameManager_resource", Engine.LoadedScenes.Last());
+		Assert.Equal(new[] { "Player1", "Player2" }, Game.Player.Select(p => p.name));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// 2. Settings: language, sound, bull, the LED board and a game's rounds are kept on OK, which reloads the
+	// menu, and are read back at the next start.
+	[Fact]
+	public void ChangedSettingsAreKeptAndReadBackAtTheNextStart()
+	{
+		string data = Boot();
+		GameSettingDatas settings = GameSettingDatas.GetInstance();
+		string language = I2.Loc.LocalizationManager.CurrentLanguage;
+		int sound = settings.SoundSwitch;
+		Press("BtnSetting");
+		Keys(Down, Next, Down, Next, Down, Next, Back, Next, Down, Next, Back, Next);
+		Assert.NotEqual(language, language = I2.Loc.LocalizationManager.CurrentLanguage);
+		Assert.Equal((25, 0), (settings.RedScore, settings.LightSwitch));
+		Assert.NotEqual(sound, sound = settings.SoundSwitch);
+		Transform round = NewMenu2D.instance.transform.Find("SettingItem/Round");
+		round.Find("GameClass/1").GetComponent<Toggle>().isOn = true;
+		round.Find("ItemGrounp/1/dropdown").GetComponent<Dropdown>().value = 2;
+		Keys(OK);
+		Assert.Equal(new[] { "Loading", "NewMenu2D", "Loading", "NewMenu2D" }, Engine.LoadedScenes);
+		Assert.Equal(10, GameParams.GetInstance().GetGameRound(GameType.CR02));
+		Assert.Contains("\"302\":10", File.ReadAllText(Path.Combine(data, "GameData", "GameRound.json")));
+		Assert.True(File.Exists(Path.Combine(data, "setting.txt")));
+
+		settings.RedScore = 50; // not saved: the next start reads the kept file
+		settings.LanguageID = -1;
+		I2.Loc.LocalizationManager.CurrentLanguage = "English";
+		Restart(data);
+		Assert.Equal((25, 0, sound), (settings.RedScore, settings.LightSwitch, settings.SoundSwitch));
+		Assert.Equal(language, I2.Loc.LocalizationManager.CurrentLanguage);
+		Press("BtnSetting");
+		Keys(Next, Next);
+		Assert.Equal(2, NewMenu2D.instance.transform.Find("SettingItem/Round/ItemGrounp/1/dropdown").GetComponent<Dropdown>().value);
+		I2.Loc.LocalizationManager.CurrentLanguage = "English";
+		settings.LanguageID = -1;
+		settings.SaveSettingData();
+	}
+
+	// 3. LED: a game's commands go through ledctrl's queue to the board, three every other frame, as the
+	// command the code builds.
+	[Fact]
+	public void AGamesLedCommandsReachTheBoard()
+	{
+		Boot();
+		var board = new List<string>();
+		Engine.AndroidCall = (method, args) => board.Add(method + " " + string.Join(",", args));
+		ledctrl.setPlayer(2);
+		ledctrl.darthit(20, 3);
+		ledctrl.darthit(25, 2);
+		Engine.Step(1);
+		Assert.Equal(new[] { "BLE_SendCMD 37,69,5,5", "BLE_SendCMD 36,35,5,1", "BLE_SendCMD 36,118,3,255" }, board);
+		Engine.Step(2);
+		Assert.Equal(new[] { "BLE_SendCMD 36,32,8,210", "BLE_SendCMD 36,34,8,100" }, board.Skip(3));
+	}
+
+	// 4. Idle: in business mode, a minute with no key (the idle setting) in the menu and eight minutes in
+	// another screen return to the menu; a key restarts the count.
+	[Fact]
+	public void WithNoKeyForTheIdleTimeTheMachineReturnsToTheMenu()
+	{
+		try
+		{
+			Boot(true);
+			GameSettingDatas.GetInstance().IdleTimeNumber = 1;
+			Keys(Down, Down, Down, Next);
+			Engine.Step(30 * 50);
+			Keys(Up);
+			Engine.Step(30 * 50);
+			Assert.Equal(NewMenu2D.MainItemState.Game01, NewMenu2D.instance.curState);
+			Engine.Step(30 * 15);
+			Assert.Equal(NewMenu2D.MainItemState.MAIN, NewMenu2D.instance.curState);
+			Assert.Equal(5, Engine.LoadedScenes.Count);
+
+			Game.MaxPlayer = 1;
+			Game.LoadLevel(SceneMenu.CardLogin);
+			Engine.Step(30 * 60 * 8 - 60);
+			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
+			Engine.Step(90);
+			Assert.Equal("NewMenu2D", Engine.LoadedScenes.Last());
+		}
+		finally { Home(); }
+	}
+
+	// 5. Coins: key C adds credit that MoneyPool keeps; the card login refuses a game while the credit is
+	// short, starts it when it is enough, and the game's price is charged at its start.
+	[Fact]
+	public void CoinsAddCreditAndAGameIsChargedOrRefused()
+	{
+		try
+		{
+			Boot(true);
+			Coins(-Money.Get());
+			PriceForm.upDataPriceForm("[{\"game\":\"202\",\"cost\":{\"pay.gft\":\"3\",\"pay.vch\":\"3\",\"pay.coi\":\"2\"}}]");
+			Coins(1);
+			Assert.Equal(1, Money.Get());
+			Assert.Equal(1, (int)((MoneyPool)new DataSaver("MoneyPool").Load()).MoneyInsert - (int)((MoneyPool)new DataSaver("MoneyPool").Load()).MoneyConsume);
+			Keys(Down, Down, Down, Next, Down, Next, Down, OK);
+			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
+			Keys(OK, OK, OK);
+			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
+			Assert.Equal(I2.Loc.ScriptLocalization.Get("CardLogin_txtNoCoin"), GameObject.Find("PopupManager/HintMessage").GetComponent<Text>().text);
+			Coins(3);
+			Keys(OK, OK);
+			Assert.Equal("GameManager_resource", Engine.LoadedScenes.Last());
+			Assert.Equal(0, CoinController.GamePayMoney((int)Game.Type, Game.MaxPlayer));
+			Assert.Equal(0, Money.Get());
+			Assert.Equal(4, CoinController.GamePayMoney((int)Game.Type, Game.MaxPlayer));
+		}
+		finally { Home(); }
+	}
+
+	// 6. All-you-can-play: an hour bought at the card login counts down, is kept across a restart and, when
+	// it ends, prices apply again.
+	[Fact]
+	public void AllYouCanPlayCountsDownIsKeptAndEnds()
+	{
+		string data = null;
+		try
+		{
+			data = Boot(true);
+			GameSettingDatas.GetInstance().AllYouCanPlayNeedCard = false;
+			PriceForm.upDataPriceForm("[{\"game\":\"506\",\"cost\":{\"pay.gft\":\"30\",\"pay.vch\":\"30\",\"pay.coi\":\"20\"}}]");
+			Coins(20 - Money.Get());
+			Keys(Down, Down, Down, Down, Down, Next, Up, Next, OK);
+			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
+			Keys(OK, OK, OK);
+			Assert.Equal("NewMenu2D", Engine.LoadedScenes.Last());
+			Assert.True(AllYouCanPlayManger.AllYouCanPlay_Mod);
+			Assert.Equal(0, Money.Get());
+			Assert.Equal("-", NewMenu2D.instance.cardPriceText.GetComponent<Text>().text);
+			AllYouCanPlayManger.lastSendTime -= TimeSpan.FromMinutes(20);
+			Engine.Step(30);
+			Assert.InRange(AllYouCanPlayManger.allSeconds, 39 * 60, 40 * 60);
+
+			AllYouCanPlayManger.AllYouCanPlay_Mod = false; // a new process knows only the kept record
+			AllYouCanPlayManger.lastSendTime = DateTime.Now;
+			Restart(data, true);
+			Assert.True(AllYouCanPlayManger.AllYouCanPlay_Mod);
+			Assert.InRange(AllYouCanPlayManger.allSeconds, 39 * 60, 40 * 60);
+
+			AllYouCanPlayManger.lastSendTime -= TimeSpan.FromMinutes(40);
+			Engine.Step(30);
+			Assert.False(AllYouCanPlayManger.AllYouCanPlay_Mod);
+			Keys(Down, Down, Down, Next);
+			Assert.Equal("3", NewMenu2D.instance.cardPriceText.GetComponent<Text>().text);
+		}
+		finally { Home(); }
+	}
+
+	// 7. The game key: the hits 69, 64, 65, 63 open the game-key page, the next card becomes the key, and that
+	// card then opens the settings.
+	[Fact]
+	public void TheGameKeyCardOpensTheSettings()
+	{
+		try
+		{
+			Boot(true);
+			Keys(Up);
+			Keys(69, 64, 65, 63);
+			GameObject page = FindAll<SetGameKeyPage>().Single().gameObject;
+			Assert.True(page.activeSelf);
+			PublicStuShow.Card = "1357924680";
+			Engine.Step(2);
+			Assert.Equal("1357924680", page.transform.Find("cardNumber").GetComponent<Text>().text);
+			Keys(Back);
+			Assert.False(page.activeSelf);
+			Assert.False(NewMenu2D.instance.Setting.m_settingobj.activeSelf);
+			PublicStuShow.Card = "1357924680";
+			Engine.Step(3);
+			Assert.True(NewMenu2D.instance.Setting.m_settingobj.activeSelf);
+			Assert.Equal(NewMenu2D.MainItemState.Setting, NewMenu2D.instance.curState);
+		}
+		finally { Home(); }
+	}
+
+	// 8. The legacy 3D menu (Game.isopensetting, set by the settings' To3DMenu) starts the game whose title
+	// its item shows, with one seat per child of the button pressed.
+	[Fact]
+	public void TheLegacyMenuStartsAGameByItsShownTitle()
+	{
+		try
+		{
+			Boot();
+			Press("BtnSetting");
+			Press("To3DMenu");
+			Engine.Step(60);
+			Assert.Equal("Menu", Engine.LoadedScenes.Last());
+			Engine.Click(GameObject.Find("/allMenuItem/group1/BC_01/secondmenu/1"));
+			Assert.Equal("501", GameObject.Find("/MainCamera/gamename1").GetComponent<TextMesh>().text);
+			Engine.Click(GameObject.Find("/allMenuItem/group1/BC_01/2P"));
+			Engine.Step(5);
+			Assert.Equal((GameType.DT_OO501, 501, 15, 2), (Game.Type, Game.MaxScore, Game.MaxRound, Game.Player.Length));
+			Assert.Equal("OI", Engine.LoadedScenes.Last());
+		}
+		finally { Game.isopensetting = 0; }
+	}
+
+	// ---- the start ----
+
+	static string Boot(bool business = false)
+	{
+		string data = TestData.NewFolder();
+		Restart(data, business);
+		return data;
+	}
+
+	// Starts the machine on the data folder as it is: the Init scene of the start and the project's prefabs.
+	static void Restart(string data, bool business = false)
+	{
+		Engine.Reset(data);
+		Engine.SetScenes(SceneMenu.sceneName);
+		Message.ClearRecv();
+		PublicStuShow.Card = string.Empty;
+		GameParams p = GameParams.GetInstance();
+		p.BusinessFlag = business ? "true" : "false";
+		p.SaveSetting();
+		Engine.SceneLoaded = name => { if (Scenes.TryGetValue(name, out Action build)) build(); };
+		Engine.Build(() =>
+		{
+			Program.BuildInitScene();
+			GameObject.Find("/initObject").AddComponent<AllYouCanPlayManger>();
+			Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect"));
+			Engine.AddPrefab("MenuBackground/Classic", new GameObject("Classic", UI));
+			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/SelectPlayer", Put<PlayerLogin_SelectPlayerItem>(null, "SelectPlayer").gameObject);
+			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/OptionalPlayer", Put<PlayerLogin_OptionalPlayerItem>(null, "OptionalPlayer").gameObject);
+		});
+		Engine.Step(20);
+	}
+
+	static void Home()
+	{
+		GameParams p = GameParams.GetInstance();
+		p.BusinessFlag = "false";
+		p.SaveSetting();
+		Game.isBusiness = GlobalData.IsBusiness = AllYouCanPlayManger.AllYouCanPlay_Mod = false;
+		Game.Type = GameType.None;
+	}
+
+	static void Keys(params int[] codes)
+	{
+		foreach (int code in codes)
+		{
+			Message.Recv = code;
+			Engine.Step(2);
+		}
+	}
+
+	static void Coins(int n)
+	{
+		for (int i = 0; i < n; i++) { Engine.PressKey(KeyCode.C); Engine.Step(2); }
+		if (n < 0) Money.Consume(-n);
+	}
+
+	static void Press(string button) => GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
+
+	static List<T> FindAll<T>() where T : Component => Resources.FindObjectsOfTypeAll<T>().ToList();
+
+	// ---- the scenes ----
+
+	// NewMenu2D: the pages sit on one object with the item columns they find, the settings panel under it.
+	static void Menu2D()
+	{
+		Transform root = new GameObject("NewMenu2D", UI).transform;
+		Paths(root, "MainItem/Group/[0-7]/[0-1]", "SecondItem/Group/[0-9]/[0-1]", "ThirdItem/Group/[0-6]/[0-1]", "ThirdItem/PrePage",
+			"ThirdItem/NextPage", "FourItem/Group/[0-4]/[0-1]", "SettingImage/Lock", "SettingImage/Text", "SettingImage/Mac",
+			"TipGroup/Tip_OK/Tip_OK_Text", "RawImage", "AllYouCanPlay_Icon", "AllYouCanPlay_Time", "Mask/NetWorkMsg/[0-6]",
+			"m_settingTitles/[0-11]", "m_settingBtns/[0-11]/0", "m_DevLockButton/0", "SettingItem/MAC", "SettingItem/Version",
+			"SettingItem/BlueToothStu", "SettingItem/BtnSave", "SettingItem/FeedBack", "SettingItem/GameInformation");
+		Put<NewMenu2D_Setting_MainItem>(root, "m_settingobj/MainItem/[0-4]", typeof(Toggle));
+		Paths(root, "m_settingobj/SecondItem");
+		Put<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Normal/SecondItem/[0-7]");
+		Put<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Advanced/SecondItem/[0-11]");
+		Paths(root, "SettingItem/Round/GameClass/[0-3]").ForEach(t => t.gameObject.AddComponent<Toggle>());
+		foreach (var row in Put<NewMenu2D_Setting_Round_SecondItem>(root, "SettingItem/Round/ItemGrounp/[0-6]"))
+			row.transform.Find("dropdown").GetComponent<Dropdown>().options = new[] { "-", "8", "10", "15", "20" }.Select(o => new Dropdown.OptionData(o)).ToList();
+		Transform member = Put<NewMenu2D_Member>(root, "m_memberobj")[0].transform;
+		Put<NewMenu2D_MemberLogin>(member, "m_login");
+		Put<NewMenu2D_MemberInfo>(member, "m_info");
+		foreach (Type page in Pages) root.gameObject.AddComponent(page);
+		foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>()) Fill(c);
+		foreach (string hidden in new[] { "SetGameKeyPageObj", "m_settingobj", "settingKeyboardObj", "user_information", "setting_item_interface", "fourItem" })
+			root.Find(hidden).gameObject.SetActive(false);
+		var setting = root.GetComponent<NewMenu2D_Setting>();
+		var menu = root.GetComponent<NewMenu2D>();
+		Wire(root, "BtnSetting", menu.ClickSetting);
+		Wire(root, "To3DMenu", setting.To3DMenu);
+		var rounds = root.GetComponent<NewMenu2D_Setting_Round>();
+		foreach (Toggle t in root.Find("SettingItem/Round/GameClass").GetComponentsInChildren<Toggle>()) t.onValueChanged.AddListener(rounds.OnGameClassChange);
+		new GameObject("Storage").AddComponent<MileRia.Assets.Script.Init.Storage.GameRound>();
+		Paths(new GameObject("TouchCanvas").transform, "CardPrice", "CoinPrice");
+	}
+
+	// cardLogin: the system with its four seats.
+	static void CardLogin()
+	{
+		Transform root = new GameObject("cardLogin", UI).transform;
+		var seats = Put<cardLoginSystem>(root, "CardPlayer/[0-3]");
+		var system = root.gameObject.AddComponent<cardPlayerSystem>();
+		system.CardPlayer = seats.Select(s => s.gameObject).ToArray();
+		Fill(system);
+		Paths(root, "gameCardText");
+	}
+
+	// Menu (legacy 3D): the view, the camera's title texts, one second-menu item and the two-seat button.
+	static void Menu3D()
+	{
+		Paths(new GameObject("MainCamera").transform, "gamename1", "gamename").ForEach(t => t.gameObject.AddComponent<TextMesh>());
+		Paths(new GameObject("View").transform, "coinText/0");
+		Put<ViewMenu>(null, "View");
+		Transform group = Paths(new GameObject("allMenuItem").transform, "group1/BC_01/secondmenu/1", "group1/BC_01/2P/[0-1]")[0];
+		group.parent.gameObject.AddComponent<SubSecondManager>();
+		group.gameObject.AddComponent<MouseTouch>();
+		group.gameObject.AddComponent<GUIText>();
+		group.gameObject.AddComponent<MeshRenderer>();
+		group.gameObject.AddComponent<SecondItemControl>().secondItemTitle = "501";
+		GameObject button = GameObject.Find("allMenuItem/group1/BC_01/2P");
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<menuEvent>();
+	}
+
+	// ---- Unity's part of a scene ----
+
+	static void Wire(Transform root, string name, UnityEngine.Events.UnityAction action) =>
+		Paths(root, name)[0].gameObject.AddComponent<Button>().onClick.AddListener(action);
+
+	// "a/[0-2]/b" makes a/0/b, a/1/b and a/2/b; each node carries the UI components the scripts read from it.
+	static List<Transform> Paths(Transform root, params string[] paths)
+	{
+		var leaves = new List<Transform>();
+		foreach (string path in paths)
+		{
+			var level = new List<Transform> { root };
+			foreach (string part in path.Split('/'))
+			{
+				int[] range = part.StartsWith("[") ? part.Trim('[', ']').Split('-').Select(int.Parse).ToArray() : null;
+				var names = range == null ? new[] { part } : Enumerable.Range(range[0], range[1] - range[0] + 1).Select(i => i.ToString()).ToArray();
+				level = level.SelectMany(t => names.Select(n => Node(t, n))).ToList();
+			}
+			leaves.AddRange(level);
+		}
+		return leaves;
+	}
+
+	static Transform Node(Transform parent, string name)
+	{
+		Transform t = parent?.Find(name);
+		if (t != null) return t;
+		t = new GameObject(name, UI).transform;
+		if (parent != null) t.SetParent(parent, false);
+		return t;
+	}
+
+	static List<T> Put<T>(Transform root, string path, params Type[] also) where T : Component
+	{
+		var list = new List<T>();
+		foreach (Transform t in root == null ? new List<Transform> { Node(null, path) } : Paths(root, path))
+		{
+			foreach (Type a in also) t.gameObject.AddComponent(a);
+			T c = t.gameObject.AddComponent<T>();
+			Fill(c);
+			list.Add(c);
+		}
+		return list;
+	}
+
+	static T Put<T>(Transform root, string path) where T : Component => Put<T>(root, path, new Type[0])[0];
+
+	// The serialized fields a scene fills: a component on the same object (the menu's pages), else a child
+	// named after the field with the component (the project's own filled likewise), blank art, empty lists.
+	static void Fill(Component c, int depth = 0)
+	{
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)
+					f.SetValue(c, Value(f.FieldType, f.GetValue(c), c, f.Name, depth));
+	}
+
+	static object Value(Type type, object v, Component owner, string name, int depth)
+	{
+		if (type == typeof(string)) return v ?? "";
+		if (type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))
+		{
+			Array a = (Array)v;
+			if (a == null || a.Length == 0) a = Array.CreateInstance(type.GetElementType(), 5);
+			for (int i = 0; i < a.Length; i++) a.SetValue(Value(type.GetElementType(), a.GetValue(i), owner, name + "/" + i, depth), i);
+			return a;
+		}
+		if (v == null && (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type)))
+			return type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type);
+		if (v is UnityEngine.Object o ? o : v != null) return v;
+		if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
+		if (type == typeof(GameObject)) return Node(owner.transform, name).gameObject;
+		if (type == typeof(Transform) || type == typeof(RectTransform)) return Node(owner.transform, name);
+		if (!typeof(Component).IsAssignableFrom(type)) return v;
+		Component same = owner.GetComponent(type);
+		if (same != null && same != owner) return same;
+		Transform n = Node(owner.transform, name);
+		Component made = n.GetComponent(type);
+		if (made == null && !type.IsAbstract && depth < 2) made = n.gameObject.AddComponent(type);
+		if (made is MonoBehaviour && type.Assembly != typeof(GameObject).Assembly) Fill(made, depth + 1);
+		return made;
+	}
+}
