@@ -93,6 +93,7 @@ public class AdsAnnouncementsTests
 		StartToMenu(init =>
 		{
 			init.AddComponent<AdvertisingSystem>();
+			// The prefab that Advertising.Play instantiates.
 			var ad = Node(null, "Advertising");
 			var prefab = ad.AddComponent<Advertising>();
 			prefab.advertisingTexture = Node(ad, "Texture").AddComponent<RawImage>();
@@ -100,6 +101,7 @@ public class AdsAnnouncementsTests
 			Engine.AddPrefab("Prefabs/Advertising", ad);
 		}, () => { });
 		string pics = Path.Combine(Application.persistentDataPath, "Ads", "pic");
+		// The list is asked again after the resend time until it comes, then the files likewise.
 		Wait(150, () => File.Exists(Path.Combine(pics, tag + "2.png")));
 		Assert.Contains(Advertising.advertisingName, n => n.EndsWith("/ads/pic/" + tag + "1.png"));
 		Assert.True(File.Exists(Path.Combine(pics, tag + "1.png")));
@@ -111,6 +113,7 @@ public class AdsAnnouncementsTests
 		Assert.Equal(3, shown());
 		Wait(GlobalData.ADVERTISINGTEXTURETIME + 0.5f);
 		Assert.Equal(5, shown());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// 2. The announcement list loads for the member; the item opened is shown and marked read on the server.
@@ -120,9 +123,8 @@ public class AdsAnnouncementsTests
 		string account = "news" + tag, title = "Notice " + tag;
 		Seed("members", new JsonObject { ["account"] = account, ["password"] = "secret1", ["nickname"] = "Reader" });
 		Seed("announcements", new JsonObject { ["title"] = title, ["content"] = "Open until ten." });
-		NewMenu2D_Announcement news = null;
 		NewMenu2D_AnnouncementDescription description = null;
-		GameObject itemPref = null, list = null;
+		GameObject list = null;
 		StartToMenu(init => { }, () =>
 		{
 			var canvas = Node(null, "TouchCanvas");
@@ -133,14 +135,14 @@ public class AdsAnnouncementsTests
 				Set(description, text, Node(description.gameObject, text).AddComponent<Text>());
 			Set(description, "verticalLayoutGroup", Node(description.gameObject, "Layout", typeof(RectTransform)).AddComponent<VerticalLayoutGroup>());
 			Set(description, "JsonObject", canvas);
-			itemPref = Node(null, "Item");
+			var itemPref = Node(null, "Item");
 			var item = itemPref.AddComponent<NewMenu2D_AnnouncementItem>();
 			Set(item, "titleText", Node(itemPref, "Title").AddComponent<Text>());
 			Set(item, "timeText", Node(itemPref, "Time").AddComponent<Text>());
 			Set(item, "selectObj", Node(itemPref, "Select"));
 			Engine.AddPrefab("Item", itemPref);
 			list = Node(canvas, "List");
-			news = canvas.AddComponent<NewMenu2D_Announcement>();
+			var news = canvas.AddComponent<NewMenu2D_Announcement>();
 			Set(news, "AnnouncementIcon", icon);
 			Set(news, "AnnouncementObj", list);
 			Set(news, "descriptionObj", description.gameObject);
@@ -149,9 +151,8 @@ public class AdsAnnouncementsTests
 			Set(news, "itemParent", list.transform);
 			Set(news, "AnnouncementIconTextures", new Texture[] { new Texture2D(1, 1), new Texture2D(2, 2) });
 			Set(news, "CountdownAllTimeObject", Node(canvas, "Countdown"));
-			Node(news.gameObject.transform.Find("Countdown").gameObject, "Text", typeof(Text));
+			Node(canvas.transform.Find("Countdown").gameObject, "Text", typeof(Text));
 		});
-		PlayerInfoPool.ClearAll();
 		LogIn(account, "secret1");
 		Func<NewMenu2D_AnnouncementItem> mine = () => list.GetComponentsInChildren<NewMenu2D_AnnouncementItem>(true)
 			.FirstOrDefault(i => i.transform.Find("Title").GetComponent<Text>().text == title);
@@ -163,9 +164,16 @@ public class AdsAnnouncementsTests
 		Wait(2);
 		Assert.Equal(title, description.transform.Find("titleText").GetComponent<Text>().text);
 		Assert.Equal("Open until ten.", description.transform.Find("contentText").GetComponent<Text>().text);
-		// The server's list for the member now gives it as read.
-		var answer = JsonNode.Parse(http.GetStringAsync(ServerIpControl.Announcement_IP + "?lang=en-us&token=" + PlayerInfoPool.tokens[0].HexToASCII()).Result);
-		Assert.Equal("1", (string)answer["data"].AsArray().First(n => (string)n["title"] == title)["is_read"]);
+		// The server's list for the member now gives it as read (the report may still be on its way:
+		// the opened item's list is closed, which stops its coroutine but not its request).
+		string read = null;
+		for (int i = 0; i < 50 && read != "1"; i++, System.Threading.Thread.Sleep(100))
+		{
+			var answer = JsonNode.Parse(http.GetStringAsync(ServerIpControl.Announcement_IP + "?lang=en-us&token=" + PlayerInfoPool.tokens[0].HexToASCII()).Result);
+			read = (string)answer["data"].AsArray().First(n => (string)n["title"] == title)["is_read"];
+		}
+		Assert.Equal("1", read);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// 3. A member's background for the 01 games is fetched with the machine's background files and
@@ -182,7 +190,6 @@ public class AdsAnnouncementsTests
 			["fx"] = new JsonObject { ["bak"] = new JsonObject { ["gam.01g"] = new JsonObject { ["url"] = tag + "bg01" }, ["gam.crk"] = new JsonObject { ["url"] = tag + "bgcr" } } },
 		});
 		StartToMenu(init => init.AddComponent<MileRia.Assets.Script.Init.Network.EfxDownloader>(), () => { });
-		PlayerInfoPool.ClearAll();
 		LogIn(account, "secret1");
 		string bak = Path.Combine(Application.persistentDataPath, "GameData", "fx", "bak");
 		Wait(60, () => File.Exists(Path.Combine(bak, tag + "bg01.jpg")) && File.Exists(Path.Combine(bak, tag + "bgcr.jpg")));
@@ -208,5 +215,6 @@ public class AdsAnnouncementsTests
 		bg.SetCurrentPlayer(0);
 		Assert.True(bgImage.enabled);
 		Assert.Equal(6, bgImage.sprite.texture.width);
+		Assert.Empty(Engine.Exceptions);
 	}
 }

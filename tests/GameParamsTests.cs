@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 public class GameParamsTests
@@ -7,9 +6,7 @@ public class GameParamsTests
     [Fact]
     public void GameCodesGiveNamesAndRounds()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "darts_gameparams");
-        Directory.CreateDirectory(dir);
-        UnityStandIn.Engine.Reset(dir);
+        UnityStandIn.Engine.Reset(TestData.NewFolder());
 
         Assert.Equal("301", GameParams.GetGameName(201));
         Assert.Equal("Freeze 501", GameParams.GetGameName(212));

@@ -8,7 +8,7 @@ public class LocalisationTests
 {
     static string NewDir(string name)
     {
-        string dir = Path.Combine(Path.GetTempPath(), name + "_" + Path.GetRandomFileName());
+        string dir = TestData.NewFolder();
         UnityStandIn.Engine.Reset(dir);
         return dir;
     }

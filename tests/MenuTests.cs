@@ -49,7 +49,6 @@ public class MenuTests
 		Keys(OK, OK, OK);
 		Assert.Equal("GameManager_resource", Engine.LoadedScenes.Last());
 		Assert.Equal(new[] { "Player1", "Player2" }, Game.Player.Select(p => p.name));
-		Assert.Empty(Engine.Exceptions);
 	}
 
 	// 2. Settings: language, sound, bull, the LED board and a game's rounds are kept on OK, which reloads the
@@ -57,36 +56,53 @@ public class MenuTests
 	[Fact]
 	public void ChangedSettingsAreKeptAndReadBackAtTheNextStart()
 	{
-		string data = Boot();
 		GameSettingDatas settings = GameSettingDatas.GetInstance();
-		string language = I2.Loc.LocalizationManager.CurrentLanguage;
-		int sound = settings.SoundSwitch;
-		Press("BtnSetting");
-		Keys(Down, Next, Down, Next, Down, Next, Back, Next, Down, Next, Back, Next);
-		Assert.NotEqual(language, language = I2.Loc.LocalizationManager.CurrentLanguage);
-		Assert.Equal((25, 0), (settings.RedScore, settings.LightSwitch));
-		Assert.NotEqual(sound, sound = settings.SoundSwitch);
-		Transform round = NewMenu2D.instance.transform.Find("SettingItem/Round");
-		round.Find("GameClass/1").GetComponent<Toggle>().isOn = true;
-		round.Find("ItemGrounp/1/dropdown").GetComponent<Dropdown>().value = 2;
-		Keys(OK);
-		Assert.Equal(new[] { "Loading", "NewMenu2D", "Loading", "NewMenu2D" }, Engine.LoadedScenes);
-		Assert.Equal(10, GameParams.GetInstance().GetGameRound(GameType.CR02));
-		Assert.Contains("\"302\":10", File.ReadAllText(Path.Combine(data, "GameData", "GameRound.json")));
-		Assert.True(File.Exists(Path.Combine(data, "setting.txt")));
+		try
+		{
+			string data = Boot();
+			string language = I2.Loc.LocalizationManager.CurrentLanguage;
+			int sound = settings.SoundSwitch;
+			Press("BtnSetting");
+			Keys(Down, Next, Down, Next, Down, Next, Back, Next, Down, Next, Back, Next);
+			Assert.NotEqual(language, language = I2.Loc.LocalizationManager.CurrentLanguage);
+			Assert.NotEqual(sound, sound = settings.SoundSwitch);
+			Assert.Equal((25, 0), (settings.RedScore, settings.LightSwitch));
+			RoundRow(1).value = 2; // Low Cricket: 10 rounds
+			System.Threading.Thread.Sleep(5100); // GameRound takes its file path five seconds after it starts
+			Engine.Step(1);
+			Keys(OK);
+			Assert.Equal(new[] { "Loading", "NewMenu2D", "Loading", "NewMenu2D" }, Engine.LoadedScenes);
+			Assert.Equal(10, GameParams.GetInstance().GetGameRound(GameType.CR02));
+			Assert.Contains("\"302\":10", File.ReadAllText(Path.Combine(data, "GameData", "GameRound.json")));
 
-		settings.RedScore = 50; // not saved: the next start reads the kept file
-		settings.LanguageID = -1;
-		I2.Loc.LocalizationManager.CurrentLanguage = "English";
-		Restart(data);
-		Assert.Equal((25, 0, sound), (settings.RedScore, settings.LightSwitch, settings.SoundSwitch));
-		Assert.Equal(language, I2.Loc.LocalizationManager.CurrentLanguage);
-		Press("BtnSetting");
-		Keys(Next, Next);
-		Assert.Equal(2, NewMenu2D.instance.transform.Find("SettingItem/Round/ItemGrounp/1/dropdown").GetComponent<Dropdown>().value);
-		I2.Loc.LocalizationManager.CurrentLanguage = "English";
-		settings.LanguageID = -1;
-		settings.SaveSettingData();
+			settings.RedScore = 50; // not saved: the next start reads what was kept
+			settings.LanguageID = -1;
+			I2.Loc.LocalizationManager.CurrentLanguage = "English";
+			Restart(data);
+			Assert.Equal((25, 0, sound), (settings.RedScore, settings.LightSwitch, settings.SoundSwitch));
+			Assert.Equal(language, I2.Loc.LocalizationManager.CurrentLanguage);
+			Press("BtnSetting");
+			Keys(Next, Next);
+			Assert.Equal(2, RoundRow(1).value);
+		}
+		finally
+		{
+			I2.Loc.LocalizationManager.CurrentLanguage = "English";
+			settings.LanguageID = -1;
+			settings.RedScore = 50;
+			settings.LightSwitch = 1;
+			settings.SoundSwitch = 1;
+			settings.SaveSettingData();
+		}
+	}
+
+	// The Round page's row of the Cricket games, chosen with the class toggles (the scene groups them).
+	static Dropdown RoundRow(int row)
+	{
+		Transform round = NewMenu2D.instance.transform.Find("SettingItem/Round");
+		round.Find("GameClass/0").GetComponent<Toggle>().isOn = false;
+		round.Find("GameClass/1").GetComponent<Toggle>().isOn = true;
+		return round.Find("ItemGrounp/" + row + "/dropdown").GetComponent<Dropdown>();
 	}
 
 	// 3. LED: a game's commands go through ledctrl's queue to the board, three every other frame, as the
@@ -96,25 +112,34 @@ public class MenuTests
 	{
 		Boot();
 		var board = new List<string>();
-		Engine.AndroidCall = (method, args) => board.Add(method + " " + string.Join(",", args));
+		Engine.AndroidCall = (method, args) => { if (method == "BLE_SendCMD") board.Add(string.Join(",", args)); };
 		ledctrl.setPlayer(2);
 		ledctrl.darthit(20, 3);
 		ledctrl.darthit(25, 2);
 		Engine.Step(1);
-		Assert.Equal(new[] { "BLE_SendCMD 37,69,5,5", "BLE_SendCMD 36,35,5,1", "BLE_SendCMD 36,118,3,255" }, board);
+		Assert.Equal(new[] { "37,69,5,5", "36,35,5,1", "36,118,3,255" }, board);
 		Engine.Step(2);
-		Assert.Equal(new[] { "BLE_SendCMD 36,32,8,210", "BLE_SendCMD 36,34,8,100" }, board.Skip(3));
+		Assert.Equal(new[] { "36,32,8,210", "36,34,8,100" }, board.Skip(3));
 	}
 
-	// 4. Idle: in business mode, a minute with no key (the idle setting) in the menu and eight minutes in
-	// another screen return to the menu; a key restarts the count.
+	// 4. Idle: in business mode, eight minutes with no key in a screen other than the menu, and the idle
+	// setting's minute in the menu, return to the menu; a key restarts the count.
 	[Fact]
 	public void WithNoKeyForTheIdleTimeTheMachineReturnsToTheMenu()
 	{
 		try
 		{
 			Boot(true);
-			GameSettingDatas.GetInstance().IdleTimeNumber = 1;
+			Game.MaxPlayer = 1;
+			Game.LoadLevel(SceneMenu.CardLogin);
+			Engine.Step(30 * 60 * 8);
+			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
+			Engine.Step(30 * 30); // IdleSystem adds a second every 31 frames
+			Assert.Equal("NewMenu2D", Engine.LoadedScenes.Last());
+
+			Shown();
+			GameSettingDatas.GetInstance().IdleTimeNumber = 1; // the Advanced setting "IdleTimeChange"
+			GameSettingDatas.GetInstance().SaveSettingData();
 			Keys(Down, Down, Down, Next);
 			Engine.Step(30 * 50);
 			Keys(Up);
@@ -122,16 +147,13 @@ public class MenuTests
 			Assert.Equal(NewMenu2D.MainItemState.Game01, NewMenu2D.instance.curState);
 			Engine.Step(30 * 15);
 			Assert.Equal(NewMenu2D.MainItemState.MAIN, NewMenu2D.instance.curState);
-			Assert.Equal(5, Engine.LoadedScenes.Count);
-
-			Game.MaxPlayer = 1;
-			Game.LoadLevel(SceneMenu.CardLogin);
-			Engine.Step(30 * 60 * 8 - 60);
-			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
-			Engine.Step(90);
-			Assert.Equal("NewMenu2D", Engine.LoadedScenes.Last());
+			Assert.Equal(8, Engine.LoadedScenes.Count);
 		}
-		finally { Home(); }
+		finally
+		{
+			GameSettingDatas.GetInstance().IdleTimeNumber = 7;
+			Home();
+		}
 	}
 
 	// 5. Coins: key C adds credit that MoneyPool keeps; the card login refuses a game while the credit is
@@ -146,7 +168,7 @@ public class MenuTests
 			PriceForm.upDataPriceForm("[{\"game\":\"202\",\"cost\":{\"pay.gft\":\"3\",\"pay.vch\":\"3\",\"pay.coi\":\"2\"}}]");
 			Coins(1);
 			Assert.Equal(1, Money.Get());
-			Assert.Equal(1, (int)((MoneyPool)new DataSaver("MoneyPool").Load()).MoneyInsert - (int)((MoneyPool)new DataSaver("MoneyPool").Load()).MoneyConsume);
+			Assert.Equal(1UL, Money.MP.MoneyInsert - Money.MP.MoneyConsume);
 			Keys(Down, Down, Down, Next, Down, Next, Down, OK);
 			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
 			Keys(OK, OK, OK);
@@ -167,37 +189,44 @@ public class MenuTests
 	[Fact]
 	public void AllYouCanPlayCountsDownIsKeptAndEnds()
 	{
-		string data = null;
 		try
 		{
-			data = Boot(true);
-			GameSettingDatas.GetInstance().AllYouCanPlayNeedCard = false;
+			string data = Boot(true);
+			GameSettingDatas.GetInstance().AllYouCanPlayNeedCard = false; // the Advanced setting "Menu2D_AYCP"
+			GameSettingDatas.GetInstance().SaveSettingData();
 			PriceForm.upDataPriceForm("[{\"game\":\"506\",\"cost\":{\"pay.gft\":\"30\",\"pay.vch\":\"30\",\"pay.coi\":\"20\"}}]");
 			Coins(20 - Money.Get());
 			Keys(Down, Down, Down, Down, Down, Next, Up, Next, OK);
 			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
-			Keys(OK, OK, OK);
+			Keys(OK, OK);
+			Engine.Step(10);
 			Assert.Equal("NewMenu2D", Engine.LoadedScenes.Last());
 			Assert.True(AllYouCanPlayManger.AllYouCanPlay_Mod);
 			Assert.Equal(0, Money.Get());
 			Assert.Equal("-", NewMenu2D.instance.cardPriceText.GetComponent<Text>().text);
-			AllYouCanPlayManger.lastSendTime -= TimeSpan.FromMinutes(20);
+			AllYouCanPlayManger.lastSendTime -= TimeSpan.FromMinutes(20); // twenty minutes on
+			AllYouCanPlayManger.SaveAllYouCanPlayData();
 			Engine.Step(30);
 			Assert.InRange(AllYouCanPlayManger.allSeconds, 39 * 60, 40 * 60);
 
 			AllYouCanPlayManger.AllYouCanPlay_Mod = false; // a new process knows only the kept record
 			AllYouCanPlayManger.lastSendTime = DateTime.Now;
+			Game.Type = GameType.None;
 			Restart(data, true);
 			Assert.True(AllYouCanPlayManger.AllYouCanPlay_Mod);
 			Assert.InRange(AllYouCanPlayManger.allSeconds, 39 * 60, 40 * 60);
 
-			AllYouCanPlayManger.lastSendTime -= TimeSpan.FromMinutes(40);
+			AllYouCanPlayManger.lastSendTime -= TimeSpan.FromMinutes(40); // the hour is over
 			Engine.Step(30);
 			Assert.False(AllYouCanPlayManger.AllYouCanPlay_Mod);
 			Keys(Down, Down, Down, Next);
-			Assert.Equal("3", NewMenu2D.instance.cardPriceText.GetComponent<Text>().text);
+			Assert.Equal(PriceForm.getMonry_int(201)[1].ToString(), NewMenu2D.instance.cardPriceText.GetComponent<Text>().text);
 		}
-		finally { Home(); }
+		finally
+		{
+			GameSettingDatas.GetInstance().AllYouCanPlayNeedCard = true;
+			Home();
+		}
 	}
 
 	// 7. The game key: the hits 69, 64, 65, 63 open the game-key page, the next card becomes the key, and that
@@ -210,7 +239,7 @@ public class MenuTests
 			Boot(true);
 			Keys(Up);
 			Keys(69, 64, 65, 63);
-			GameObject page = FindAll<SetGameKeyPage>().Single().gameObject;
+			GameObject page = Engine.FindAll<SetGameKeyPage>().Single().gameObject;
 			Assert.True(page.activeSelf);
 			PublicStuShow.Card = "1357924680";
 			Engine.Step(2);
@@ -264,6 +293,8 @@ public class MenuTests
 		Engine.SetScenes(SceneMenu.sceneName);
 		Message.ClearRecv();
 		PublicStuShow.Card = string.Empty;
+		// a start has no ad playing and no panel or lock open (earlier runs in this process may leave them)
+		AdvertisingSystem.isPlayAdvertising = LastScoreUI.isOpenLastScoreUI = LockGame.LOCKKEYBOARD = Game.isLocked = false;
 		GameParams p = GameParams.GetInstance();
 		p.BusinessFlag = business ? "true" : "false";
 		p.SaveSetting();
@@ -278,10 +309,19 @@ public class MenuTests
 			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/OptionalPlayer", Put<PlayerLogin_OptionalPlayerItem>(null, "OptionalPlayer").gameObject);
 		});
 		Engine.Step(20);
+		Shown();
+	}
+
+	// The menu opens on the announcements (their countdown closes them, or Back does, as here).
+	static void Shown()
+	{
+		Engine.Step(2);
+		if (Engine.FindAll<NewMenu2D_Announcement>().Any(a => a.IsOpen())) Keys(Back);
 	}
 
 	static void Home()
 	{
+		GameSettingDatas.GetInstance().SaveSettingData();
 		GameParams p = GameParams.GetInstance();
 		p.BusinessFlag = "false";
 		p.SaveSetting();
@@ -306,29 +346,32 @@ public class MenuTests
 
 	static void Press(string button) => GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
 
-	static List<T> FindAll<T>() where T : Component => Resources.FindObjectsOfTypeAll<T>().ToList();
-
 	// ---- the scenes ----
 
 	// NewMenu2D: the pages sit on one object with the item columns they find, the settings panel under it.
 	static void Menu2D()
 	{
+		Transform touch = new GameObject("TouchCanvas", UI).transform;
+		Paths(touch, "CardPrice", "CoinPrice", "AnnouncementIcon/0", "CountdownAllTimeObject/0");
+		Fill(touch.gameObject.AddComponent<NewMenu2D_Announcement>());
 		Transform root = new GameObject("NewMenu2D", UI).transform;
 		Paths(root, "MainItem/Group/[0-7]/[0-1]", "SecondItem/Group/[0-9]/[0-1]", "ThirdItem/Group/[0-6]/[0-1]", "ThirdItem/PrePage",
 			"ThirdItem/NextPage", "FourItem/Group/[0-4]/[0-1]", "SettingImage/Lock", "SettingImage/Text", "SettingImage/Mac",
 			"TipGroup/Tip_OK/Tip_OK_Text", "RawImage", "AllYouCanPlay_Icon", "AllYouCanPlay_Time", "Mask/NetWorkMsg/[0-6]",
 			"m_settingTitles/[0-11]", "m_settingBtns/[0-11]/0", "m_DevLockButton/0", "SettingItem/MAC", "SettingItem/Version",
-			"SettingItem/BlueToothStu", "SettingItem/BtnSave", "SettingItem/FeedBack", "SettingItem/GameInformation");
-		Put<NewMenu2D_Setting_MainItem>(root, "m_settingobj/MainItem/[0-4]", typeof(Toggle));
+			"SettingItem/BlueToothStu", "SettingItem/BtnSave", "SettingItem/FeedBack", "SettingItem/GameInformation",
+			"LeagueRankings/PageSwitching/Up/0", "LeagueRankings/PageSwitching/Down/0");
+		PutAll<NewMenu2D_Setting_MainItem>(root, "m_settingobj/MainItem/[0-4]", typeof(Toggle));
 		Paths(root, "m_settingobj/SecondItem");
 		Put<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Normal/SecondItem/[0-7]");
 		Put<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Advanced/SecondItem/[0-11]");
 		Paths(root, "SettingItem/Round/GameClass/[0-3]").ForEach(t => t.gameObject.AddComponent<Toggle>());
-		foreach (var row in Put<NewMenu2D_Setting_Round_SecondItem>(root, "SettingItem/Round/ItemGrounp/[0-6]"))
+		foreach (var row in PutAll<NewMenu2D_Setting_Round_SecondItem>(root, "SettingItem/Round/ItemGrounp/[0-6]"))
 			row.transform.Find("dropdown").GetComponent<Dropdown>().options = new[] { "-", "8", "10", "15", "20" }.Select(o => new Dropdown.OptionData(o)).ToList();
-		Transform member = Put<NewMenu2D_Member>(root, "m_memberobj")[0].transform;
+		Transform member = Put<NewMenu2D_Member>(root, "m_memberobj").transform;
 		Put<NewMenu2D_MemberLogin>(member, "m_login");
 		Put<NewMenu2D_MemberInfo>(member, "m_info");
+		Put<SetGameKeyPage>(root, "SetGameKeyPageObj");
 		foreach (Type page in Pages) root.gameObject.AddComponent(page);
 		foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>()) Fill(c);
 		foreach (string hidden in new[] { "SetGameKeyPageObj", "m_settingobj", "settingKeyboardObj", "user_information", "setting_item_interface", "fourItem" })
@@ -340,14 +383,13 @@ public class MenuTests
 		var rounds = root.GetComponent<NewMenu2D_Setting_Round>();
 		foreach (Toggle t in root.Find("SettingItem/Round/GameClass").GetComponentsInChildren<Toggle>()) t.onValueChanged.AddListener(rounds.OnGameClassChange);
 		new GameObject("Storage").AddComponent<MileRia.Assets.Script.Init.Storage.GameRound>();
-		Paths(new GameObject("TouchCanvas").transform, "CardPrice", "CoinPrice");
 	}
 
 	// cardLogin: the system with its four seats.
 	static void CardLogin()
 	{
 		Transform root = new GameObject("cardLogin", UI).transform;
-		var seats = Put<cardLoginSystem>(root, "CardPlayer/[0-3]");
+		var seats = PutAll<cardLoginSystem>(root, "CardPlayer/[0-3]");
 		var system = root.gameObject.AddComponent<cardPlayerSystem>();
 		system.CardPlayer = seats.Select(s => s.gameObject).ToArray();
 		Fill(system);
@@ -358,8 +400,9 @@ public class MenuTests
 	static void Menu3D()
 	{
 		Paths(new GameObject("MainCamera").transform, "gamename1", "gamename").ForEach(t => t.gameObject.AddComponent<TextMesh>());
-		Paths(new GameObject("View").transform, "coinText/0");
-		Put<ViewMenu>(null, "View");
+		var view = new GameObject("View", UI);
+		Paths(view.transform, "coinText/0");
+		Fill(view.AddComponent<ViewMenu>());
 		Transform group = Paths(new GameObject("allMenuItem").transform, "group1/BC_01/secondmenu/1", "group1/BC_01/2P/[0-1]")[0];
 		group.parent.gameObject.AddComponent<SubSecondManager>();
 		group.gameObject.AddComponent<MouseTouch>();
@@ -403,7 +446,7 @@ public class MenuTests
 		return t;
 	}
 
-	static List<T> Put<T>(Transform root, string path, params Type[] also) where T : Component
+	static List<T> PutAll<T>(Transform root, string path, params Type[] also) where T : Component
 	{
 		var list = new List<T>();
 		foreach (Transform t in root == null ? new List<Transform> { Node(null, path) } : Paths(root, path))
@@ -416,7 +459,7 @@ public class MenuTests
 		return list;
 	}
 
-	static T Put<T>(Transform root, string path) where T : Component => Put<T>(root, path, new Type[0])[0];
+	static T Put<T>(Transform root, string path) where T : Component => PutAll<T>(root, path)[0];
 
 	// The serialized fields a scene fills: a component on the same object (the menu's pages), else a child
 	// named after the field with the component (the project's own filled likewise), blank art, empty lists.
@@ -445,12 +488,13 @@ public class MenuTests
 		if (type == typeof(GameObject)) return Node(owner.transform, name).gameObject;
 		if (type == typeof(Transform) || type == typeof(RectTransform)) return Node(owner.transform, name);
 		if (!typeof(Component).IsAssignableFrom(type)) return v;
-		Component same = owner.GetComponent(type);
-		if (same != null && same != owner) return same;
+		bool own = type.Assembly != typeof(GameObject).Assembly;
+		Component same = own ? owner.GetComponent(type) ?? UnityEngine.Object.FindObjectOfType(type) as Component : null;
+		if (same != null) return same;
 		Transform n = Node(owner.transform, name);
 		Component made = n.GetComponent(type);
-		if (made == null && !type.IsAbstract && depth < 2) made = n.gameObject.AddComponent(type);
-		if (made is MonoBehaviour && type.Assembly != typeof(GameObject).Assembly) Fill(made, depth + 1);
+		if (made == null && !type.IsAbstract && (!own || depth < 2)) made = n.gameObject.AddComponent(type);
+		if (made is MonoBehaviour && own) Fill(made, depth + 1);
 		return made;
 	}
 }

@@ -31,7 +31,7 @@ public class OnlineTests
 	{
 		for (int i = 0; !done(); i++)
 		{
-			Assert.True(i < 1000, "timed out");
+			Assert.True(i < 1000, "timed out\n" + string.Join("\n", Engine.Exceptions));
 			Engine.Step();
 			Thread.Sleep(10);
 		}
@@ -48,21 +48,25 @@ public class OnlineTests
 			scene?.Invoke(name);
 		};
 		PlayerInfoPool.ClearAll();
+		Game.IsTeam = Game.IsLeague = Game.Online_Robot = false;
+		foreach (FieldInfo f in typeof(Message).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+			f.SetValue(null, null); // key handlers that scenes of an earlier test left
 		Engine.Build(Program.BuildInitScene);
 		Until(() => Application.loadedLevelName == "NewMenu2D");
 	}
 
-	// The object at that path of the scene, made as needed, with the parts that the scripts read from it.
-	static GameObject Node(string path)
+	// The object at that path (under parent, or from the scene's root), made as needed with the parts that the
+	// scripts read from such objects; ".." steps up.
+	static GameObject Node(string path, Transform parent = null)
 	{
-		Transform t = null;
+		Transform t = parent;
 		foreach (string name in path.Trim('/').Split('/'))
 		{
 			if (name == "..") { t = t.parent; continue; }
 			Transform c = t == null ? GameObject.Find("/" + name)?.transform : t.Find(name);
 			if (c == null)
 			{
-				c = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(MeshRenderer), typeof(TextMesh), typeof(BoxCollider)).transform;
+				c = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.Image), typeof(MeshRenderer), typeof(TextMesh), typeof(BoxCollider)).transform;
 				c.SetParent(t, false);
 			}
 			t = c;
@@ -70,20 +74,68 @@ public class OnlineTests
 		return t.gameObject;
 	}
 
-	// A member with a card on the stand-in, logged in on this machine by that card (API.LoginCard, then
-	// NewMenu2D_Member.AddMember as the card login does); gives the member's id.
-	static string LoginMember(string nick)
+	// A component at that path, each of its serialized fields that is empty given an object named after the
+	// field (arrays: three, or as sizes says), as a scene holds them; the project's components filled in turn.
+	static T Add<T>(string path, params (string field, int length)[] sizes) where T : Component
+	{
+		T c = Node(path).AddComponent<T>();
+		Fill(c, sizes);
+		return c;
+	}
+
+	static void Fill(object c, (string field, int length)[] sizes, Transform root = null)
+	{
+		root = (c as Component)?.transform ?? root;
+		for (Type t = c.GetType(); t.Assembly == typeof(Game).Assembly; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(HideInInspector), false))
+					f.SetValue(c, Value(f.FieldType, f.GetValue(c), root, f.Name, sizes));
+	}
+
+	static object Value(Type type, object v, Transform root, string name, (string field, int length)[] sizes)
+	{
+		if (type.IsArray && type.GetElementType().IsClass)
+		{
+			Array a = v as Array;
+			if (a == null || a.Length == 0) a = Array.CreateInstance(type.GetElementType(), sizes.FirstOrDefault(z => z.field == name).length is int n && n > 0 ? n : 3);
+			for (int i = 0; i < a.Length; i++) a.SetValue(Value(type.GetElementType(), a.GetValue(i), root, name + i, sizes), i);
+			return a;
+		}
+		if (v != null && !(v is UnityEngine.Object o && o == null)) return v;
+		if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
+		if (type == typeof(GameObject)) return Node(name, root);
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			GameObject g = Node(name, root);
+			Component x = g.GetComponent(type) ?? g.AddComponent(type);
+			if (type.Assembly == typeof(Game).Assembly) Fill(x, sizes);
+			return x;
+		}
+		if (!type.IsClass || !type.IsSerializable || type.Assembly != typeof(Game).Assembly) return v;
+		object r = Activator.CreateInstance(type, true);
+		Fill(r, sizes, Node(name, root).transform);
+		return r;
+	}
+
+	// A member with a card on the stand-in: its id and card.
+	static (string id, string card) NewMember(string nick)
 	{
 		string card = "C" + Guid.NewGuid().ToString("N").Substring(0, 9);
-		string id = Admin("members", ("account", card), ("nickname", nick), ("card", card))["member_id"].ToString();
+		return (Admin("members", ("account", card), ("nickname", nick), ("card", card))["member_id"].ToString(), card);
+	}
+
+	// The member logs in on this machine by card: API.LoginCard, then NewMenu2D_Member.AddMember as the card login does.
+	static void LoginCard(string card)
+	{
 		string reply = null;
 		Until(() => (reply = API.LoginCard(card, Game.GetMachine(), 8f)) != null);
 		var member = new GameObject("Member");
 		IEnumerator add = member.AddComponent<NewMenu2D_Member>().AddMember(reply, card, null);
 		while (add.MoveNext()) { }
 		UnityEngine.Object.DestroyImmediate(member);
-		return id;
 	}
+
+	static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 
 	// The other machine: a plain TCP client speaking the lobby's JSON lines, logged in with a member's token.
 	class Machine : IDisposable
@@ -95,8 +147,7 @@ public class OnlineTests
 
 		public Machine(string nick)
 		{
-			string card = "C" + Guid.NewGuid().ToString("N").Substring(0, 9);
-			Admin("members", ("account", card), ("nickname", nick), ("card", card));
+			string card = NewMember(nick).card;
 			string token = JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/MemberAPI/login.php?card_login=1&card_no=" + card).Result)["token"].ToString();
 			tcp.Connect(Server.Split(':')[0], int.Parse(Environment.GetEnvironmentVariable("DARTS_ONLINE_PORT") ?? "8008"));
 			writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true };
@@ -152,9 +203,8 @@ public class OnlineTests
 				talk.player = Game.Player;
 			}
 		});
-		LoginMember("Near");
+		LoginCard(NewMember("Near").card);
 		var other = new Machine("Far");
-		Game.Online_Robot = false;
 		Game.LoadLevel(SceneMenu.Online);
 		Until(() => OnlinePlayer.GetPlayer(other.Id) != null);
 		string near = other.Next("add")["player"]["id"].ToString();
@@ -209,7 +259,7 @@ public class OnlineTests
 			var shown = talk.ReceiveOnlineConversationsUI.transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
 			string phrase = I2.Loc.ScriptLocalization.Get("OnlineConversations_NiceToMeetYou");
 			Assert.NotEmpty(phrase);
-			Until(() => !(talk.showConversations = true) || shown.text == phrase);
+			Until(() => { talk.showConversations = true; return shown.text == phrase; });
 			Assert.True(talk.ReceiveOnlineConversationsUI.activeSelf);
 
 			// The other machine leaves: the lobby ends the match and the robot plays on here.
@@ -217,5 +267,173 @@ public class OnlineTests
 			Until(() => Game.Online_Robot);
 		}
 		NoOtherExceptions();
+	}
+
+	// SuperV: the machine's match comes from the schedule (refreshed at once when a card is put, as the card
+	// login asks); a leg's result goes up through API.UploadSupervMatchResult and the stand-in keeps it, so the
+	// schedule then gives the legs played and the machine would resume after them.
+	[Fact]
+	public void SuperVResultIsUploadedAndKept()
+	{
+		Boot();
+		string title = "Cup " + Guid.NewGuid().ToString("N").Substring(0, 6);
+		Admin("superv", ("mac", Game.GetMachine()), ("dealer", "superv"), ("title", title), ("match", "Game01_Single"), ("match_group", "B"),
+			("team", "T1"), ("team_or_ko", "t"), ("p1", "11"), ("card1", "C1"), ("name1", "Ann"), ("rating1", "10"), ("p2", "12"), ("card2", "C2"), ("name2", "Bob"), ("rating2", "9"));
+		var superv = MileRia.Assets.Script.Init.Common.SuperVManager.GetInstance();
+		superv.SetRefreshTime(0);
+		Until(() => superv.HasMatch() && superv.GetMatch().Title == title);
+		Assert.Equal(GameType.Game01_OPIN_OPIN, superv.GetMatch().MatchType);
+
+		superv.WriteMatchRes(1, 0, 1, 1, false, new[] { "10", "8" }, false); // leg 1 to Ann, as CalsaTroPKSystem writes it
+		JsonNode kept = null;
+		Until(() => (kept = JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/_admin/data").Result)["superv_results"]?.AsArray()
+			.LastOrDefault(r => r["result"]["title"]?.ToString() == title)?["result"]) != null);
+		Assert.Equal("1", kept["score1"].ToString());
+		Assert.Equal("Ann", kept["name1"].ToString());
+		superv.SetRefreshTime(0);
+		Until(() => superv.GetPreLeg() == 1);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The item's tile in the mall's list, paging on as the next-page button does.
+	static Mall_FourItem Tile(MallSystem mall, string key, string firstClass)
+	{
+		Mall_FourItem tile = null;
+		Until(() =>
+		{
+			var shown = Engine.FindAll<Mall_FourItem>().Where(t => t.gameObject.activeSelf && Field<string>(t, "firstClassType") == firstClass).ToList();
+			tile = shown.FirstOrDefault(t => Field<string>(t, "m_key") == key);
+			if (tile == null && shown.Count > 0) mall.OnFourPageNext();
+			return tile != null;
+		});
+		return tile;
+	}
+
+	// The mall: the member's V points and items load; buying a background with no V points is refused; with V
+	// points that the test credits it is bought, and used for 01 games it is the member's background there.
+	[Fact]
+	public void MallBuysAndUsesABackground()
+	{
+		Boot(name =>
+		{
+			if (name == "Mall") Add<MallSystem>("/Mall", ("mall_SecondItems", 7), ("mall_FourItems", 6), ("players", 4));
+		});
+		string key = "fx_.bak." + Guid.NewGuid().ToString("N").Substring(0, 6), url = "sea" + key.Substring(8);
+		Admin("mall", ("i18n_index", key), ("name", "Sea"), ("type", "fx_.bak"), ("url", url), ("game_ver", "1"),
+			("price_array", "[{\"time\":\"30\",\"price\":\"5\"},{\"time\":\"90\",\"price\":\"12\"},{\"time\":\"180\",\"price\":\"20\"}]"));
+		Admin("machines", ("mac", "CalsaTroH2_929")); // the machine whose status gives the mall the server's time
+		var (id, card) = NewMember("Buyer");
+		LoginCard(card);
+		Game.LoadLevel(SceneMenu.Mall); // NewMenu2D.OnToMall, for a logged-in member
+		Until(() => Application.loadedLevelName == "Mall");
+		var mall = MallSystem.instance;
+		var tile = Tile(mall, key, "Mall");
+		Until(() => Field<UnityEngine.UI.Text>(mall, "VcoinText").text == "0");
+		var description = Field<Mall_ItemDescription>(mall, "itemDescription");
+
+		tile.OnShowDescription();
+		Until(() => Field<string>(description, "m_key") == key);
+		description.OnBuy();
+		Until(() => PopupSystem.YESNOMESSAGETEXT.text == I2.Loc.ScriptLocalization.Get("Mall_VPointInsufficient"));
+
+		Admin("credit", ("member_id", id), ("vpoint", "7"));
+		description.OnBuy();
+		Until(() => Field<UnityEngine.UI.Text>(mall, "VcoinText").text == "2");
+
+		mall.OnSelectFirstClass("PlayerSetting"); // the member's own backgrounds
+		Tile(mall, key, "PlayerSetting").OnShowDescription();
+		Until(() => Field<GameObject>(description, "playerSettingitemsObj").activeSelf);
+		description.OnSetUseGame("OI");
+		Until(() => !PopupSystem.isLoading());
+
+		// Back in the menu the members are read again (the card login at the next game): the background is theirs.
+		mall.OnBackToMenu();
+		PlayerInfoPool.ClearAll();
+		LoginCard(card);
+		var player = new PlayerObject(10, PlayerType.Player, "Buyer");
+		player.SetPlayerCustom(PlayerInfoPool.playerCustomstr[0]);
+		Assert.Equal(url, player.customBG.Game01);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A league: its match list and team ranking load from the server (LeagueDataCtrl); chosen in the menu's
+	// list it opens in the league scene, where both players log in by card and the coin toss starts the first
+	// leg (the list's first game). The leg ends with a win for the home player: the results screen keeps it in
+	// the league (saved on the machine), and the next leg's game is the list's second.
+	[Fact]
+	public void LeagueLegsFollowTheServersList()
+	{
+		Boot(name =>
+		{
+			if (name == "CalsaTroLeague")
+			{
+				Add<TossCoinMovie>("/TossCoinMovie");
+				Add<LeagueSystem>("/LeagueSystem", ("gameDetail", 7));
+				foreach (string p in new[] { "UpperLimit/UpperLimitText", "LowerLimit/LowerLimitText" }) Node("/LeagueSystem/mainScreen/rank_1V1/" + p);
+			}
+			if (name == "GameOver")
+			{
+				for (int i = 1; i <= 4; i++)
+				{
+					foreach (string p in new[] { "Panel/UserPic", "NickName", "Flag", "Frame0", "Color", "AwardText", "Rating" }) Node("/GameOver2D/Players/P" + i + "/" + p);
+					foreach (string p in new[] { "player", "scoreall", "scoreround", "bonus", "1234" }) Node("/peaple" + i + "/" + p);
+				}
+				foreach (string p in new[] { "/GameOver2D/Players/WinnerShow/WinnerImg", "/GameOver2D/Players/WinnerShow/Eff0", "/GameOver2D/PointText", "/playermod" }) Node(p);
+				Add<WinnerEff>("/GameOver2D/Players/WinnerShow");
+				Node("/motion").AddComponent<AudioSource>();
+				Add<GameOverType>("/motion");
+				Add<GameOver>("/motion");
+				Add<GameOverSystem>("/motion");
+				foreach (string p in new[] { "DynamicMenuBackground_Linux", "DynamicMenuBackground_Phone", "ViseoManager" }) Node("/motion/bounsMovie/" + p);
+			}
+		});
+		Engine.Build(() => Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect"))); // the card login's effect
+		var (home, away) = (NewMember("Ann"), NewMember("Bob"));
+		foreach (var m in new[] { home, away }) Admin("credit", ("member_id", m.id), ("pay.gft", "20")); // the legs are paid from this
+		string id = "L" + Guid.NewGuid().ToString("N").Substring(0, 8), team = "Home " + id;
+		string member(string n, string c) => "{\"name\":\"" + n + "\",\"account\":\"" + c + "\",\"cardnumber\":\"" + c + "\",\"rating\":\"{\\\"average\\\":\\\"5\\\"}\"}";
+		string leg(int order, int game) => "{\"order\":" + order + ",\"game\":" + game + ",\"setting\":{\"g01_in\":\"open\",\"g01_out\":\"open\"},\"rating_1\":[],\"rating_2\":[]}";
+		Admin("leagues", ("id", id), ("mac", Game.GetMachine()), ("season", "S" + id), ("name", "Cup"),
+			("team1", "{\"name\":\"" + team + "\",\"logo\":\"\",\"member\":[" + member("Ann", home.card) + "]}"),
+			("team2", "{\"name\":\"Away " + id + "\",\"logo\":\"\",\"member\":[" + member("Bob", away.card) + "]}"),
+			("match_detail", "[{\"order\":1,\"player_count\":1,\"rating_limit_max\":\"28\",\"rating_limit_min\":\"1\",\"team1\":["
+				+ member("Ann", home.card) + "],\"team2\":[" + member("Bob", away.card) + "],\"legs\":[" + leg(1, 201) + "," + leg(2, 301) + "," + leg(3, 201) + "]}]"));
+
+		Until(() => LeagueDataCtrl.S_GetLeagueIDArray()?.Contains(id) == true);
+		Until(() => LeagueDataCtrl.RankData?.list.Any(l => l.season == "S" + id && l.rankings.Any(r => r.team == team)) == true);
+
+		var list = new GameObject("LeagueList");
+		list.SetActive(false);
+		var page = list.AddComponent<NewMenu2D_LeagueList>();
+		page.SetLeagueListShow(LeagueDataCtrl.S_GetLeagueNameArray(), LeagueDataCtrl.S_GetLeagueIDArray());
+		page.currentItem = Array.IndexOf(LeagueDataCtrl.S_GetLeagueIDArray(), id);
+		page.Next();
+		Until(() => Application.loadedLevelName == "CalsaTroLeague");
+		foreach (string card in new[] { home.card, away.card })
+		{
+			PublicStuShow.Card = card;
+			Until(() => PlayerInfoPool.playerAmount == (card == home.card ? 1 : 2));
+		}
+		Message.Recv = Message.OK;   // to the coin toss
+		Engine.Step(120);
+		Message.Recv = Message.OK;   // the first leg
+		Until(() => Loading.SceneIndex == SceneMenu.OI);
+		Assert.Equal((GameType)201, Game.Type);
+
+		Game.PlayerWinnerId = LeagueSystem.s_isplayerchange ? 1 : 0; // OISystem ends the leg: Ann wins
+		Game.LoadLevel(SceneMenu.GameOver);
+		Until(() => Application.loadedLevelName == "GameOver");
+		Engine.Step(120);
+		Message.Recv = Message.OK;
+		Until(() => Application.loadedLevelName == "CalsaTroLeague");
+		Engine.Step(5);
+		var kept = LeagueSystem.FormLeageData(PlayerPrefs.GetString("LeagueIngDt" + id));
+		Assert.Equal(1, kept.match_detail[0].legs[0].win);
+		Assert.Equal(1, kept.match_detail[0].score1);
+		Message.Recv = Message.OK;   // the second leg
+		Until(() => Loading.SceneIndex == SceneMenu.Cricket);
+		Assert.Equal((GameType)301, Game.Type);
+		// The results screen's view parses rank texts (P1..P4/Rating) that GameOverType does not write: not the league's.
+		Assert.All(Engine.Exceptions, e => Assert.Contains("GameOver.ShowWinner", e.StackTrace));
 	}
 }

@@ -8,7 +8,7 @@ public class ServicesTests
 {
     static void NewDir(string name, bool initScene = true)
     {
-        UnityStandIn.Engine.Reset(Path.Combine(Path.GetTempPath(), name + "_" + Path.GetRandomFileName()));
+        UnityStandIn.Engine.Reset(TestData.NewFolder());
         UnityStandIn.Engine.SetScenes(SceneMenu.sceneName);
         GameSettingDatas.GetInstance().LoadData();
         if (initScene)

@@ -7,7 +7,8 @@ static class TestData
     /// The data folder, emptied for each test. It is one folder for the whole run, because the
     /// game's singletons keep the path that they first read from Application.persistentDataPath.
     /// The key handlers and codes that an earlier test's objects left on Message are cleared too,
-    /// as their scene is gone, and so is a lock screen's hold on the keyboard.
+    /// as their scene is gone, and so are a lock screen's hold on the keyboard, the business mode
+    /// and a pending rematch.
     /// </summary>
     public static string NewFolder()
     {
@@ -19,6 +20,8 @@ static class TestData
         Message.ClearRecv();
         PlayerInfoPool.ClearAll();
         LockGame.LOCKKEYBOARD = false;
+        Game.isBusiness = GlobalData.IsBusiness = false;
+        RematchPlugin.GetInstance().SetIsRematch(false);
         return path;
     }
 }

@@ -22,7 +22,7 @@ public static class GamePK
 		CynoNixPKPlayerSelect = 20, VDartz = 20, NOTHING = 20, None = 20, BNSHOW = 20, MedleySuperVGame = 20,
 		CalsatroMatch = 20, CalsaTroMultiplayerModePlayer = 20,
 		CynoNixPK = 21, CalsaTroPKFirstRound = 22, CalsaTroPK = 23, GameOverExitToCalsaTroMain = 23,
-		CalsaTroPKScoreView = 24, CalsaTroPKLast = 25, CalsaTroPKFinalRound = 26, GAMEOVER_SELECT_GAME = 26,
+		CalsaTroPKScoreView = CynoNixPK, CalsaTroPKLast = 25, CalsaTroPKFinalRound = 26, GAMEOVER_SELECT_GAME = 26,
 		CalsaTroPKGameOver = 27,
 	}
 	public static CalsaTroPKenum CalsaTroCode = CalsaTroPKenum.NULL;

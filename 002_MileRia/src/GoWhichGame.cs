@@ -291,7 +291,7 @@ public class GoWhichGame : MonoBehaviour
 	static void SetCustomFx(int p_playernum, int p_playerInfoOrder)
 	{
 		var json = I2.Loc.SimpleJSON.JSON.Parse(PlayerInfoPool.customEffectJson[p_playerInfoOrder]);
-		print("<size=20>"+json.ToString()+"</size>");
+		print("<size=20>"+json+"</size>");
 		print("<size=20>p_playerInfoOrder ="+p_playerInfoOrder+"</size>");
 		if(json != null)
 		{

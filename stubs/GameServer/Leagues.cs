@@ -69,9 +69,17 @@ public static partial class Server
 		return Json(new JsonObject { ["list"] = list });
 	}
 
-	// supervMachineSchedule.php?mac=: the SuperV matches kept for that machine.
-	static Reply SuperV(Req q) =>
-		Json(new JsonArray(Items("superv").Where(x => S(x["mac"]) == q["mac"]).Select(x => x.DeepClone()).ToArray()));
+	// supervMachineSchedule.php?mac=: the machine's SuperV match, the last kept one whose mac names it ({} when none):
+	// with the detail of its last kept result (the legs played so far), and {} once a final result is kept.
+	static Reply SuperV(Req q)
+	{
+		var m = Items("superv").LastOrDefault(x => q["mac"] != "" && S(x["mac"]).Contains(q["mac"]));
+		var r = m == null ? null : Items("superv_results").LastOrDefault(x => S(x["mac"]) == q["mac"] && S(x["result"]?["title"]) == S(m["title"]))?["result"];
+		if (m == null || (r != null && S(r["win"]) != "0")) return Json(new JsonObject());
+		var a = (JsonObject)m.DeepClone();
+		if (r != null) a["detail"] = S(r["detail"]);
+		return Json(a);
+	}
 
 	// supervMachineSchedule.php POST (mac, jsonData): keeps a SuperV match result; {info: "success"}.
 	static Reply SuperVResult(Req q)

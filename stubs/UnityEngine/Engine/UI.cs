@@ -118,6 +118,7 @@ namespace UnityEngine.UI
         public void Hide() { }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour { }
     public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize { get; set; } = new Vector2(100, 100); }
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }

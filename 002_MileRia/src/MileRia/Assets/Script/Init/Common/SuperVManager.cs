@@ -95,6 +95,24 @@ namespace MileRia.Assets.Script.Init.Common
 
         private void Update()
         {
+            // The schedule refresh that SetRefreshTime times: every m_refreshtimeout seconds.
+            m_refreshcounter += Time.deltaTime;
+            if (m_refreshcounter < m_refreshtimeout) return;
+            m_refreshcounter = 0;
+            StartCoroutine(RefreshMatch());
+        }
+
+        private IEnumerator RefreshMatch()
+        {
+            string text = null;
+            for (int i = 0; i < 20 && text == null; i++)
+            {
+                text = API.GetSupervMatch(Game.GetMachine());
+                yield return new WaitForSeconds(0.5f);
+            }
+            if (text == null) yield break;
+            supervJsonString = text;
+            ReadMatchFile();
         }
 
         /// <summary>
