@@ -122,6 +122,7 @@ public static class Program
         init.AddComponent<BusinessLockSystem>();
         init.AddComponent<AddOfflineTimeCounter>();
         init.AddComponent<keyboard>();
+        init.AddComponent<AllYouCanPlayManger>();
         init.AddComponent<LeagueDataCtrl>();
         init.AddComponent<MileRia.Assets.Script.Init.Common.SuperVManager>();
         init.AddComponent<initSystem>();

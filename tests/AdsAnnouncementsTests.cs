@@ -154,7 +154,7 @@ public class AdsAnnouncementsTests
 			Node(canvas.transform.Find("Countdown").gameObject, "Text", typeof(Text));
 		});
 		LogIn(account, "secret1");
-		Func<NewMenu2D_AnnouncementItem> mine = () => list.GetComponentsInChildren<NewMenu2D_AnnouncementItem>(true)
+		Func<NewMenu2D_AnnouncementItem> mine = () => list.GetComponentsInChildren<NewMenu2D_AnnouncementItem>()
 			.FirstOrDefault(i => i.transform.Find("Title").GetComponent<Text>().text == title);
 		Wait(12, () => mine() != null);
 		Text itemTitle = mine().transform.Find("Title").GetComponent<Text>();
@@ -164,15 +164,9 @@ public class AdsAnnouncementsTests
 		Wait(2);
 		Assert.Equal(title, description.transform.Find("titleText").GetComponent<Text>().text);
 		Assert.Equal("Open until ten.", description.transform.Find("contentText").GetComponent<Text>().text);
-		// The server's list for the member now gives it as read (the report may still be on its way:
-		// the opened item's list is closed, which stops its coroutine but not its request).
-		string read = null;
-		for (int i = 0; i < 50 && read != "1"; i++, System.Threading.Thread.Sleep(100))
-		{
-			var answer = JsonNode.Parse(http.GetStringAsync(ServerIpControl.Announcement_IP + "?lang=en-us&token=" + PlayerInfoPool.tokens[0].HexToASCII()).Result);
-			read = (string)answer["data"].AsArray().First(n => (string)n["title"] == title)["is_read"];
-		}
-		Assert.Equal("1", read);
+		// The server's list for the member now gives it as read.
+		var answer = JsonNode.Parse(http.GetStringAsync(ServerIpControl.Announcement_IP + "?lang=en-us&token=" + PlayerInfoPool.tokens[0].HexToASCII()).Result);
+		Assert.Equal("1", (string)answer["data"].AsArray().First(n => (string)n["title"] == title)["is_read"]);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -62,11 +62,14 @@ public class MenuTests
 			string data = Boot();
 			string language = I2.Loc.LocalizationManager.CurrentLanguage;
 			int sound = settings.SoundSwitch;
+			List<string> board = Board();
 			Press("BtnSetting");
 			Keys(Down, Next, Down, Next, Down, Next, Back, Next, Down, Next, Back, Next);
 			Assert.NotEqual(language, language = I2.Loc.LocalizationManager.CurrentLanguage);
 			Assert.NotEqual(sound, sound = settings.SoundSwitch);
 			Assert.Equal((25, 0), (settings.RedScore, settings.LightSwitch));
+			Engine.Step(3);
+			Assert.Contains("37,67,0,0", board); // the LED board switched off
 			RoundRow(1).value = 2; // Low Cricket: 10 rounds
 			System.Threading.Thread.Sleep(5100); // GameRound takes its file path five seconds after it starts
 			Engine.Step(1);
@@ -111,8 +114,7 @@ public class MenuTests
 	public void AGamesLedCommandsReachTheBoard()
 	{
 		Boot();
-		var board = new List<string>();
-		Engine.AndroidCall = (method, args) => { if (method == "BLE_SendCMD") board.Add(string.Join(",", args)); };
+		List<string> board = Board();
 		ledctrl.setPlayer(2);
 		ledctrl.darthit(20, 3);
 		ledctrl.darthit(25, 2);
@@ -177,6 +179,7 @@ public class MenuTests
 			Coins(3);
 			Keys(OK, OK);
 			Assert.Equal("GameManager_resource", Engine.LoadedScenes.Last());
+			// the game's start charges its price as OISystem and cricketSystem do
 			Assert.Equal(0, CoinController.GamePayMoney((int)Game.Type, Game.MaxPlayer));
 			Assert.Equal(0, Money.Get());
 			Assert.Equal(4, CoinController.GamePayMoney((int)Game.Type, Game.MaxPlayer));
@@ -302,7 +305,6 @@ public class MenuTests
 		Engine.Build(() =>
 		{
 			Program.BuildInitScene();
-			GameObject.Find("/initObject").AddComponent<AllYouCanPlayManger>();
 			Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect"));
 			Engine.AddPrefab("MenuBackground/Classic", new GameObject("Classic", UI));
 			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/SelectPlayer", Put<PlayerLogin_SelectPlayerItem>(null, "SelectPlayer").gameObject);
@@ -338,6 +340,14 @@ public class MenuTests
 		}
 	}
 
+	// The board's side of the Bluetooth bridge: the LED commands it is sent.
+	static List<string> Board()
+	{
+		var board = new List<string>();
+		Engine.AndroidCall = (method, args) => { if (method == "BLE_SendCMD") board.Add(string.Join(",", args)); };
+		return board;
+	}
+
 	static void Coins(int n)
 	{
 		for (int i = 0; i < n; i++) { Engine.PressKey(KeyCode.C); Engine.Step(2); }
@@ -363,8 +373,8 @@ public class MenuTests
 			"LeagueRankings/PageSwitching/Up/0", "LeagueRankings/PageSwitching/Down/0");
 		PutAll<NewMenu2D_Setting_MainItem>(root, "m_settingobj/MainItem/[0-4]", typeof(Toggle));
 		Paths(root, "m_settingobj/SecondItem");
-		Put<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Normal/SecondItem/[0-7]");
-		Put<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Advanced/SecondItem/[0-11]");
+		PutAll<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Normal/SecondItem/[0-7]");
+		PutAll<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Advanced/SecondItem/[0-11]");
 		Paths(root, "SettingItem/Round/GameClass/[0-3]").ForEach(t => t.gameObject.AddComponent<Toggle>());
 		foreach (var row in PutAll<NewMenu2D_Setting_Round_SecondItem>(root, "SettingItem/Round/ItemGrounp/[0-6]"))
 			row.transform.Find("dropdown").GetComponent<Dropdown>().options = new[] { "-", "8", "10", "15", "20" }.Select(o => new Dropdown.OptionData(o)).ToList();

@@ -7,8 +7,9 @@ static class TestData
     /// The data folder, emptied for each test. It is one folder for the whole run, because the
     /// game's singletons keep the path that they first read from Application.persistentDataPath.
     /// The key handlers and codes that an earlier test's objects left on Message are cleared too,
-    /// as their scene is gone, and so are a lock screen's hold on the keyboard, the business mode
-    /// and a pending rematch.
+    /// as their scene is gone, and so are an ad or panel still open, a lock's hold on the keys, the
+    /// business mode and a pending rematch; the menu opens on the announcements again, as at a
+    /// start.
     /// </summary>
     public static string NewFolder()
     {
@@ -19,9 +20,10 @@ static class TestData
             if (typeof(System.Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
         Message.ClearRecv();
         PlayerInfoPool.ClearAll();
-        LockGame.LOCKKEYBOARD = false;
+        AdvertisingSystem.isPlayAdvertising = LastScoreUI.isOpenLastScoreUI = LockGame.LOCKKEYBOARD = Game.isLocked = false;
         Game.isBusiness = GlobalData.IsBusiness = false;
         RematchPlugin.GetInstance().SetIsRematch(false);
+        PopupSystem.StartOpenAnnouncement = true;
         return path;
     }
 }
