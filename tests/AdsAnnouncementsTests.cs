@@ -186,7 +186,10 @@ public class AdsAnnouncementsTests
 		StartToMenu(init => init.AddComponent<MileRia.Assets.Script.Init.Network.EfxDownloader>(), () => { });
 		LogIn(account, "secret1");
 		string bak = Path.Combine(Application.persistentDataPath, "GameData", "fx", "bak");
-		Wait(60, () => File.Exists(Path.Combine(bak, tag + "bg01.jpg")) && File.Exists(Path.Combine(bak, tag + "bgcr.jpg")));
+		// The downloader fetches every background the server lists, about one a second: a server kept
+		// across runs lists those of earlier runs too.
+		int listed = JsonNode.Parse(http.GetStringAsync("http://" + Environment.GetEnvironmentVariable("DARTS_SERVER") + "/_admin/data").Result)["mall"].AsArray().Count;
+		Wait(60 + 2 * listed, () => File.Exists(Path.Combine(bak, tag + "bg01.jpg")) && File.Exists(Path.Combine(bak, tag + "bgcr.jpg")));
 		Assert.True(File.Exists(Path.Combine(bak, tag + "bg01.jpg")));
 
 		// The game's seat for the member, as GoWhichGame makes it, in an 01 game of one player.

@@ -388,6 +388,12 @@ public class OnlineTests
 			}
 		});
 		Engine.Build(() => Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect"))); // the card login's effect
+		// The machine's leagues that earlier runs left on the server move to another machine (as a kept result may
+		// name it): the list is fetched one league at a time, so they would hold up this one.
+		foreach (JsonNode l in JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/_admin/data").Result)["leagues"]?.AsArray() ?? new JsonArray())
+			if (l["mac"]?.ToString() == Game.GetMachine() && l["name"]?.ToString() == "Cup")
+				Http.PostAsync("http://" + Server + "/MemberAPI/leagueMatch.php", new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
+					{ ["mac"] = Game.GetMachine(), ["id"] = l["id"].ToString(), ["data"] = "{\"mac\":\"played\"}" })).Result.EnsureSuccessStatusCode();
 		var (home, away) = (NewMember("Ann"), NewMember("Bob"));
 		foreach (var m in new[] { home, away }) Admin("credit", ("member_id", m.id), ("pay.gft", "20")); // the legs are paid from this
 		string id = "L" + Guid.NewGuid().ToString("N").Substring(0, 8), team = "Home " + id;
