@@ -35,10 +35,6 @@ public class GameModesTests
 			popup.transform.Find(button).gameObject.AddComponent<Button>();
 		popup.AddComponent<PopupSystem>();
 		GameSettingDatas.GetInstance().LoadData();
-		// No key handler of another scene is left to take the darts.
-		foreach (FieldInfo f in typeof(Message).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-		Message.ClearRecv();
 		Game.Type = type;
 		Game.MaxRound = rounds;
 		Game.MaxPlayer = seats.Length;

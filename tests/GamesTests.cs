@@ -13,7 +13,7 @@ using Engine = UnityStandIn.Engine;
 // boots the Init scene, builds each scene's objects when the code loads it (what the scripts find),
 // and throws darts through Message.Recv with the codes keyboard gives: n single, 20+n treble,
 // 40+n outer single, 60+n double, 81 bull, 82 double bull, 0 miss; 83 up, 84 down, 87 OK.
-public class GamesTests : IDisposable
+public class GamesTests
 {
     const int Up = 83, Down = 84, OK = 87;
     static readonly Type[] UI = { typeof(Image), typeof(RawImage), typeof(Text), typeof(TextMesh), typeof(MeshRenderer), typeof(SpriteRenderer), typeof(Button) };
@@ -226,7 +226,6 @@ public class GamesTests : IDisposable
         Engine.Reset(TestData.NewFolder());
         Engine.SetScenes(SceneMenu.sceneName);
         Engine.SceneLoaded = BuildScene;
-        Dispose();
         Engine.Build(Program.BuildInitScene);
         Engine.Step(10);                        // initSystem boots and loads the menu
         Game.Type = type;
@@ -239,13 +238,6 @@ public class GamesTests : IDisposable
             Game.Player[i] = new PlayerObject(Game.MaxRound, PlayerType.Player, names[i]);
             Game.Player[i].photoMaterial.mainTexture = new Texture2D(4, 4);
         }
-    }
-
-    // The key handlers that the scenes left subscribed (GameOverSystem, CalsaTroPKSystem) go with them.
-    public void Dispose()
-    {
-        foreach (FieldInfo f in typeof(Message).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            f.SetValue(null, null);
     }
 
     static void Load(int scene)

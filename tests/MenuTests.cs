@@ -56,10 +56,10 @@ public class MenuTests
 	[Fact]
 	public void ChangedSettingsAreKeptAndReadBackAtTheNextStart()
 	{
+		string data = Boot(); // first: the settings keep the data folder that they first read
 		GameSettingDatas settings = GameSettingDatas.GetInstance();
 		try
 		{
-			string data = Boot();
 			string language = I2.Loc.LocalizationManager.CurrentLanguage;
 			int sound = settings.SoundSwitch;
 			List<string> board = Board();

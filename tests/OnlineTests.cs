@@ -47,10 +47,7 @@ public class OnlineTests
 			if (name == "Loading") new GameObject("Loading").AddComponent<Loading>();
 			scene?.Invoke(name);
 		};
-		PlayerInfoPool.ClearAll();
 		Game.IsTeam = Game.IsLeague = Game.Online_Robot = false;
-		foreach (FieldInfo f in typeof(Message).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-			f.SetValue(null, null); // key handlers that scenes of an earlier test left
 		Engine.Build(Program.BuildInitScene);
 		Until(() => Application.loadedLevelName == "NewMenu2D");
 	}

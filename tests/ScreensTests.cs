@@ -10,14 +10,11 @@ using Engine = UnityStandIn.Engine;
 // league coin toss, a card-login seat, a number display and the in-game setting panel.
 public class ScreensTests
 {
-	// Unity's part: what the Init scene holds, and no key handlers left from another scene.
+	// Unity's part: what the Init scene holds.
 	static void NewScene()
 	{
 		Engine.Reset(TestData.NewFolder());
 		new GameObject("initObject", typeof(AudioSource), typeof(IdleSystem));
-		foreach (FieldInfo f in typeof(Message).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-		Message.ClearRecv();
 	}
 
 	[Fact]

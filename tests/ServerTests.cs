@@ -180,8 +180,11 @@ public class ServerTests
 		int game = (int)GameType.COUNTUP;
 		Seat(a, b);
 		DataPush push = run.gameObject.AddComponent<DataPush>();
-		push.setPlayerDate(0, 2, game, a, "", 21.5, 640, new[] { new[] { 20, 60, 60 } }, new int[16]);
-		push.setPlayerDate(1, 2, game, b, "", 30.25, 780, new[] { new[] { 50, 60, 60 } }, new int[16]);
+		// A server kept across runs ranks the records of earlier runs too: these two rate above them.
+		double top = Admin("data")["records"].AsArray().Where(r => r["game_type"].ToString() == game.ToString())
+			.Select(r => double.Parse(r["rating"].ToString(), System.Globalization.CultureInfo.InvariantCulture)).DefaultIfEmpty(0).Max();
+		push.setPlayerDate(0, 2, game, a, "", top + 21.5, 640, new[] { new[] { 20, 60, 60 } }, new int[16]);
+		push.setPlayerDate(1, 2, game, b, "", top + 30.25, 780, new[] { new[] { 50, 60, 60 } }, new int[16]);
 		push.pushDate("", 0, 0, 2);
 		Until(() => Admin("data")["records"].AsArray().Count(r => r["member_id"].ToString() == b) == 1);
 
@@ -197,7 +200,7 @@ public class ServerTests
 			if (Rankings.RankingsList[slot, i].nickname == PlayerInfoName(b)) rankB = i;
 		}
 		Assert.True(rankB >= 0 && rankB < rankA);
-		Assert.Equal("30.25", Rankings.RankingsList[slot, rankB].score);
+		Assert.Equal((top + 30.25).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), Rankings.RankingsList[slot, rankB].score);
 	}
 
 	static string PlayerInfoName(string memberId) => Admin("data")["members"].AsArray().First(m => m["member_id"].ToString() == memberId)["nickname"].ToString();
