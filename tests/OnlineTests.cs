@@ -335,7 +335,8 @@ public class OnlineTests
 
 		Admin("credit", ("member_id", id), ("vpoint", "7"));
 		description.OnBuy();
-		Until(() => Field<UnityEngine.UI.Text>(mall, "VcoinText").text == "2");
+		// the purchase is done when the list is read again and its hint shows (the V points may come first)
+		Until(() => Field<UnityEngine.UI.Text>(mall, "VcoinText").text == "2" && PopupSystem.HINTMESSAGE.text == I2.Loc.ScriptLocalization.Get("Mall_PurchaseSuccess"));
 
 		mall.OnSelectFirstClass("PlayerSetting"); // the member's own backgrounds
 		Tile(mall, key, "PlayerSetting").OnShowDescription();

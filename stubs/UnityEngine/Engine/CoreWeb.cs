@@ -24,7 +24,8 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            task = Task.Run(() => Fetch(postData, headers));
+            // a thread of its own: Fetch blocks, and hundreds at once (a long ads list) would starve the pool into timeouts
+            task = Task.Factory.StartNew(() => Fetch(postData, headers), TaskCreationOptions.LongRunning);
         }
 
         void Fetch(byte[] postData, Dictionary<string, string> reqHeaders)
