@@ -141,6 +141,58 @@ public class GameModesTests
 		Assert.Equal(1, Game.PlayerWinnerId);
 	}
 
+	// In business mode the price is taken once, on the first dart of the second round.
+	[Fact]
+	public void CountUpInBusinessModeTakesItsPriceOnce()
+	{
+		try
+		{
+			NewGame(GameType.GAME_101, 2, PlayerType.Player, PlayerType.Player);
+			GameParams.GetInstance().IsBusiness = true;
+			PriceForm.upDataPriceForm("[{\"game\":\"101\",\"cost\":{\"pay.gft\":\"3\",\"pay.vch\":\"3\",\"pay.coi\":\"2\"}}]");
+			Money.Insert(10 - Money.Get());
+			Mode<countUpSystem, ViewerCountUp>("roundScores/[0-4]");
+			Start();
+			Turn(20);
+			Turn(20);
+			Assert.Equal(10, Money.Get());
+			Turn(20, 20, 20);
+			Turn(20);
+			Engine.Step(150);
+			AssertResultScene();
+			Assert.Equal(6, Money.Get());   // two seats at 2
+		}
+		finally { GameParams.GetInstance().IsBusiness = false; }
+	}
+
+	// A short credit stops the darts on the insert-coin prompt until the coins are in.
+	[Fact]
+	public void CountUpInBusinessModeWaitsForAShortCredit()
+	{
+		try
+		{
+			NewGame(GameType.GAME_101, 2, PlayerType.Player);
+			GameParams.GetInstance().IsBusiness = true;
+			PriceForm.upDataPriceForm("[{\"game\":\"101\",\"cost\":{\"pay.gft\":\"3\",\"pay.vch\":\"3\",\"pay.coi\":\"2\"}}]");
+			Money.Insert(1 - Money.Get());
+			Mode<countUpSystem, ViewerCountUp>("roundScores/[0-4]");
+			Start();
+			Turn(20);
+			Engine.Step(100);
+			foreach (int code in new[] { 20, 20 }) { Message.Recv = code; Engine.Step(60); }
+			Assert.True(PopupSystem.IsHintMessageShowing());
+			Assert.Equal(40, Game.Player[0].getTotalScore(0, 1));    // the dart after the prompt is not taken
+			Money.Insert(1);
+			Engine.Step(10);
+			Assert.Equal(0, Money.Get());
+			Assert.False(PopupSystem.IsHintMessageShowing());
+			Turn(20);
+			Assert.Equal(60, Game.Player[0].getTotalScore(0, 1));
+			Assert.Empty(Engine.Exceptions);
+		}
+		finally { GameParams.GetInstance().IsBusiness = false; }
+	}
+
 	// ---- 2. Archery and the Double, Triple and Bull practice ----
 
 	[Fact]
@@ -333,6 +385,23 @@ public class GameModesTests
 		Engine.Step(60);
 		Assert.Equal("1", Txt("scoreBox/1/1"));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Archery records no miss: a take-back after one takes back the miss alone.
+	[Fact]
+	public void ArcheryTakeBackAfterAMissKeepsTheDartBefore()
+	{
+		NewGame(GameType.GAME_602, 1, PlayerType.Player);
+		Mode<gameArchery, ViewerArchery>("roundScores/[0-4]/[0-2]");
+		Start();
+		Engine.Step(100);
+		foreach (int code in new[] { 81, 0 }) { Message.Recv = code; Engine.Step(60); }
+		mode.returnDartButton.onClick.Invoke();
+		Assert.Equal(50, Game.Player[0].getTotalScore(0, 0));
+		Turn(82, 82);           // the two darts left
+		Engine.Step(150);
+		AssertResultScene();
+		Assert.Equal("250", Game.Player[0].gameOverString[0]);
 	}
 
 	// ---- 5. The robot seat ----

@@ -46,6 +46,10 @@ public abstract class gameSystem : MonoBehaviour
 	private Coroutine roundEndCoroutine;
 	private IEnumerator roundEndEffect;
 	private Stack<Dictionary<string, object>> prevScores = new Stack<Dictionary<string, object>>();
+	private bool Money;
+	private bool lessMoneyFlag;
+	private bool isAllYouCanPlay;
+	private System.DateTime lessMoneyStart;
 
 	private Robot robot;
 	private int[] robotAimTarget;
@@ -56,6 +60,7 @@ public abstract class gameSystem : MonoBehaviour
 	{
 		Players = Game.Player;
 		viewerScript = GetComponent<ViewerBase>();
+		isAllYouCanPlay = AllYouCanPlayManger.AllYouCanPlay_Mod;
 
 		if (returnDartButton != null) returnDartButton.onClick.AddListener(returnDart);
 		if (gameLeftButton != null) gameLeftButton.onClick.AddListener(LeftKey);
@@ -108,9 +113,9 @@ public abstract class gameSystem : MonoBehaviour
 
 		frameUpdate();
 
-		// Nothing is taken while the UI is locked (a mode's animation) or during the start delay of
-		// a turn.
-		if (!isEnableUI || Time.time - m_startdelaystarttime < GameParams.START_DELAY)
+		// Nothing is taken while the UI is locked (a mode's animation), while the price is short or
+		// during the start delay of a turn.
+		if (!isEnableUI || lessMoneyFlag || Time.time - m_startdelaystarttime < GameParams.START_DELAY)
 		{
 			Message.ClearRecv();
 			return;
@@ -146,6 +151,7 @@ public abstract class gameSystem : MonoBehaviour
 		if (data != -1 && scoreSet[1] != -1 && !gameOverFlag && currentDart < 3)
 		{
 			processData(data, scoreSet);
+			pay_money();
 			if (!UsingNewFlow())
 			{
 				currentDart++;
@@ -254,6 +260,7 @@ public abstract class gameSystem : MonoBehaviour
 		{
 			return;
 		}
+		pay_money();
 		if (gameOverFlag)
 		{
 			// OK skips the wait before the result scene.
@@ -416,9 +423,10 @@ public abstract class gameSystem : MonoBehaviour
 				currentRound--;
 			}
 		}
-		// Skips back over darts that a turn ended before throwing, down to dart 0.
+		// Skips back over darts that a pass left empty, down to dart 0. Only the dictionary-based
+		// flow leaves a passed dart empty; in the other a -1 is a thrown dart the mode did not record.
 		int[][] toData = Players[currentPlayer].getData(currentRound);
-		while (toData[currentDart][0] == -1 && currentDart > 0)
+		while (UsingNewFlow() && toData[currentDart][0] == -1 && currentDart > 0)
 		{
 			currentDart--;
 		}
@@ -436,6 +444,7 @@ public abstract class gameSystem : MonoBehaviour
 
 	protected IEnumerator gameOverStarter()
 	{
+		pay_money(true);
 		// A take-back in this second cancels the game over, as in OISystem.GameOver_wait.
 		yield return new WaitForSeconds(1f);
 		yield return StartCoroutine(GameOverWinnerEffect());
@@ -450,6 +459,84 @@ public abstract class gameSystem : MonoBehaviour
 		DataPush.isSendPushData = true;
 		pushLoginPlayerDate();
 		gameOver();
+	}
+
+	/// <summary>
+	/// Takes the game's price once a game as OISystem.pay_money does: in business mode only, not in
+	/// all-you-can-play, on a dart or OK from the second round on, or at the game over if not yet
+	/// taken. A shortfall pauses scoring while rePaid retries, until Money_WAIT ends the game.
+	/// </summary>
+	void pay_money(bool p_isGameOver = false)
+	{
+		if (!GameParams.GetInstance().IsBusiness || isAllYouCanPlay || Money || (!p_isGameOver && currentRound == 0))
+		{
+			return;
+		}
+		Money = true;
+		int code = CoinController.GamePayMoney(GetNowGameType(), Game.MaxPlayer);
+		if (code != 0)
+		{
+			lessMoneyFlag = true;
+			lessMoneyStart = System.DateTime.Now;
+			ShowLessMoney(code);
+			Message.Left += BackToMainScene;
+			Message.Right += lessMoneyClick;
+			Message.Right += PopupSystem.BtnClickedForKeyBoard;
+			StartCoroutine(rePaid());
+		}
+	}
+
+	void ShowLessMoney(int lessMoney)
+	{
+		PopupSystem.DisplayYesNoMessage(ScriptLocalization.Get("Coin_txtInsertCoin1", false) + lessMoney + ScriptLocalization.Get("Coin_txtInsertCoin2", false) + GameParams.Money_WAIT + ScriptLocalization.Get("Coin_txtInsertCoin3"),
+			BackToMainScene, lessMoneyClick, ScriptLocalization.Get("PlayerInfo_BtnBackMenu"), ScriptLocalization.Get("OnlineMenu_TxtConfirm"));
+	}
+
+	IEnumerator rePaid()
+	{
+		yield return new WaitForSeconds(0.2f);
+		int lessMoney = CoinController.GamePayMoney(GetNowGameType(), Game.MaxPlayer);
+		if (lessMoney == 0)
+		{
+			lessMoneyFlag = false;
+			Message.Right -= lessMoneyClick;
+			Message.Right -= PopupSystem.BtnClickedForKeyBoard;
+			PopupSystem.ClearPopup();
+		}
+		else if ((System.DateTime.Now - lessMoneyStart).TotalSeconds < GameParams.Money_WAIT)
+		{
+			PopupSystem.YESNOMESSAGETEXT.text = ScriptLocalization.Get("Coin_txtInsertCoin1", false) + lessMoney + ScriptLocalization.Get("Coin_txtInsertCoin2", false) + (int)(GameParams.Money_WAIT - (System.DateTime.Now - lessMoneyStart).TotalSeconds) + ScriptLocalization.Get("Coin_txtInsertCoin3", false);
+			StartCoroutine(rePaid());
+		}
+		else
+		{
+			BackToMainScene();
+		}
+	}
+
+	void BackToMainScene()
+	{
+		Message.ClearRecv();
+		Message.Left -= BackToMainScene;
+		Message.Right -= lessMoneyClick;
+		Message.Right -= PopupSystem.BtnClickedForKeyBoard;
+		if (Online.IsOnlineGame)
+		{
+			Online.GameOver();
+		}
+		PopupSystem.ClearPopup();
+		Game.LoadLevel(SceneMenu.Menu);
+	}
+
+	void lessMoneyClick()
+	{
+		StartCoroutine(lessMoneyClickCoroutine());
+	}
+
+	IEnumerator lessMoneyClickCoroutine()
+	{
+		yield return new WaitForSeconds(0.2f);
+		ShowLessMoney(CoinController.GamePayMoney(GetNowGameType(), Game.MaxPlayer));
 	}
 
 	/// <summary>
