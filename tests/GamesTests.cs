@@ -73,6 +73,13 @@ public class GamesTests
         Assert.Equal(0, Game.PlayerWinnerId % 2);
         NoErrors();
 
+        // A team medley's 01 leg keeps the seats that the match gave.
+        Boot(GameType.Medley_301, 301, "A", "B", "C", "D");
+        Game.IsTeam = true;
+        Load(SceneMenu.OI);
+        Assert.Equal(new[] { "A", "B", "C", "D" }, Game.Player.Select(p => p.name).ToArray());
+        NoErrors();
+
         // Freeze: the sides are A+B and C+D; a player whose partner has more left than the other
         // side together is frozen, and a frozen checkout busts.
         Boot(GameType.FREEZE301, 301, "A", "B", "C", "D");

@@ -96,9 +96,13 @@ public static class EffectObject
         return code == 101 || code == 102 || NamedModeHas("countup");
     }
 
+    /// <summary>
+    /// The legs of a medley match (702-708) and the named medley modes.
+    /// </summary>
     public static bool IsMedley()
     {
-        return NamedModeHas("medley");
+        int code = (int)Game.Type;
+        return (code >= 702 && code <= 708) || NamedModeHas("medley");
     }
 
     /// <summary>

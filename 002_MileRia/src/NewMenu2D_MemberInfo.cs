@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using NewMenu2DUtility;
 
 public class NewMenu2D_MemberInfo : MonoBehaviour {
 	public GameObject m_account;

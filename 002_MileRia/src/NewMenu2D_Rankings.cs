@@ -1,6 +1,7 @@
 using UnityEngine;
 using I2.Loc;
 using UnityEngine.UI;
+using NewMenu2DUtility;
 
 public class NewMenu2D_Rankings : NewMenu2D_Base {
 	//前一個state

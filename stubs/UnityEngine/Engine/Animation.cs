@@ -24,7 +24,6 @@ namespace UnityEngine
     public sealed class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> states = new List<AnimationState>();
-        public void AddClip(AnimationClip clip, string newName) { states.RemoveAll(s => s.name == newName); states.Add(new AnimationState(newName, clip)); }
         public AnimationState this[string name] => states.Find(s => s.name == name);
         // Plays the named state and stops the others; an unknown name plays nothing.
         public bool Play(string animation)

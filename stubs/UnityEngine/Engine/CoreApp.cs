@@ -19,15 +19,10 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = Path.Combine(Path.GetTempPath(), "unity-standin");
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Path.GetTempPath();
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => true;
         public static string version => "1.0";
-        public static string unityVersion => "5.6.0f3";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -49,7 +44,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; }
         public static int height { get; private set; }
-        public static float dpi => 160f;
         public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; }
@@ -66,7 +60,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get; } = Environment.GetEnvironmentVariable("DARTS_DEVICE_ID") ??
+        public static string deviceUniqueIdentifier { get; } =
             Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
         public static string deviceName => Environment.MachineName;
         public static string deviceModel => "StandIn Device";
@@ -122,7 +116,6 @@ namespace UnityEngine
         public string ip { get; }
         public bool isDone => true;
         public int time => -1;
-        public void DestroyPing() { }
     }
 
     public class UnityException : Exception
@@ -173,7 +166,6 @@ namespace UnityEngine
 
         public static ILogger unityLogger { get; } = new Logger(new Handler());
         public static ILogger logger => unityLogger;
-        public static bool isDebugBuild => true;
 
         public static void Log(object message) => unityLogger.LogFormat(LogType.Log, null, "{0}", message);
         public static void Log(object message, Object context) => Log(message);
@@ -184,8 +176,6 @@ namespace UnityEngine
         public static void LogException(Exception exception) => unityLogger.LogException(exception, null);
         public static void LogException(Exception exception, Object context) => LogException(exception);
         public static void LogFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Log, null, format, args);
-        public static void LogWarningFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Warning, null, format, args);
-        public static void LogErrorFormat(string format, params object[] args) => unityLogger.LogFormat(LogType.Error, null, format, args);
         public static void Break() { }
     }
 }

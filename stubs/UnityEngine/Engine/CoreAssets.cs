@@ -48,7 +48,6 @@ namespace UnityEngine
         }
         public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
     }
 
@@ -71,12 +70,10 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(store.f, key, value);
         public static void SetString(string key, string value) => Set(store.s, key, value);
         public static int GetInt(string key, int defaultValue = 0) => store.i.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => store.f.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => store.s.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) => store.i.ContainsKey(key) || store.f.ContainsKey(key) || store.s.ContainsKey(key);
         public static void DeleteKey(string key) => DeleteKey(key, true);
         static void DeleteKey(string key, bool save) { store.i.Remove(key); store.f.Remove(key); store.s.Remove(key); if (save) Save(); }
-        public static void DeleteAll() { store = new Store(); Save(); }
     }
 
     public static class JsonUtility
@@ -117,12 +114,6 @@ namespace UnityEngine
             if (string.IsNullOrWhiteSpace(json)) throw new ArgumentException("JSON parse error: The document is empty.");
             try { return JsonSerializer.Deserialize(json, type, opts); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
-        }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            var fresh = FromJson(json, objectToOverwrite.GetType());
-            foreach (var f in objectToOverwrite.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (json.Contains("\"" + f.Name + "\"")) f.SetValue(objectToOverwrite, f.GetValue(fresh));
         }
     }
 }

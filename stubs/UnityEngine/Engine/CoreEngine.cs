@@ -20,7 +20,6 @@ namespace UnityStandIn
         public static readonly List<string> LoadedScenes = new List<string>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static Action<string> SceneLoaded;
-        public static Vector3 MousePosition { get => Input.mouse; set => Input.mouse = value; }
         public static Action<string, object[]> AndroidCall; // the board's side of the Android bridge: each void call made on it
         public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
 
@@ -500,7 +499,6 @@ namespace UnityStandIn
             if (pendingMode == LoadSceneMode.Single)
                 foreach (var g in objects.Where(g => g.tr.p == null && !g.keep).ToArray()) if (!g.destroyed) DestroyTree(g, true);
             activeScene = pendingName; activeIndex = pendingIndex;
-            Time.levelStart = Time.time;
             LoadedScenes.Add(pendingName);
             var name = pendingName;
             Build(() => SceneLoaded?.Invoke(name));

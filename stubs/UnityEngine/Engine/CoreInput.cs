@@ -71,23 +71,13 @@ namespace UnityEngine
         public static bool GetKey(string name) => GetKey(Parse(name));
         public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
         public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
         public static float GetAxis(string axisName) =>
             axisName == "Horizontal" ? (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0) :
             axisName == "Vertical" ? (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0) : 0;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static string inputString => text;
         public static Vector3 mousePosition => mouse;
-        public static int touchCount => 0;
-        public static Vector3 acceleration => new Vector3(0, 0, 0);
-        public static bool multiTouchEnabled { get; set; }
 
         static KeyCode Parse(string name)
         {

@@ -25,7 +25,6 @@ namespace UnityEngine
             set { if (this is Component c) { if (c.go != null) c.go.nm = value; } else nm = value; }
         }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         internal Object CloneAsset() { var o = (Object)MemberwiseClone(); o.id = ++lastId; o.nm = nm + "(Clone)"; return o; }
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive;
@@ -75,7 +74,6 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.tr;
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string tag) => go.tag == tag;
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
@@ -114,7 +112,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, startQueued, isOn;
 
-        public bool useGUILayout { get; set; } = true;
         public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
@@ -126,7 +123,6 @@ namespace UnityEngine
             if (it == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             return Engine.StartRoutine(this, it, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(this, c => c.it == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopRoutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => Engine.StopRoutines(this, c => c.method == methodName);
@@ -163,8 +159,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
-        public bool CompareTag(string tag) => this.tag == tag;
         public bool activeSelf => self;
         public bool activeInHierarchy => !destroyed && self && (tr.p == null || tr.p.go.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
@@ -227,7 +221,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => Engine.Find(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }

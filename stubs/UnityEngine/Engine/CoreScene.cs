@@ -13,9 +13,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
         public int buildIndex { get; }
         public string path => name == null ? null : "Assets/Scenes/" + name + ".unity";
-        public bool isLoaded => name != null;
-        public bool IsValid() => name != null;
-        public GameObject[] GetRootGameObjects() => Engine.objects.Where(g => g.tr.p == null && !g.keep).ToArray();
         public static bool operator ==(Scene a, Scene b) => a.name == b.name && a.buildIndex == b.buildIndex;
         public static bool operator !=(Scene a, Scene b) => !(a == b);
     }
@@ -23,8 +20,6 @@ namespace UnityEngine.SceneManagement
     public class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => Engine.scenes.Length;
 
         public static Scene GetActiveScene() => new Scene(Engine.activeScene, Engine.activeIndex);
         public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName, -1, LoadSceneMode.Single);

@@ -7,22 +7,15 @@ namespace UnityEngine
     {
         internal const float Frame = 1f / 30f;
         static double t, unscaled, fixedT;
-        internal static float levelStart;
 
         public static float time => (float)t;
         public static float deltaTime => Frame * timeScale;
-        public static float unscaledDeltaTime => Frame;
-        public static float unscaledTime => (float)unscaled;
-        public static float smoothDeltaTime => deltaTime;
         public static float realtimeSinceStartup => (float)unscaled;
-        public static float timeSinceLevelLoad => time - levelStart;
-        public static float fixedTime => (float)fixedT;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
-        internal static void Reset() { t = unscaled = fixedT = 0; levelStart = 0; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { t = unscaled = fixedT = 0; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
         internal static int FixedSteps()
         {
             int n = 0;

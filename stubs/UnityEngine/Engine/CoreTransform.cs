@@ -76,9 +76,6 @@ namespace UnityEngine
             p.kids.Remove(this);
             p.kids.Insert(Math.Max(0, Math.Min(index, p.kids.Count)), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null); }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -132,16 +129,11 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-
         Vector2 ap, amin = new Vector2(0.5f, 0.5f), amax = new Vector2(0.5f, 0.5f), pv = new Vector2(0.5f, 0.5f), sd = new Vector2(100, 100);
         float z;
 
         public Vector2 anchoredPosition { get => ap; set => ap = value; }
         public Vector3 anchoredPosition3D { get => new Vector3(ap.x, ap.y, z); set { ap = new Vector2(value.x, value.y); z = value.z; } }
-        public Vector2 anchorMin { get => amin; set => amin = value; }
-        public Vector2 anchorMax { get => amax; set => amax = value; }
         public Vector2 pivot { get => pv; set => pv = value; }
         public Vector2 sizeDelta { get => sd; set => sd = value; }
         public Vector2 offsetMin
@@ -156,19 +148,6 @@ namespace UnityEngine
         }
         public Rect rect { get { var s = Size(); return new Rect(-pv.x * s.x, -pv.y * s.y, s.x, s.y); } }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var ps = ParentSize();
-            if (axis == Axis.Horizontal) sd = new Vector2(size - ps.x * (amax.x - amin.x), sd.y);
-            else sd = new Vector2(sd.x, size - ps.y * (amax.y - amin.y));
-        }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Left || edge == Edge.Right ? 0 : 1;
-            float a = edge == Edge.Left || edge == Edge.Bottom ? 0 : 1;
-            if (axis == 0) { amin = new Vector2(a, amin.y); amax = new Vector2(a, amax.y); sd = new Vector2(size, sd.y); ap = new Vector2((a == 0 ? 1 : -1) * (inset + size * (a == 0 ? pv.x : 1 - pv.x)), ap.y); }
-            else { amin = new Vector2(amin.x, a); amax = new Vector2(amax.x, a); sd = new Vector2(sd.x, size); ap = new Vector2(ap.x, (a == 0 ? 1 : -1) * (inset + size * (a == 0 ? pv.y : 1 - pv.y))); }
-        }
 
         Vector2 ParentSize() => p is RectTransform r ? r.Size() : new Vector2(Screen.width, Screen.height);
         Vector2 Size() { var ps = ParentSize(); return new Vector2(ps.x * (amax.x - amin.x) + sd.x, ps.y * (amax.y - amin.y) + sd.y); }

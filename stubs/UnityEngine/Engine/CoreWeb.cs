@@ -64,22 +64,16 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone { get { task.Wait(); return true; } }
         public float progress => task.IsCompleted ? 1f : 0f;
-        public float uploadProgress => progress;
         public string error => isDone ? err : null;
         public byte[] bytes => isDone ? data ?? new byte[0] : null;
         public int bytesDownloaded => task.IsCompleted ? data?.Length ?? 0 : 0;
         public string text => Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
         public Dictionary<string, string> responseHeaders => isDone ? headers : new Dictionary<string, string>();
         public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
-        public Texture2D textureNonReadable => texture;
         public AudioClip audioClip => AudioClip.Create(Path.GetFileNameWithoutExtension(url), 8000, 1, 8000, false);
         public void LoadImageIntoTexture(Texture2D tex) { if (bytes.Length > 0) tex.LoadImage(bytes); }
         public void Dispose() { }
 
-        public static string EscapeURL(string s) => HttpUtility.UrlEncode(s);
-        public static string EscapeURL(string s, Encoding e) => HttpUtility.UrlEncode(s, e);
-        public static string UnEscapeURL(string s) => HttpUtility.UrlDecode(s);
-        public static string UnEscapeURL(string s, Encoding e) => HttpUtility.UrlDecode(s, e);
     }
 
     public sealed class WWWForm

@@ -86,7 +86,3 @@ namespace UnityEngine.Profiling
         public static bool enableBinaryLog { get; set; }
     }
 }
-
-// Namespaces that scripts import without using anything from them.
-namespace UnityEngine.Networking { internal static class NetworkingNamespace { } }
-namespace UnityEngine.Assertions { internal static class AssertionsNamespace { } }

@@ -203,7 +203,6 @@ namespace UnityEngine
     {
         float alpha = 1f;
         public void SetAlpha(float alpha) => this.alpha = alpha;
-        public float GetAlpha() => alpha;
     }
 
     public sealed class ParticleSystem : Component
