@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -160,8 +161,14 @@ public static class Program
         Child(online, "Name", typeof(Text));
         Child(online, "isHomeDarts", typeof(Text));
         Child(online, "isSteelBoard", typeof(Image));
-        Child(popup, "LockGameMessage_InvalidMac");
-        Child(popup, "LockGameMessage_ConnectFee");
+        foreach (string type in new[] { "InvalidMac", "ConnectFee" })
+        {
+            var panel = Child(popup, "LockGameMessage_" + type);
+            Child(panel, "Text", typeof(Text));
+            FieldInfo lockType = typeof(LockGame).GetField("lockType", BindingFlags.NonPublic | BindingFlags.Instance);
+            lockType.SetValue(panel.AddComponent<LockGame>(), Enum.Parse(lockType.FieldType, type));
+            panel.SetActive(false);
+        }
         popup.AddComponent<PopupSystem>();
     }
 

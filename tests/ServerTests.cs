@@ -243,31 +243,41 @@ public class ServerTests
 		after();
 	}
 
-	// Job 6: in business mode BusinessLockSystem asks the stand-in and the machine locks (an unknown
-	// machine as an invalid mac, a kept one as locked).
+	// Job 6: a business machine that the stand-in refuses (an unknown machine as an invalid mac, a kept one as
+	// locked), started as the start starts it, shows its lock and takes no key, and still does after the menu loads again.
 	[Fact]
 	public void BusinessMachineLocks()
 	{
 		foreach (bool kept in new[] { false, true })
 		{
-			Start();
-			string mac = "CalsaTroH2_" + Uid();
+			string data = TestData.NewFolder(), mac = "CalsaTroH2_" + Uid();
 			if (kept) Admin("machines", "{\"mac\":\"" + mac + "\",\"name\":\"shop" + mac + "\",\"password\":\"pw\",\"company_name\":\"Shop\",\"is_locked\":false}");
-			Business(true, mac);
+			Engine.Reset(data);
+			GameParams p = GameParams.GetInstance();
+			p.BusinessFlag = "true";
+			p.BusinessIdentfyCode = mac;
+			p.SaveSetting();
 			try
 			{
+				Program.Run(new System.IO.StringReader(""), new System.IO.StringWriter(), data);
 				GameObject message = GameObject.Find("PopupManager").transform.Find(kept ? "LockGameMessage_ConnectFee" : "LockGameMessage_InvalidMac").gameObject;
-				LockGame lockGame = message.AddComponent<LockGame>();
-				FieldInfo type = typeof(LockGame).GetField("lockType", BindingFlags.NonPublic | BindingFlags.Instance);
-				type.SetValue(lockGame, Enum.Parse(type.FieldType, kept ? "ConnectFee" : "InvalidMac"));
-				LockGame.LOCKKEYBOARD = false;
-				new GameObject("lock").AddComponent<BusinessLockSystem>().CheckLock();
-				Until(() => message.activeSelf);
-				Engine.Step();
-				Assert.True(LockGame.LOCKKEYBOARD);
+				// the coin box keeps reporting its serial, which the stand-in's Bluetooth bridge does not
+				Until(() => { Game.BusinessMac = "CalsaTroH2COM"; return message.activeSelf; });
+				Engine.Step(2);
 				Assert.StartsWith(kept ? "Mac : " + mac : mac, message.transform.Find("Text").GetComponent<Text>().text);
+				foreach (bool reload in new[] { false, true })
+				{
+					if (reload) Game.LoadLevel(SceneMenu.Menu);
+					Engine.Step(5);
+					Engine.PressKey(KeyCode.W);
+					Engine.Step(2);
+					Assert.True(message.activeSelf);
+					Assert.Equal(-1, Message.Recv);
+				}
+				Assert.Equal(new[] { "Loading", "NewMenu2D", "Loading", "NewMenu2D" }, Engine.LoadedScenes);
+				Assert.Empty(Engine.Exceptions);
 			}
-			finally { Business(false); }
+			finally { p.BusinessFlag = "false"; p.BusinessIdentfyCode = ""; p.SaveSetting(); Business(false); }
 		}
 	}
 
