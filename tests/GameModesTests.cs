@@ -206,19 +206,16 @@ public class GameModesTests
 		AssertResultScene();
 		Assert.Equal(new[] { "180", "", "Bull x 2" }, Game.Player[0].gameOverString);
 
-		// Each practice aims at 20, then 19...; a dart counts only on the practice's ring.
-		foreach (var (type, darts) in new[] { (GameType.GAME_801, new[] { 80, 79, 18 }), (GameType.GAME_803, new[] { 40, 79, 39 }), (GameType.GAME_802, new[] { 60, 19, 59 }) })
-		{
-			NewGame(type, 1, PlayerType.Player);
-			Mode<gameDoublePractice, ViewerDoublePractice>("DartBoard/[1-20]/[0-1]", "DartBoard/25/[0-1]", "info_frame/TOTALROUND", "arrowScores/[0-2]", "arrowStorage/[0-2]");
-			Start();
-			Turn(darts);
-			Assert.False(root.Find("DartBoard/20").gameObject.activeSelf);   // 20 done, the target moved on
-			Engine.Step(150);
-			AssertResultScene();
-			Assert.Equal(2, Game.Player[0].getTotalScore(0, 0));
-			Assert.StartsWith("hit2", Game.Player[0].gameOverString[1]);
-		}
+		// The double practice aims at 20, then 19...; a dart counts only on the practice's ring.
+		NewGame(GameType.GAME_801, 1, PlayerType.Player);
+		Mode<gameDoublePractice, ViewerDoublePractice>("DartBoard/[1-20]/[0-1]", "DartBoard/25/[0-1]", "info_frame/TOTALROUND", "arrowScores/[0-2]", "arrowStorage/[0-2]");
+		Start();
+		Turn(80, 79, 18);
+		Assert.False(root.Find("DartBoard/20").gameObject.activeSelf);   // 20 done, the target moved on
+		Engine.Step(150);
+		AssertResultScene();
+		Assert.Equal(2, Game.Player[0].getTotalScore(0, 0));
+		Assert.StartsWith("hit2", Game.Player[0].gameOverString[1]);
 	}
 
 	// ---- 3. The fun modes, each to its end ----

@@ -187,6 +187,43 @@ public class MenuTests
 		finally { Home(); }
 	}
 
+	// 5b. A rematch: the card login seats the last game's players again, the member by the card that
+	// cardPlayerSystem saved as the game started.
+	[Fact]
+	public void ARematchSeatsTheLastGamesPlayersAgain()
+	{
+		try
+		{
+			Boot(true);
+			string card = Guid.NewGuid().ToString("N").Substring(0, 10);
+			new System.Net.Http.HttpClient().PostAsync("http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "127.0.0.1:5080") + "/_admin/members",
+				new System.Net.Http.StringContent("{\"account\":\"" + card + "\",\"nickname\":\"Rita\",\"card\":\"" + card + "\"}", System.Text.Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+			PriceForm.upDataPriceForm("[{\"game\":\"202\",\"cost\":{\"pay.gft\":\"3\",\"pay.vch\":\"3\",\"pay.coi\":\"1\"}}]");
+			Coins(4 - Money.Get());
+			Keys(Down, Down, Down, Next, Down, Next, Down, OK);
+			PublicStuShow.Card = card;
+			Seated(1);
+			Engine.Step(60);                        // the login effect ends
+			Keys(OK, OK);                           // a guest, and the game starts
+			Assert.Equal("GameManager_resource", Engine.LoadedScenes.Last());
+
+			GoWhichGame.GotoCardLoginWithRematch();
+			Engine.Step(20);
+			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
+			Seated(2);
+			Assert.Equal(new[] { "Rita", I2.Loc.ScriptLocalization.Get("Game_Player") + "2" }, Game.Player.Select(p => p.name));
+			Assert.Equal(card, PlayerInfoPool.loginedAccounts[0]);
+		}
+		finally { Home(); }
+	}
+
+	// The card login answers on the server's time: frames run until the seats are taken.
+	static void Seated(int players)
+	{
+		for (int i = 0; i < 1500 && Game.Player.Count(p => p != null) < players; i++) { Engine.Step(); System.Threading.Thread.Sleep(4); }
+		Assert.Equal(players, Game.Player.Count(p => p != null));
+	}
+
 	// 6. All-you-can-play: an hour bought at the card login counts down, is kept across a restart and, when
 	// it ends, prices apply again.
 	[Fact]

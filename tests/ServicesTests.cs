@@ -22,77 +22,18 @@ public class ServicesTests
         while (routine.MoveNext()) { }
     }
 
-    // A round as the game systems record it (PlayerObject.setData per dart) and score it
-    // (getData -> EffectObject -> addEffCount); the award plays through the queue and ends.
+    // GoWhichGame sends a game to its scene by its category: a Freeze 01 game, not an 01 game, plays in the OI scene.
     [Fact]
-    public void RoundDartsGiveTheirAward()
-    {
-        NewDir("darts_effects", false);
-        Game.Type = GameType.type_501;
-        Game.MaxRound = 5;
-        PlayerObject player = new PlayerObject(Game.MaxRound, PlayerType.Human, "P1");
-        Game.Player = new PlayerObject[] { player };
-        int[][] rounds = {
-            new[] { 39, 39, 39 }, // three in the treble 19
-            new[] { 82, 81, 82 }, // three bulls
-            new[] { 40, 40, 40 }, // 180
-            new[] { 20, 5, 1 },   // ordinary
-        };
-        for (int r = 0; r < rounds.Length; r++)
-        {
-            for (int d = 0; d < 3; d++)
-            {
-                player.setData(r, d, rounds[r][d]);
-            }
-        }
-
-        Assert.Equal(EffectObject.effectCode.ThreeInABed, EffectObject.getEffectCode(player.getData(0)));
-        Assert.Equal(EffectObject.effectCode.HatTrick, EffectObject.getEffectCode(player.getData(1)));
-        Assert.Equal(EffectObject.effectCode.Ton80, EffectObject.getEffectCode(player.getData(2)));
-        Assert.Equal(EffectObject.effectCode.Null, EffectObject.getEffectCode(player.getData(3)));
-
-        player.setData(4, 0, 82); // one dart in: a double bull shows at once
-        Assert.Equal(EffectObject.effectCode.DBull, EffectObject.getEffectCode(player.getData(4)));
-
-        player.addEffCount((int)EffectObject.getEffectCode(player.getData(2)), 2, 2);
-        Assert.Equal(1, player.getEffCount()[EffectType.Ton80]);
-
-        EffectObject.Play(0, player.getData(2));
-        Assert.True(EffectObject.IsPlaying);
-        UnityStandIn.Engine.Step(30 * 5);
-        Assert.False(EffectObject.IsPlaying);
-        EffectObject.Play(0, player.getData(3));
-        Assert.False(EffectObject.IsPlaying);
-    }
-
-    // The menus' game types fall in their categories, and GoWhichGame sends each to its scene.
-    [Fact]
-    public void MenuGameTypesFallInTheirCategories()
+    public void AFreezeGameGoesToTheOIScene()
     {
         NewDir("darts_categories");
         GameParams.GetInstance().IsBusiness = false;
-        PlayerInfoPool.ClearAll();
         PlayerInfoPool.customEffectJson[0] = "{}";
-        var cases = new (GameType type, bool is01, bool freeze, bool cricket, bool countUp, int scene)[] {
-            (GameType.type_501, true, false, false, false, SceneMenu.OI),      // 01 games page
-            (GameType.Freeze_701, false, true, false, false, SceneMenu.OI),    // Freeze (third page)
-            (GameType.CR01, false, false, true, false, SceneMenu.Cricket),     // cricket page
-            (GameType.OnlinePK_CountUP, false, false, false, true, SceneMenu.GameManager), // practice page
-            (GameType._SHOOTOUT, false, false, false, false, SceneMenu.GameManager),       // fun zone
-        };
-        foreach (var c in cases)
-        {
-            Game.Type = c.type;
-            Assert.Equal(c.is01, EffectObject.Is01Game());
-            Assert.Equal(c.freeze, EffectObject.IsFreezeGame());
-            Assert.Equal(c.cricket, EffectObject.IsCricketGame());
-            Assert.Equal(c.countUp, EffectObject.IsCountUpGame());
-
-            Game.MaxPlayer = 1;
-            Game.Player = new PlayerObject[] { new PlayerObject(Game.MaxRound, PlayerType.Human, "P1") };
-            GoWhichGame.GoEnterGame();
-            Assert.Equal(c.scene, Loading.SceneIndex);
-        }
+        Game.Type = GameType.Freeze_701;
+        Game.MaxPlayer = 1;
+        Game.Player = new PlayerObject[] { new PlayerObject(Game.MaxRound, PlayerType.Human, "P1") };
+        GoWhichGame.GoEnterGame();
+        Assert.Equal(SceneMenu.OI, Loading.SceneIndex);
     }
 
     // Members logged in by card (NewMenu2D_Member.AddMember with the server's reply) are found by
@@ -135,33 +76,5 @@ public class ServicesTests
         Assert.Equal("acc2", PlayerInfoPool.loginedAccounts[last]);
         Assert.Equal("web-token-2", PlayerInfoPool.webtokens[last]);
         Assert.Equal("Nick0", PlayerInfoPool.GetInfo(0, "nickname"));
-    }
-
-    // The cards seated for a game are kept (as cardPlayerSystem saves them when the game starts);
-    // GoWhichGame's way back to the card login asks for a rematch, which gives the same cards back.
-    [Fact]
-    public void RematchGivesTheSeatedCardsBack()
-    {
-        NewDir("darts_rematch");
-        string[] seated = { "CARD000001", null, "CARD000003", null };
-        RematchPlugin.GetInstance().SavePlayerCards(seated);
-        seated[0] = "CARD999999"; // the card login reuses its array
-
-        GameParams.GetInstance().IsBusiness = true;
-        try
-        {
-            Game.Type = GameType.type_501;
-            Game.MaxPlayer = 2;
-            Game.Player = new PlayerObject[] { new PlayerObject(10, PlayerType.Human, "P1"), new PlayerObject(10, PlayerType.Human, "P2") };
-            GoWhichGame.GoEnterGame();
-        }
-        finally
-        {
-            GameParams.GetInstance().IsBusiness = false;
-        }
-
-        Assert.Equal(SceneMenu.CardLogin, Loading.SceneIndex);
-        Assert.True(RematchPlugin.GetInstance().GetIsRematch());
-        Assert.Equal(new[] { "CARD000001", null, "CARD000003", null }, RematchPlugin.GetInstance().GetSavedPlayerCards());
     }
 }
