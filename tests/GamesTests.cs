@@ -156,23 +156,21 @@ public class GamesTests
     public void ResultsRankThePlayersShowTheirAwardsAndEnterLeavesToTheMenu()
     {
         Boot(GameType.Game201, 301, "A", "B");
-        Game.MaxRound = 10;
-        foreach (var (player, darts) in new[] { (0, new[] { 40, 40, 40 }), (0, new[] { 40, 39, 62 }), (1, new[] { 20, 20, 20 }) })
-        {
-            PlayerObject p = Game.Player[player];
-            int round = p.getData(0)[0][0] == -1 ? 0 : 1;
-            for (int d = 0; d < 3; d++) p.setData(round, d, darts[d]);
-            p.addEffCount((int)EffectObject.getEffectCode(p.getData(round)), 2, round);
-        }
-        Game.Player[0].setAdditional(6, 0);     // no handicap; as the game ranked them:
-        Game.Player[1].setAdditional(6, 0);
-        Game.Player[1].rank = 1;
-        Game.PlayerWinnerId = 0;
-        Load(SceneMenu.GameOver);
+        Load(SceneMenu.OI);
+        Darts(40, 40, 40);
+        Next();
+        Darts(20, 20, 20);
+        Next();
+        Darts(40, 39, 62);                      // A checks out
+        ToResults();
+        Engine.Step(90);
         Assert.Equal("A", Mesh("/playermod"));
         Assert.Equal(new[] { "A", "0", "1" }, new[] { Mesh("/peaple1/player"), Mesh("/peaple1/scoreall"), Mesh("/peaple1/1234") });
         Assert.Equal(new[] { "B", "241", "2" }, new[] { Mesh("/peaple2/player"), Mesh("/peaple2/scoreall"), Mesh("/peaple2/1234") });
         Assert.Equal("LowTon x 1\nTon80 x 1\n", Mesh("/peaple1/bonus"));
+        // The 2D panels show the same: names, ranks (which GameOver reads back) and awards.
+        Assert.Equal(new[] { "A", "1", "B", "2" }, new[] { Txt("/GameOver2D/Players/P1/NickName"), Txt("/GameOver2D/Players/P1/Rating"), Txt("/GameOver2D/Players/P2/NickName"), Txt("/GameOver2D/Players/P2/Rating") });
+        Assert.Equal("LowTon x 1\nTon80 x 1\n", Txt("/GameOver2D/Players/P1/AwardText"));
         Engine.Step(90);
         Message.Recv = OK;
         Engine.Step(5);
@@ -180,7 +178,7 @@ public class GamesTests
         NoErrors();
     }
 
-    // ---- 6. A match: best of three legs of 301 and Cricket ----
+    // ---- 6. A match: best of three legs, 301, Cricket and the final leg's 301 ----
 
     [Fact]
     public void MatchRunsItsLegsCountsTheWinsAndRematchesFromTheFinalScore()
@@ -204,20 +202,36 @@ public class GamesTests
         Enter();                                // leg 2: Cricket
         Assert.Equal("Cricket", ActiveScene());
         Engine.Step(90);
-        foreach (int[] turn in new[] { new[] { 1, 1, 1 }, new[] { 40, 39, 38 }, new[] { 1, 1, 1 }, new[] { 37, 36, 35 }, new[] { 1, 1, 1 } })
+        foreach (int[] turn in new[] { new[] { 40, 39, 38 }, new[] { 1, 1, 1 }, new[] { 37, 36, 35 }, new[] { 1, 1, 1 } })
         {
             Darts(turn);
             Next();
         }
-        Darts(82, 81);                          // Player 1 closes every number
+        Darts(82, 81);                          // Player 2 closes every number
         ToResults();
         Engine.Step(120);
         Enter();
-        Assert.Equal(new[] { "Player 2", "0", "Player 1", "2" }, Board());
-        Assert.Equal(new[] { "301", "Cricket" }, GameOverType.roundGameNames.Take(2).ToArray());
-        Assert.Equal(new[] { true, true }, Game.Player.Single(p => p.name == "Player 1").winRound.Take(2).ToArray());
+        Assert.Equal(new[] { "Player 1", "1", "Player 2", "1" }, Board());
+        Enter();                                // one leg each: OK ends the toss, opens the final leg's
+        Enter();                                // chooser and starts the 01 game chosen first
+        Enter();
+        Assert.Equal("OI", ActiveScene());
+        Engine.Step(90);
+        Darts(40, 40, 40);
+        Next();
+        Darts(1, 1, 1);
+        Next();
+        Darts(40, 39, 62);                      // Player 1 checks out
+        ToResults();
+        Engine.Step(120);
+        Enter();
+        Assert.Equal(new[] { true, false, true }, Game.Player.Single(p => p.name == "Player 1").winRound.Take(3).ToArray());
         Enter();                                // two legs won: the match ends on the final score
         Assert.Equal("FinalTotalScore", ActiveScene());
+        Assert.Equal(new[] { "301", "Cricket", "301" }, new[] { Txt("/FinalTotalScore/Title/Game0"), Txt("/FinalTotalScore/Title/Game1"), Txt("/FinalTotalScore/Title/Game2") });
+        // Both panels, each with its legs' ratings (PPD or MPR rank) and their average.
+        Assert.Equal(new[] { "Player 1", "28", "1", "28", "AA19.00" }, new[] { "Name", "1", "2", "3", "AverageRating" }.Select(c => Txt("/FinalTotalScore/FTSPlayer/1/" + c)));
+        Assert.Equal(new[] { "Player 2", "1.1", "28", "1.1", "B10.07" }, new[] { "Name", "1", "2", "3", "AverageRating" }.Select(c => Txt("/FinalTotalScore/FTSPlayer/2/" + c)));
         Message.Recv = Down;                    // rematch: the same match again
         Engine.Step(30);
         Assert.Equal("CalsaTroPK", ActiveScene());
@@ -290,16 +304,7 @@ public class GamesTests
         Engine.Step(90);
     }
 
-    // The errors of what is not in the project: no GameOverType writes the 2D results panels (the
-    // joined one writes the 3D /peaple panels), so GameOver's rank animation finds no ranks there,
-    // and nothing writes a leg's ratings (PlayerObject.playerRoundScore) that the final score averages.
-    static readonly string[] Gaps = { "GameOver.ShowWinner", "GameOver.onRatingAnime", "FinalTotalScoreView.GetAverageRating" };
-
-    static void NoErrors()
-    {
-        var errors = Engine.Exceptions.Where(e => !Gaps.Any(g => e.StackTrace.Contains(g)));
-        Assert.True(!errors.Any(), string.Join("\n----\n", errors));
-    }
+    static void NoErrors() => Assert.True(Engine.Exceptions.Count == 0, string.Join("\n----\n", Engine.Exceptions));
 
     static string Mesh(string path) => GameObject.Find(path).GetComponent<TextMesh>().text;
 
@@ -402,9 +407,10 @@ public class GamesTests
         Add<PelroNexPKScore>("view");
         At("TossCoin/seats/[0-5]/Name", "TossCoin/seats/[0-5]/Rank", "TossCoin/seats/[0-5]/Nation", "TossCoin/seats/[0-5]/Photo", "TossCoin/seats/[0-5]/First");
         Add<TossCoin>("TossCoin");
-        Transform pk = At("PK", "PK/winCount_btnEnter/Text", "PK/finalRound_btnEnter/Text", "PK/SelectGame_btnEnter/Text", "PK/btnChangePlayer/Text", "PK/btnGame01/Text")[0];
+        Transform pk = At("PK", "PK/winCount_btnEnter/Text", "PK/FinalRound/finalRound_btnEnter/Text", "PK/SelectGame_btnEnter/Text", "PK/btnChangePlayer/Text", "PK/btnGame01/Text")[0];
         CalsaTroPKSystem system = pk.gameObject.AddComponent<CalsaTroPKSystem>();
         PelroNexPKView view = pk.gameObject.AddComponent<PelroNexPKView>();
+        view.finalRound_btnEnter = At(pk, "FinalRound/finalRound_btnEnter")[0];   // the final round's panel holds its button
         system._PelroNexPKView = view;
         view._CalsaTroPKSystem = system;
         Fill(system);

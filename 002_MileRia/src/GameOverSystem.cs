@@ -694,6 +694,8 @@ public class GameOverSystem : MonoBehaviour
             m_btnRematch.SetActive(false);
         }
 
+        CalsatroRankData rank = new CalsatroRankData();
+        rank.init();
         for (int k = 0; k < Game.MaxPlayer; k++)
         {
             try
@@ -782,6 +784,10 @@ public class GameOverSystem : MonoBehaviour
                             break;
                     }
                 }
+                // The leg's rating, kept as SetRating keeps a league leg's, is what the final score
+                // averages. The match's own game over (leg count reset to 0) ends no leg.
+                if (GamePK.CynoNixPKGameNowRound > 0)
+                    GamePK.Player[k].playerRoundScore[GamePK.CynoNixPKGameNowRound - 1] = Regex.Replace(GamePK.Type == GameType.CalsaTroJungleCricket1 ? rank._MPR_getRank(float.Parse(GamePK.Player[k].getMPR(Game.MaxRound - 1, 3).ToString())) : rank._PPD_getRank(float.Parse(GamePK.Player[k].getPPD(Game.MaxRound - 1, 3).ToString())), "[A-Z]", string.Empty);
             }
             else
             {

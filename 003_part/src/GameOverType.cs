@@ -60,6 +60,9 @@ public class GameOverType : MonoBehaviour {
 		(((GameObject.Find("/peaple"+playerPos+"/scoreround") as GameObject).GetComponent(typeof(TextMesh))) as TextMesh).text= scoreroundText + playerScoreAverage.ToString();  
 		(((GameObject.Find("/peaple"+playerPos+"/bonus") as GameObject).GetComponent(typeof(TextMesh))) as TextMesh).text=	playerBonus.ToString(); 
 		(((GameObject.Find("/peaple"+playerPos+"/1234") as GameObject).GetComponent(typeof(TextMesh))) as TextMesh).text=	playerRank.ToString(); 
+		(GameObject.Find("/GameOver2D/Players/P"+playerPos+"/NickName").GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text).text=	playerName;
+		(GameObject.Find("/GameOver2D/Players/P"+playerPos+"/Rating").GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text).text=	playerRank;
+		(GameObject.Find("/GameOver2D/Players/P"+playerPos+"/AwardText").GetComponent(typeof(UnityEngine.UI.Text)) as UnityEngine.UI.Text).text=	playerBonus;
 	}
 	
 	public virtual void  Main (){
