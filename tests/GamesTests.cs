@@ -159,15 +159,16 @@ public class GamesTests
         Load(SceneMenu.OI);
         Darts(40, 40, 40);
         Next();
-        Darts(20, 20, 20);
+        Darts(82, 81, 82);                      // B: three bulls, a hat trick
         Next();
         Darts(40, 39, 62);                      // A checks out
         ToResults();
         Engine.Step(90);
         Assert.Equal("A", Mesh("/playermod"));
         Assert.Equal(new[] { "A", "0", "1" }, new[] { Mesh("/peaple1/player"), Mesh("/peaple1/scoreall"), Mesh("/peaple1/1234") });
-        Assert.Equal(new[] { "B", "241", "2" }, new[] { Mesh("/peaple2/player"), Mesh("/peaple2/scoreall"), Mesh("/peaple2/1234") });
+        Assert.Equal(new[] { "B", "151", "2" }, new[] { Mesh("/peaple2/player"), Mesh("/peaple2/scoreall"), Mesh("/peaple2/1234") });
         Assert.Equal("LowTon x 1\nTon80 x 1\n", Mesh("/peaple1/bonus"));
+        Assert.Equal("Bull x 1\nD-Bull x 2\nHatTrick x 1\n", Mesh("/peaple2/bonus"));
         // The 2D panels show the same: names, ranks (which GameOver reads back) and awards.
         Assert.Equal(new[] { "A", "1", "B", "2" }, new[] { Txt("/GameOver2D/Players/P1/NickName"), Txt("/GameOver2D/Players/P1/Rating"), Txt("/GameOver2D/Players/P2/NickName"), Txt("/GameOver2D/Players/P2/Rating") });
         Assert.Equal("LowTon x 1\nTon80 x 1\n", Txt("/GameOver2D/Players/P1/AwardText"));
