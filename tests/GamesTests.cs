@@ -241,6 +241,65 @@ public class GamesTests
         NoErrors();
     }
 
+    // ---- 7. A guest seat's record ----
+
+    // A 301 of a member and a guest: OISystem uploads the member's record by id and the guest's as member "9";
+    // the server keeps the member's and puts the guest's on no member (there are members enough for a 9).
+    [Fact]
+    public void AGuestSeatsRecordIsKeptForNoMember()
+    {
+        while ((ServerTests.Admin("data")["members"]?.AsArray().Count ?? 0) < 9) ServerTests.NewMember("M", ServerTests.Uid());
+        string card = ServerTests.Uid(), id = ServerTests.NewMember("Ann", card)["member_id"].ToString();
+        Boot(GameType.Game201, 301, "Ann", "Guest");
+        Game.Player[0].token = ServerTests.Token(card);
+        Game.Player[0].id = id;
+        int others = Records(m => m != id);
+        Load(SceneMenu.OI);
+        Darts(40, 40, 40);
+        Next();
+        Darts(1, 1, 1);
+        Next();
+        Darts(40, 39, 62);
+        ToResults();
+        for (int i = 0; i < 500 && Records(m => m == id) == 0; i++) System.Threading.Thread.Sleep(10);
+        Assert.Equal(1, Records(m => m == id));
+        Assert.Equal(others, Records(m => m != id));
+        NoErrors();
+    }
+
+    static int Records(Func<string, bool> member) => ServerTests.Admin("data")["records"]?.AsArray().Count(r => member(r["member_id"].ToString())) ?? 0;
+
+    // ---- 8. The lottery ----
+
+    // The results screen draws the members' prizes from the server (API.GetLottery): the prize that it keeps for
+    // this machine is shown with its picture; at the next game's results none is left and none is shown.
+    [Fact]
+    public void TheResultsScreenShowsThePrizeThatTheServerKeepsForTheMachine()
+    {
+        string card = ServerTests.Uid(), prize = "Cap " + card;
+        ServerTests.NewMember("Ann", card);
+        ServerTests.Admin("lottery", "{\"mac\":\"" + Game.GetMachine() + "\",\"item_name\":\"" + prize + "\",\"image\":\"" + card + ".png\",\"type\":\"1\",\"prize_level_id\":\"1\"}");
+        foreach (bool kept in new[] { true, false })
+        {
+            Boot(GameType.Game201, 301, "Ann", "B");
+            Game.Player[0].token = ServerTests.Token(card);
+            Engine.Build(() => Engine.AddPrefab("Prefabs/Object/EffectAudio", new GameObject("EffectAudio", typeof(AudioSource)))); // the draw's sounds
+            Load(SceneMenu.GameOver);
+            GameOverSystem results = GameObject.Find("/motion").GetComponent<GameOverSystem>();
+            FieldInfo answer = typeof(GameOverSystem).GetField("bounsJson", BindingFlags.Instance | BindingFlags.NonPublic);
+            Transform item = GameObject.Find("/motion/bounsItemObj").transform;
+            for (int i = 0; i < 1500 && (kept ? !item.gameObject.activeSelf : answer.GetValue(results) == null); i++)
+            {
+                Engine.Step();
+                System.Threading.Thread.Sleep(4);
+            }
+            if (!kept) Engine.Step(150); // past the screen's look for a prize
+            Assert.Equal(kept, item.gameObject.activeSelf);
+            if (kept) Assert.Equal((prize, new Vector2(500, 500)), (item.Find("ItemName").GetComponent<Text>().text, item.Find("ItemIcon").GetComponent<RectTransform>().sizeDelta));
+        }
+        NoErrors();
+    }
+
     // ---- helpers: the run ----
 
     void Boot(GameType type, int maxScore, params string[] names)
@@ -399,6 +458,13 @@ public class GamesTests
         motion.gameObject.AddComponent<GameOverType>();
         Fill(motion.gameObject.AddComponent<GameOver>());
         At(motion, "teamView/[0-1]", "bounsMovie/DynamicMenuBackground_Linux", "bounsMovie/DynamicMenuBackground_Phone", "bounsMovie/ViseoManager");
+        // the prize panel (shut) and the movie before it
+        At(motion, "bounsItemObj/ItemIcon", "bounsItemObj/PlayerIconMask/PlayerIcon", "bounsItemObj/ItemName", "bounsItemObj/PlayerName", "bounsItemObj/ItemType", "bounsItemObj/ItemTypeIcon");
+        At(motion, "bounsItemObj")[0].gameObject.AddComponent<UTweenScale>();
+        At(motion, "bounsItemObj")[0].gameObject.SetActive(false);
+        MoviePlay movie = At(motion, "bounsMovie/DynamicMenuBackground_Phone")[0].gameObject.AddComponent<MoviePlay>();
+        movie.videoManger = At(motion, "bounsMovie/ViseoManager")[0];
+        Fill(movie);
         Fill(motion.gameObject.AddComponent<GameOverSystem>());
     }
 

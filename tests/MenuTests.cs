@@ -317,6 +317,26 @@ public class MenuTests
 		finally { Game.isopensetting = 0; }
 	}
 
+	// 9. The latest version: the server keeps the game's own from its first start, so the menu starts with no
+	// panel and no error in reading it; when it keeps a newer one, the menu's next start shows that version's notes.
+	// (On a server with no announcement the announcement panel's own errors come too: not this job's.)
+	[Fact]
+	public void TheMenuShowsTheLatestAppVersionThatTheServerKeeps()
+	{
+		Boot();
+		Assert.DoesNotContain(Engine.Exceptions, e => e.StackTrace.Contains("NewMenu2D.IE_GetLatestVersion"));
+		Assert.False(NewMenu2D.instance.transform.Find("latestVersion").gameObject.activeSelf);
+		try
+		{
+			ServerTests.Admin("app_versions", "{\"ver\":\"01.62.00\",\"en-us\":\"Faster boards\"}");
+			Boot();
+			Transform panel = NewMenu2D.instance.transform.Find("latestVersion");
+			Assert.True(panel.gameObject.activeSelf);
+			Assert.Equal("Faster boards", panel.Find("description").GetComponent<Text>().text);
+		}
+		finally { ServerTests.Admin("app_versions", "{\"ver\":\"01.61.11\"}"); }
+	}
+
 	// ---- the start ----
 
 	static string Boot(bool business = false)
@@ -421,7 +441,7 @@ public class MenuTests
 		Put<SetGameKeyPage>(root, "SetGameKeyPageObj");
 		foreach (Type page in Pages) root.gameObject.AddComponent(page);
 		foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>()) Fill(c);
-		foreach (string hidden in new[] { "SetGameKeyPageObj", "m_settingobj", "settingKeyboardObj", "user_information", "setting_item_interface", "fourItem" })
+		foreach (string hidden in new[] { "SetGameKeyPageObj", "m_settingobj", "settingKeyboardObj", "user_information", "setting_item_interface", "fourItem", "latestVersion" })
 			root.Find(hidden).gameObject.SetActive(false);
 		var setting = root.GetComponent<NewMenu2D_Setting>();
 		var menu = root.GetComponent<NewMenu2D>();

@@ -54,7 +54,7 @@ public class OnlineTests
 
 	// The object at that path (under parent, or from the scene's root), made as needed with the parts that the
 	// scripts read from such objects; ".." steps up.
-	static GameObject Node(string path, Transform parent = null)
+	internal static GameObject Node(string path, Transform parent = null)
 	{
 		Transform t = parent;
 		foreach (string name in path.Trim('/').Split('/'))
@@ -73,7 +73,7 @@ public class OnlineTests
 
 	// A component at that path, each of its serialized fields that is empty given an object named after the
 	// field (arrays: three, or as sizes says), as a scene holds them; the project's components filled in turn.
-	static T Add<T>(string path, params (string field, int length)[] sizes) where T : Component
+	internal static T Add<T>(string path, params (string field, int length)[] sizes) where T : Component
 	{
 		T c = Node(path).AddComponent<T>();
 		Fill(c, sizes);
@@ -114,11 +114,11 @@ public class OnlineTests
 		return r;
 	}
 
-	// A member with a card on the stand-in: its id and card.
+	// A member with a card and a photo (3x2) on the stand-in: its id and card.
 	static (string id, string card) NewMember(string nick)
 	{
 		string card = "C" + Guid.NewGuid().ToString("N").Substring(0, 9);
-		return (Admin("members", ("account", card), ("nickname", nick), ("card", card))["member_id"].ToString(), card);
+		return (Admin("members", ("account", card), ("nickname", nick), ("card", card), ("photo", Convert.ToBase64String(new Texture2D(3, 2).EncodeToPNG())))["member_id"].ToString(), card);
 	}
 
 	// The member logs in on this machine by card: API.LoginCard, then NewMenu2D_Member.AddMember as the card login does.
@@ -238,6 +238,16 @@ public class OnlineTests
 			Assert.Null(Online.OnlineObject);
 			Until(() => new[] { "ReadThread", "WriteThread" }.All(f => !((Thread)typeof(Online).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).IsAlive));
 		}
+		NoOtherExceptions();
+	}
+
+	// The opponent's portrait: the lobby names the other machine's member's photo, which this machine fetches from the
+	// portrait path (ServerIpControl.ONLINE_PlAYER_PORTRAIT) for the player that the match seats.
+	[Fact]
+	public void TheOpponentsPortraitIsFetchedAndShown()
+	{
+		using (var other = StartMatch())
+			Until(() => Game.Player[1].photoMaterial.mainTexture?.width == 3);
 		NoOtherExceptions();
 	}
 

@@ -24,13 +24,13 @@ public class ServerTests
 
 	class Runner : MonoBehaviour { }
 
-	static JsonNode Admin(string what, string json = null) => JsonNode.Parse(json == null
+	internal static JsonNode Admin(string what, string json = null) => JsonNode.Parse(json == null
 		? Http.GetStringAsync("http://" + Server + "/_admin/" + what).Result
 		: Http.PostAsync("http://" + Server + "/_admin/" + what, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result);
 
-	static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 10);
+	internal static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 10);
 
-	static JsonNode NewMember(string name, string card) => Admin("members", "{\"account\":\"acc" + card + "\",\"password\":\"secret" + card + "\",\"nickname\":\"" + name + "\",\"nation\":\"TW\",\"card\":\"" + card + "\"}");
+	internal static JsonNode NewMember(string name, string card) => Admin("members", "{\"account\":\"acc" + card + "\",\"password\":\"secret" + card + "\",\"nickname\":\"" + name + "\",\"nation\":\"TW\",\"card\":\"" + card + "\"}");
 
 	// Each test starts as the Init scene does: a clean engine, no members logged in, the PopupManager.
 	static Runner Start(bool keepData = false)
@@ -150,7 +150,54 @@ public class ServerTests
 		Assert.Equal("Ada", PlayerInfoPool.GetInfo(0, "nickname"));
 	}
 
-	static string Token(string card)
+	// Job 9: the member page (PagePlayerInfo) of a member logged in on the login page (PlayerInfo): a taken nickname
+	// is refused and a free one becomes the member's; the photo picked on the device is kept on the server, so that
+	// the saved login at the next start brings both.
+	[Fact]
+	public void MemberPageRefusesATakenNicknameAndKeepsAFreeOneAndThePhoto()
+	{
+		Start();
+		string card = Uid(), taken = "T" + Uid(), free = "F" + Uid();
+		NewMember(taken, Uid());
+		NewMember("Ada", card);
+		new GameObject("bluetoothObject").AddComponent<bluetoothAndroid>();
+		OnlineTests.Node("/UIManager/EventSystem");
+		OnlineTests.Node("/Login/tagModel").AddComponent<Button>();
+		OnlineTests.Node("/Login/btnLogInOut").AddComponent<I2.Loc.Localize>();
+		PlayerInfo info = OnlineTests.Add<PlayerInfo>("/UIManager");
+		UIManager ui = info.gameObject.AddComponent<UIManager>();
+		ui.LOGIN = OnlineTests.Add<PageLogin>("/Login");
+		PagePlayerInfo page = ui.PLAYERINFO = OnlineTests.Add<PagePlayerInfo>("/PlayerInfo");
+		Engine.Step();
+		info.account.text = "acc" + card;
+		info.password.text = "secret" + card;
+		info.GetPlayerData();
+		Until(() => PlayerInfoPool.webtokens.Count == 1 && PlayerInfoPool.webtokens[0].Length > 0);
+
+		Text hint = GameObject.Find("PopupManager/HintMessage").GetComponent<Text>();
+		page.nickname.text = taken;
+		page.onBtnChangeNickname();
+		Until(() => hint.text == I2.Loc.ScriptLocalization.Get("Popup_NickNameused"));
+		page.nickname.text = free;
+		page.onBtnChangeNickname();
+		Until(() => PlayerInfoPool.GetInfo(0, "nickname") == free);
+
+		string folder = System.IO.Path.Combine(Application.persistentDataPath, "picked");
+		System.IO.Directory.CreateDirectory(folder);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "logo.jpg"), new Texture2D(3, 2).EncodeToPNG());
+		Engine.AndroidAnswer = (method, args) => method == "getUserPicStu" ? 2 : method == "GetUserFilePath" ? folder : null;
+		page.ChangeUserPic();
+		Until(() => !PopupSystem.isLoading());
+
+		PlayerInfoPool.ClearAll();
+		MemberPage();
+		Until(() => PlayerInfoPool.playerAmount == 1 && PlayerInfoPool.logoSprites[0] != null);
+		Assert.Equal(free, PlayerInfoPool.GetInfo(0, "nickname"));
+		Assert.Equal((3, 2), (PlayerInfoPool.logoSprites[0].texture.width, PlayerInfoPool.logoSprites[0].texture.height));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	internal static string Token(string card)
 	{
 		string token = null;
 		Until(() => (token = API.LoginCard(card, "", 8f)) != null);

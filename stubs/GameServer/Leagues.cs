@@ -14,7 +14,7 @@ public static partial class Server
 			case "leagueTeamRank.php": return LeagueRank(q);
 			case "supervMachineSchedule.php": return q.F.ContainsKey("jsonData") ? SuperVResult(q) : SuperV(q);
 		}
-		return Mall(end, q) ?? Stakes(end, q);
+		return Mall(end, q) ?? Stakes(end, q) ?? Lottery(end, q);
 	}
 
 	/// <summary>A league is kept as its detail (season, name, win, scores, team1, team2, match_detail) with its id and

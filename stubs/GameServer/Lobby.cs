@@ -105,7 +105,7 @@ static class Lobby
 				["id"] = c.Id,
 				["nickname"] = m["nickname"]?.ToString() ?? "",
 				["member_id"] = m["member_id"]?.ToString() ?? "",
-				["logo"] = "",
+				["logo"] = m["photo"] == null ? "" : m["member_id"] + ".png", // the portrait path's name
 				["nation"] = m["nation"]?.ToString() ?? "",
 				["auto"] = content["auto"]?.ToString() ?? "false",
 				["version"] = content["version"]?.ToString() ?? "",

@@ -21,6 +21,8 @@ public static partial class Server
 		dataPath = Environment.GetEnvironmentVariable("DARTS_SERVER_DATA") ?? "gameserver-data.json";
 		data = File.Exists(dataPath) && new FileInfo(dataPath).Length > 0
 			? JsonNode.Parse(File.ReadAllText(dataPath)).AsObject() : new JsonObject();
+		// The app's latest version is kept from the first start: the game's own, which /_admin/app_versions can follow with a newer one.
+		if (!Items("app_versions").Any()) List("app_versions").Add(new JsonObject { ["ver"] = "01.61.11", ["date"] = Now });
 		string port = Environment.GetEnvironmentVariable("DARTS_SERVER_PORT") ?? "5080";
 		Lobby.Start(int.Parse(Environment.GetEnvironmentVariable("DARTS_ONLINE_PORT") ?? "8008"));
 		var http = new HttpListener();
@@ -96,7 +98,7 @@ public static partial class Server
 		}
 	}
 
-	/// <summary>Text fields keep their text; a file field keeps its size in bytes.</summary>
+	/// <summary>Text fields keep their text; a file field keeps its content in base64.</summary>
 	static void ParseMultipart(byte[] body, string boundary, Dictionary<string, string> f)
 	{
 		string all = Encoding.Latin1.GetString(body);
@@ -108,7 +110,7 @@ public static partial class Server
 			if (value.EndsWith("\r\n")) value = value.Substring(0, value.Length - 2);
 			var name = System.Text.RegularExpressions.Regex.Match(head, "\\bname=\"([^\"]*)\"");
 			if (!name.Success) continue;
-			f[name.Groups[1].Value] = head.Contains("filename=") ? Encoding.Latin1.GetByteCount(value).ToString()
+			f[name.Groups[1].Value] = head.Contains("filename=") ? Convert.ToBase64String(Encoding.Latin1.GetBytes(value))
 				: Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(value));
 		}
 	}
@@ -203,11 +205,11 @@ public static partial class Server
 		};
 	}
 
-	/// <summary>The answer of /login.php: the tokens and the member under the key that the kind of login reads.</summary>
+	/// <summary>The answer of /login.php: the tokens, isValid (as the login page reads it) and the member under the key that the kind of login reads.</summary>
 	static JsonObject LoginAnswer(JsonObject m, string key, Req q)
 	{
 		string token = Session(m);
-		return new JsonObject { ["token"] = token, ["game_token"] = token, ["card_type"] = "crd.mem", [key] = View(m, q) };
+		return new JsonObject { ["token"] = token, ["game_token"] = token, ["isValid"] = m["is_locked"]?.ToString() == "true" ? "false" : "true", ["card_type"] = "crd.mem", [key] = View(m, q) };
 	}
 
 	/// <summary>Price of a game as [gift, voucher, coin]; 211-217 take the prices of 201-207 and a game with no row costs 2 each, as PriceForm reads them.</summary>
@@ -225,14 +227,19 @@ public static partial class Server
 		string p = q.Path.TrimEnd('/');
 		if (p.StartsWith("/_admin/")) return Admin(p.Substring(8), q);
 		if (p.Length == 0) return Text("GameServer stand-in " + Now); // connectivity probes
-		if (p.StartsWith("/logo/") || p.Contains("/download/team/")) return new Reply(200, "image/png", Png);
+		if (p.StartsWith("/logo/") || p.Contains("/download/portrait/")) // a member's kept photo, else a blank one
+			return new Reply(200, "image/png", MemberById(Path.GetFileNameWithoutExtension(p))?["photo"] is JsonNode photo ? Convert.FromBase64String(S(photo)) : Png);
+		if (p.Contains("/download/team/")) return new Reply(200, "image/png", Png);
 		if (p.Contains("/ads/")) return AdFile(p.Substring(p.IndexOf("/ads/") + 5));
 		string end = p.Substring(p.LastIndexOf('/') + 1);
 		string end2 = p.Substring(p.LastIndexOf('/', Math.Max(0, p.LastIndexOf('/') - 1)) + 1);
 		return (end2, end) switch
 		{
 			("member/login", _) => BigLogin(q),
+			("member/accessibility", _) => Text(Items("members").Any(x => S(x[q["field"]]) == q["value"]) ? "false" : "true"),
+			("member/photo", _) => MemberPhoto(q),
 			(_, "member") when q.Method == "GET" => BigMember(q),
+			(_, "member") when q.Method == "PUT" => PutMember(q),
 			(_, "is_gamekey") => GameKey(q),
 			(_, "consume") => BigConsume(q),
 			(_, "coin") or (_, "machineCheckCoin.php") => Coin(q),
@@ -281,6 +288,26 @@ public static partial class Server
 	{
 		var m = MemberByToken(q.Token);
 		return m == null ? Error(401, "invalid token") : Json(View(m, q));
+	}
+
+	// MemberPlatformWS PUT /member (nickname, address, phone, nation) with the token in the header: the member's data changes; 204.
+	static Reply PutMember(Req q)
+	{
+		var m = MemberByToken(q.Token);
+		if (m == null) return Error(401, "invalid token");
+		foreach (var k in new[] { "nickname", "address", "phone", "nation" }.Where(q.F.ContainsKey)) m[k] = q[k];
+		Save();
+		return new Reply(204, "text/plain", new byte[0]);
+	}
+
+	// BIG /member/photo (photo, id) with the token in the header: the member's photo is kept; {filepath} is where it is served.
+	static Reply MemberPhoto(Req q)
+	{
+		var m = MemberByToken(q.Token);
+		if (m == null) return Error(401, "invalid token");
+		m["photo"] = q["photo"];
+		Save();
+		return Json(new JsonObject { ["filepath"] = "http://" + q.Host + "/logo/" + S(m["member_id"]) + ".png" });
 	}
 
 	// BIG /is_gamekey?mac=&card=: result 1 when the card is a game key of that machine.
@@ -411,7 +438,8 @@ public static partial class Server
 		return Json(new JsonObject { ["self"] = new JsonObject { ["rank"] = place < 0 ? "-" : (place + 1).ToString(), ["rating"] = place < 0 ? "" : list[place].best.ToString("0.00") }, ["count"] = list.Count });
 	}
 
-	// /gameCalsatroRecord.php (game_type, group_by, records = JSON array, league_*, winner): keeps each record.
+	// /gameCalsatroRecord.php (game_type, group_by, records = JSON array, league_*, winner): keeps each record of a kept
+	// member (a guest seat's, member id "9", is no member's).
 	static Reply Record(Req q)
 	{
 		var records = JsonNode.Parse(q["records"]) as JsonArray ?? new JsonArray();
@@ -571,7 +599,7 @@ public static partial class Server
 	static Reply Feedback(Req q)
 	{
 		if (q["opinion"].Length == 0) return Error(400, "no opinion");
-		List("feedback").Add(new JsonObject { ["id"] = q["id"], ["type"] = q["type"], ["opinion"] = q["opinion"], ["photo_bytes"] = I(JsonValue.Create(q["photo"])), ["time"] = Now });
+		List("feedback").Add(new JsonObject { ["id"] = q["id"], ["type"] = q["type"], ["opinion"] = q["opinion"], ["photo_bytes"] = Convert.FromBase64String(q["photo"]).Length, ["time"] = Now });
 		Save();
 		return Json(new JsonObject { ["result"] = "1", ["count"] = List("feedback").Count });
 	}
@@ -625,7 +653,8 @@ public static partial class Server
 		if (what == "members")
 		{
 			foreach (var k in new[] { "balance", "vpoint", "token", "items", "used" }) o.Remove(k);
-			o["member_id"] = NextId("member").ToString();
+			int id = NextId("member");
+			o["member_id"] = (id == 9 ? NextId("member") : id).ToString(); // the game uploads a guest seat as member "9"
 			if (o["card"] != null) o["cards"] = new JsonArray(S(o["card"]));
 		}
 		if (what == "announcements") { o["message_id"] = NextId("message").ToString(); o["update_time"] ??= Now; }

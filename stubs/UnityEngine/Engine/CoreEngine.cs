@@ -21,6 +21,7 @@ namespace UnityStandIn
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static Action<string> SceneLoaded;
         public static Action<string, object[]> AndroidCall; // the board's side of the Android bridge: each void call made on it
+        public static Func<string, object[], object> AndroidAnswer; // the device's answer to a call that returns one (null: none)
         public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
 
         // takes an object built (active, inside Build) out of the scene: the prefab Resources.Load gives for the path
@@ -35,7 +36,7 @@ namespace UnityStandIn
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); startQueue.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear();
             LoadedScenes.Clear(); Exceptions.Clear(); reported.Clear(); scenes = new string[0]; activeScene = ""; activeIndex = -1;
-            pendingLoad = null; SceneLoaded = null; AndroidCall = null; Prefabs.Clear(); building = 0; SceneManager.ClearEvents(); QuitRequested = false;
+            pendingLoad = null; SceneLoaded = null; AndroidCall = null; AndroidAnswer = null; Prefabs.Clear(); building = 0; SceneManager.ClearEvents(); QuitRequested = false;
             Time.Reset(); Input.Reset(); Screen.Reset(); Resources.cache.Clear(); UnityEngine.Random.InitState(0); Debug.unityLogger.logEnabled = true;
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;

@@ -49,12 +49,13 @@ namespace UnityEngine
     }
 
     // The Android bridge on a machine without Android: calls answer as "no device" (0, false, an
-    // empty string, a Java object that itself answers so); a void call goes to the host's Engine.AndroidCall.
+    // empty string, a Java object that itself answers so) unless the host's Engine.AndroidAnswer gives
+    // an answer; a void call goes to the host's Engine.AndroidCall.
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) => UnityStandIn.Engine.AndroidCall?.Invoke(methodName, args);
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) => Nothing<ReturnType>();
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) => UnityStandIn.Engine.AndroidAnswer?.Invoke(methodName, args) is ReturnType r ? r : Nothing<ReturnType>();
         public FieldType Get<FieldType>(string fieldName) => Nothing<FieldType>();
         public FieldType GetStatic<FieldType>(string fieldName) => Nothing<FieldType>();
         public void Dispose() { }
