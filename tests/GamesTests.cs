@@ -284,7 +284,14 @@ public class GamesTests
             Boot(GameType.Game201, 301, "Ann", "B");
             Game.Player[0].token = ServerTests.Token(card);
             Engine.Build(() => Engine.AddPrefab("Prefabs/Object/EffectAudio", new GameObject("EffectAudio", typeof(AudioSource)))); // the draw's sounds
-            Load(SceneMenu.GameOver);
+            Load(SceneMenu.OI);
+            Darts(40, 40, 40);
+            Next();
+            Darts(1, 1, 1);
+            Next();
+            Darts(40, 39, 62);                  // Ann checks out
+            ToResults();
+            Engine.Step(30);
             GameOverSystem results = GameObject.Find("/motion").GetComponent<GameOverSystem>();
             FieldInfo answer = typeof(GameOverSystem).GetField("bounsJson", BindingFlags.Instance | BindingFlags.NonPublic);
             Transform item = GameObject.Find("/motion/bounsItemObj").transform;
