@@ -123,6 +123,9 @@ public class GamesTests
             ToResults();
             Assert.Equal(0, Game.PlayerWinnerId);
             Assert.Equal(new[] { 0, 1 }, new[] { Game.Player[0].rank, Game.Player[1].rank });
+            Engine.Step(120);
+            Enter();                            // the results screen shows; Enter leaves to the menu
+            Assert.Equal(SceneMenu.NewMenu2D, Loading.SceneIndex);
             NoErrors();
         }
     }
@@ -307,6 +310,33 @@ public class GamesTests
         NoErrors();
     }
 
+    // A team match's rematch from the final score keeps its two sides of two.
+    [Fact]
+    public void ATeamMatchRematchesWithItsTeams()
+    {
+        Boot(GameType.CalsaTroOther6to17, 301);
+        Game.IsTeam = true;                     // as the Open Match page sets it
+        CalsaTroPKSystem.startOpenMatch(true, 3, (int)GameType.x01_block301);
+        Engine.Step(30);
+        // Two legs of 301: one side throws 180, then its second player checks out (in leg 2 the other side starts).
+        foreach (int[][] turns in new[] { new[] { new[] { 40, 40, 40 }, new[] { 1, 1, 1 } }, new[] { new[] { 1, 1, 1 }, new[] { 40, 40, 40 }, new[] { 1, 1, 1 } } })
+        {
+            Enter();
+            Engine.Step(90);
+            foreach (int[] turn in turns) { Darts(turn); Next(); }
+            Darts(40, 39, 62);
+            ToResults();
+            Engine.Step(120);
+            Enter();
+        }
+        Enter();
+        Assert.Equal("FinalTotalScore", ActiveScene());
+        Message.Recv = Down;                    // rematch
+        Engine.Step(30);
+        Assert.Equal(("CalsaTroPK", true, 4), (ActiveScene(), Game.IsTeam, Game.Player.Length));
+        NoErrors();
+    }
+
     // ---- helpers: the run ----
 
     void Boot(GameType type, int maxScore, params string[] names)
@@ -475,7 +505,7 @@ public class GamesTests
         Fill(motion.gameObject.AddComponent<GameOverSystem>());
     }
 
-    static void MatchScene()
+    internal static void MatchScene()
     {
         At("view/team[1-2]/TxtName", "view/team[1-2]/Icon", "view/WinCount/TxtScore[0-1]");
         Add<PelroNexPKScore>("view");

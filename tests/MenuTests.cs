@@ -28,6 +28,8 @@ public class MenuTests
 		["PlayerLogin"] = () => Put<PlayerLoginSystem>(null, "PlayerLoginSystem"),
 		["cardLogin"] = CardLogin,
 		["Menu"] = Menu3D,
+		["CalsaTroPK"] = GamesTests.MatchScene,
+		["OpenGame"] = () => { Put<OpenGameSystem>(null, "OpenGame"); Paths(null, "301", "501", "301_cricket", "501_cricket", "701_cricket", "cricket", "701").ForEach(t => t.gameObject.AddComponent<Button>()); },
 	};
 
 	// 1. Choosing a game: keys move through the columns, Back returns one; 01 -> 501 -> 2P sets the game and
@@ -51,8 +53,8 @@ public class MenuTests
 		Assert.Equal(new[] { "Player1", "Player2" }, Game.Player.Select(p => p.name));
 	}
 
-	// 2. Settings: language, sound, bull, the LED board and a game's rounds are kept on OK, which reloads the
-	// menu, and are read back at the next start.
+	// 2. Settings: language, sound, bull, the LED board and the rounds of the 301 and Standard Cricket rows are kept
+	// on OK, which reloads the menu, and are read back at the next start.
 	[Fact]
 	public void ChangedSettingsAreKeptAndReadBackAtTheNextStart()
 	{
@@ -70,13 +72,14 @@ public class MenuTests
 			Assert.Equal((25, 0), (settings.RedScore, settings.LightSwitch));
 			Engine.Step(3);
 			Assert.Contains("37,67,0,0", board); // the LED board switched off
-			RoundRow(1).value = 2; // Low Cricket: 10 rounds
+			RoundRow(0, 0).value = 1; // 301: 8 rounds
+			RoundRow(1, 0).value = 4; // Standard Cricket: 20 rounds
 			System.Threading.Thread.Sleep(5100); // GameRound takes its file path five seconds after it starts
 			Engine.Step(1);
 			Keys(OK);
 			Assert.Equal(new[] { "Loading", "NewMenu2D", "Loading", "NewMenu2D" }, Engine.LoadedScenes);
-			Assert.Equal(10, GameParams.GetInstance().GetGameRound(GameType.CR02));
-			Assert.Contains("\"302\":10", File.ReadAllText(Path.Combine(data, "GameData", "GameRound.json")));
+			Assert.Equal((8, 20), (GameParams.GetInstance().GetGameRound(GameType.Game201), GameParams.GetInstance().GetGameRound(GameType.CR01)));
+			Assert.Contains("\"201\":8", File.ReadAllText(Path.Combine(data, "GameData", "GameRound.json")));
 
 			settings.RedScore = 50; // not saved: the next start reads what was kept
 			settings.LanguageID = -1;
@@ -86,7 +89,7 @@ public class MenuTests
 			Assert.Equal(language, I2.Loc.LocalizationManager.CurrentLanguage);
 			Press("BtnSetting");
 			Keys(Next, Next);
-			Assert.Equal(2, RoundRow(1).value);
+			Assert.Equal(4, RoundRow(1, 0).value);
 		}
 		finally
 		{
@@ -96,15 +99,16 @@ public class MenuTests
 			settings.LightSwitch = 1;
 			settings.SoundSwitch = 1;
 			settings.SaveSettingData();
+			foreach (int game in new[] { 201, 301 }) GameParams.GetInstance().setGameRound(game, 0); // the rounds set here go back to their defaults
 		}
 	}
 
-	// The Round page's row of the Cricket games, chosen with the class toggles (the scene groups them).
-	static Dropdown RoundRow(int row)
+	// The Round page's row of the 01 (class 0) or Cricket (class 1) games, chosen with the class toggles (the scene groups them).
+	static Dropdown RoundRow(int gameClass, int row)
 	{
 		Transform round = NewMenu2D.instance.transform.Find("SettingItem/Round");
-		round.Find("GameClass/0").GetComponent<Toggle>().isOn = false;
-		round.Find("GameClass/1").GetComponent<Toggle>().isOn = true;
+		round.Find("GameClass/" + (1 - gameClass)).GetComponent<Toggle>().isOn = false;
+		round.Find("GameClass/" + gameClass).GetComponent<Toggle>().isOn = true;
 		return round.Find("ItemGrounp/" + row + "/dropdown").GetComponent<Dropdown>();
 	}
 
@@ -335,6 +339,34 @@ public class MenuTests
 			Assert.Equal("Faster boards", panel.Find("description").GetComponent<Text>().text);
 		}
 		finally { ServerTests.Admin("app_versions", "{\"ver\":\"01.61.11\"}"); }
+	}
+
+	// 9. Freeze: 01 -> 701 -> Freeze 2v2 sets Freeze 701 for four players and goes on to their login.
+	[Fact]
+	public void FreezeFromThe01PageKeepsItsScore()
+	{
+		Boot();
+		Keys(Down, Down, Next, Down, Down, Next, Down, Down, Down, Down, Down, OK);
+		Assert.Equal((GameType.Freeze_701, 701, 4), (Game.Type, Game.MaxScore, Game.MaxPlayer));
+		Assert.Equal("PlayerLogin", Engine.LoadedScenes.Last());
+	}
+
+	// 10. Matches: on the Open Match page SuperV, and 301 singles best of three, go through the player login (which
+	// seats two); the open competition's OpenGameSystem (the legacy menu's scene) takes singles, best of three and
+	// the game it shows first. Each loads the match, where OK starts leg 1.
+	[Fact]
+	public void TheOpenMatchSuperVAndOpenGameSystemStartLegOne()
+	{
+		foreach (int[] keys in new[] { new[] { Down, Next, Next, OK, OK, OK }, new[] { Down, Next, Down, Next, Next, OK, OK, OK }, new[] { Next, Next, OK } })
+		{
+			Boot();
+			if (keys.Length == 3) { Game.LoadLevel(SceneMenu.OpenGame); Engine.Step(10); }
+			Keys(keys);
+			Assert.Equal("CalsaTroPK", Engine.LoadedScenes.Last());
+			Engine.Step(30);
+			Keys(OK);
+			Assert.Equal((SceneMenu.OI, 1), (Loading.SceneIndex, GamePK.CynoNixPKGameNowRound));
+		}
 	}
 
 	// ---- the start ----

@@ -175,7 +175,7 @@ public class OnlineTests
 	}
 
 	// This machine (the project's Online and onlineMenuSystem) logs in to the lobby in the OnlineMenu scene; the
-	// other machine invites it to 501 and it accepts with the Left key, as the invite popup asks; then OI loads.
+	// other machine invites it to Cricket and it accepts with the Left key, as the invite popup asks; then Cricket loads.
 	static Machine StartMatch()
 	{
 		Boot(name =>
@@ -186,9 +186,9 @@ public class OnlineTests
 				foreach (string p in new[] { "/btn/gameName/GameObject", "/btn/gameName/Txt", "/ui/photo1", "/ui/coin_bg/cardCoin", "/ui/coin_bg/vCoin", "/ui/coin/0", "/ui/coin/1", "/ui/coin/2" }) Node(p);
 				Node("/uiControler").AddComponent<uiControl>().CoinContainer = Node("/ui/coin");
 			}
-			if (name == "OI")
+			if (name == "Cricket")
 			{
-				// OI's chat panel; OISystem hands it the players.
+				// Cricket's chat panel; cricketSystem hands it the players.
 				string ui = "/UI/Talk/OnlineConversationsUI/";
 				for (int i = 1; i <= 7; i++) Node(ui + "ConversationsGroup/Conversations_" + i + "/Select");
 				for (int i = 1; i <= 7; i++) Node(ui + "ConversationsGroup/Conversations_" + i + "/Text");
@@ -206,11 +206,11 @@ public class OnlineTests
 		Until(() => OnlinePlayer.GetPlayer(other.Id) != null);
 		string near = other.Next("add")["player"]["id"].ToString();
 
-		other.Send("{\"type\":\"invite\",\"content\":{\"id\":\"" + near + "\",\"game_type\":\"" + (int)GameType.Game501 + "\"}}");
+		other.Send("{\"type\":\"invite\",\"content\":{\"id\":\"" + near + "\",\"game_type\":\"" + (int)GameType.Cricket + "\"}}");
 		Until(() => Online.State == OnlineState.Inviting);
 		Message.Recv = Message.KeyLeft;
 		Assert.Equal(near, other.Next("game_start")["id"].ToString());
-		Until(() => Application.loadedLevelName == "OI");
+		Until(() => Application.loadedLevelName == "Cricket");
 		Assert.Equal(PlayerType.Online, Game.Player[1].type);
 		Assert.Equal("Far", Game.Player[1].name);
 		return other;
@@ -261,7 +261,7 @@ public class OnlineTests
 			talk.SendOnlineConversations(2);
 			Assert.Equal("2", other.Next("talk")["number"].ToString());
 
-			// A phrase that comes in this player's turn shows when OISystem marks the turn's end (here each frame).
+			// A phrase that comes in this player's turn shows when cricketSystem marks the turn's end (here each frame).
 			other.Send("{\"type\":\"talk\",\"number\":\"4\"}");
 			var shown = talk.ReceiveOnlineConversationsUI.transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
 			string phrase = I2.Loc.ScriptLocalization.Get("OnlineConversations_NiceToMeetYou");

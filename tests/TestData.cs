@@ -13,7 +13,7 @@ static class TestData
     /// business mode and a pending rematch; the menu opens on the announcements again, as at a
     /// start. As in a new process, API's request pool is new (an earlier test's request answered
     /// after its scene was gone would answer the same request again, out of date), the LED queue
-    /// holds no earlier command and no seat is taken (an online seat left would make the game online).
+    /// holds no earlier command and no seat is taken, in a game or a match (an online seat left would make the game online).
     /// </summary>
     public static string NewFolder()
     {
@@ -32,6 +32,7 @@ static class TestData
         ((Queue<string>)typeof(ledctrl).GetField("ledQueue", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         ledctrl.delayTime = 0;
         Game.Player = new PlayerObject[4];
+        GamePK.Player = new PlayerObject[4];
         return path;
     }
 }

@@ -52,10 +52,28 @@ public class GoWhichGame : MonoBehaviour
 				return;
 			}
 
+			if(Game.Type == GameType.Open_Match)
+			{
+				
+				// Match code 701 uses the fixed preset. Any other code is passed on as the game
+				// code.
+				if((int) GamePK.MatchType == 701)
+				{
+					startSuperVgames();
+				}
+				else {
+					startOpenMatch( Game.IsTeam,GamePK.CynoNixPKGameMaxRound ,(int)GamePK.MatchType);
+				}
+				
+
+				// Both paths leave Game.Type as Open_Match, so DoAction also resets the winner
+				// flags.
+				DoAction(SceneMenu.CalsaTroPK);
+			}
 			// On entry, Game.MaxPlayer holds the best-of round count (3, 5 or 7). The wins needed
 			// is a majority: 3 gives 2, 5 gives 3, 7 gives 4. Any other value leaves the round
 			// settings as they were.
-			if(Game.Type == GameType.CalsaTroPK)
+			else if(Game.Type == GameType.CalsaTroPK)
 			{	
 				Game.Type = GameType.CalsaTroPK;
 				Game.IsTeam = false;
@@ -155,24 +173,6 @@ public class GoWhichGame : MonoBehaviour
 					Game.LoadLevel(SceneMenu.CalsaTroPK);
 				}
 
-			}
-			else if(Game.Type == GameType.Open_Match)
-			{
-				
-				// Match code 701 uses the fixed preset. Any other code is passed on as the game
-				// code.
-				if((int) GamePK.MatchType == 701)
-				{
-					startSuperVgames();
-				}
-				else {
-					startOpenMatch( Game.IsTeam,GamePK.CynoNixPKGameMaxRound ,(int)GamePK.MatchType);
-				}
-				
-
-				// Both paths leave Game.Type as Open_Match, so DoAction also resets the winner
-				// flags.
-				DoAction(SceneMenu.CalsaTroPK);
 			}else{
 					DoAction();
 			}

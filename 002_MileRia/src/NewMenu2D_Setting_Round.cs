@@ -109,12 +109,12 @@ public class NewMenu2D_Setting_Round : NewMenu2D_Setting_Base {
 
 	private void SetOIGameTypeList(){
 		List<string> tempGameType = new List<string>();
-		tempGameType.Add("Game301");
-		tempGameType.Add("Game501");
-		tempGameType.Add("Game701");
-		tempGameType.Add("Game901");
-		tempGameType.Add("Game1101");
-		tempGameType.Add("Game1501");
+		tempGameType.Add("_301");
+		tempGameType.Add("_501");
+		tempGameType.Add("_701");
+		tempGameType.Add("_901");
+		tempGameType.Add("_1101");
+		tempGameType.Add("_1501");
 		gameTypeList.Add(tempGameType);
 	}
 
@@ -266,22 +266,22 @@ public class NewMenu2D_Setting_Round : NewMenu2D_Setting_Base {
 		string str = string.Empty;
 
 		switch(p_gameType){
-	    	case "Game301":
+	    	case "_301":
 				str = "301";
 				break;
-		    case "Game501":
+		    case "_501":
 				str = "501";
 				break;
-		    case "Game701":
+		    case "_701":
 				str = "701";
 				break;
-		    case "Game901":
+		    case "_901":
 				str = "901";
 				break;
-		    case "Game1101":
+		    case "_1101":
 				str = "1101";
 				break;
-			case "Game1501":
+			case "_1501":
 				str = "1501";
 				break;
 			case "Cricket":

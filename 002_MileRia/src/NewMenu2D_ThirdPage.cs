@@ -170,22 +170,22 @@ public class NewMenu2D_ThirdPage : NewMenu2D_Base {
 		
 		switch(p_gameType){
 			
-			case GameType.Game301:				
+			case GameType.type_501:				
 				p_type = GameType.Freeze_301;
 				break;
-			case GameType.Game501:
+			case GameType.type_701:
 				p_type = GameType.Freeze_501;
 				break;
-			case GameType.Game701:
+			case GameType.type_901:
 				p_type = GameType.Freeze_701;
 				break;
-			case GameType.Game901:
+			case GameType.type_1101:
 				p_type = GameType.Freeze_901;
 				break;
-			case GameType.Game1101:
+			case GameType.type_1501:
 				p_type = GameType.Freeze_1101;
 				break;
-			case GameType.Game1501:
+			case GameType.type_1501_split:
 				p_type = GameType.Freeze_1501;
 				break;
 			case GameType.Cricket:
