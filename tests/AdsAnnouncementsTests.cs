@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Engine = UnityStandIn.Engine;
+using static TestData;
 
 // Ads, announcements and custom backgrounds, run from the start against the server stand-in (DARTS_SERVER).
 public class AdsAnnouncementsTests
@@ -51,30 +52,13 @@ public class AdsAnnouncementsTests
 		}
 	}
 
-	static GameObject Node(GameObject parent, string name, params Type[] components)
-	{
-		var go = new GameObject(name, components);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		return go;
-	}
-
 	static void Set(object o, string field, object value) =>
 		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
 	// The member panel of the menu: the account and password are typed and Login is pressed.
 	static void LogIn(string account, string password)
 	{
-		var member = Node(null, "Member");
-		var login = Node(member, "Login").AddComponent<NewMenu2D_MemberLogin>();
-		login.m_account = Node(login.gameObject, "Account").AddComponent<InputField>();
-		login.m_password = Node(login.gameObject, "Password").AddComponent<InputField>();
-		var info = Node(member, "Info").AddComponent<NewMenu2D_MemberInfo>();
-		info.m_headpic = Node(info.gameObject, "HeadPic", typeof(Image));
-		var panel = member.AddComponent<NewMenu2D_Member>();
-		panel.m_login = login.gameObject;
-		panel.m_info = info.gameObject;
-		panel.m_platertags = new GameObject[0];
-		Wait(0.1f);
+		var login = ServerTests.MemberPage().m_login.GetComponent<NewMenu2D_MemberLogin>();
 		login.m_account.text = account;
 		login.m_password.text = password;
 		login.OnClickLogin();
@@ -94,11 +78,10 @@ public class AdsAnnouncementsTests
 		{
 			init.AddComponent<AdvertisingSystem>();
 			// The prefab that Advertising.Play instantiates.
-			var ad = Node(null, "Advertising");
-			var prefab = ad.AddComponent<Advertising>();
-			prefab.advertisingTexture = Node(ad, "Texture").AddComponent<RawImage>();
-			prefab.backgroundTexture = Node(ad, "Background").AddComponent<RawImage>();
-			Engine.AddPrefab("Prefabs/Advertising", ad);
+			var prefab = Node(null, "Advertising").gameObject.AddComponent<Advertising>();
+			prefab.advertisingTexture = Node(prefab.transform, "Texture").GetComponent<RawImage>();
+			prefab.backgroundTexture = Node(prefab.transform, "Background").GetComponent<RawImage>();
+			Engine.AddPrefab("Prefabs/Advertising", prefab.gameObject);
 		}, () => { });
 		string pics = Path.Combine(Application.persistentDataPath, "Ads", "pic");
 		// The list is asked again after the resend time until it comes, then the files likewise.
@@ -129,29 +112,28 @@ public class AdsAnnouncementsTests
 		{
 			var canvas = Node(null, "TouchCanvas");
 			var icon = Node(canvas, "Icon");
-			Node(icon, "Image", typeof(RawImage));
-			description = Node(canvas, "Description").AddComponent<NewMenu2D_AnnouncementDescription>();
+			Node(icon, "Image");
+			description = Node(canvas, "Description").gameObject.AddComponent<NewMenu2D_AnnouncementDescription>();
 			foreach (string text in new[] { "titleText", "timeText", "contentText" })
-				Set(description, text, Node(description.gameObject, text).AddComponent<Text>());
-			Set(description, "verticalLayoutGroup", Node(description.gameObject, "Layout", typeof(RectTransform)).AddComponent<VerticalLayoutGroup>());
-			Set(description, "JsonObject", canvas);
-			var itemPref = Node(null, "Item");
-			var item = itemPref.AddComponent<NewMenu2D_AnnouncementItem>();
-			Set(item, "titleText", Node(itemPref, "Title").AddComponent<Text>());
-			Set(item, "timeText", Node(itemPref, "Time").AddComponent<Text>());
-			Set(item, "selectObj", Node(itemPref, "Select"));
-			Engine.AddPrefab("Item", itemPref);
-			list = Node(canvas, "List");
-			var news = canvas.AddComponent<NewMenu2D_Announcement>();
-			Set(news, "AnnouncementIcon", icon);
+				Set(description, text, Node(description.transform, text).GetComponent<Text>());
+			Set(description, "verticalLayoutGroup", Node(description.transform, "Layout").gameObject.AddComponent<VerticalLayoutGroup>());
+			Set(description, "JsonObject", canvas.gameObject);
+			var item = Node(null, "Item").gameObject.AddComponent<NewMenu2D_AnnouncementItem>();
+			Set(item, "titleText", Node(item.transform, "Title").GetComponent<Text>());
+			Set(item, "timeText", Node(item.transform, "Time").GetComponent<Text>());
+			Set(item, "selectObj", Node(item.transform, "Select").gameObject);
+			Engine.AddPrefab("Item", item.gameObject);
+			list = Node(canvas, "List").gameObject;
+			var news = canvas.gameObject.AddComponent<NewMenu2D_Announcement>();
+			Set(news, "AnnouncementIcon", icon.gameObject);
 			Set(news, "AnnouncementObj", list);
 			Set(news, "descriptionObj", description.gameObject);
 			Set(news, "description", description);
-			Set(news, "AnnouncementItemPref", itemPref);
+			Set(news, "AnnouncementItemPref", item.gameObject);
 			Set(news, "itemParent", list.transform);
 			Set(news, "AnnouncementIconTextures", new Texture[] { new Texture2D(1, 1), new Texture2D(2, 2) });
-			Set(news, "CountdownAllTimeObject", Node(canvas, "Countdown"));
-			Node(canvas.transform.Find("Countdown").gameObject, "Text", typeof(Text));
+			Set(news, "CountdownAllTimeObject", Node(canvas, "Countdown").gameObject);
+			Node(canvas.Find("Countdown"), "Text");
 		});
 		LogIn(account, "secret1");
 		Func<NewMenu2D_AnnouncementItem> mine = () => list.GetComponentsInChildren<NewMenu2D_AnnouncementItem>()
@@ -200,9 +182,9 @@ public class AdsAnnouncementsTests
 		CustomBG bg = null;
 		Engine.Build(() =>
 		{
-			bg = Node(null, "MainCamera").AddComponent<CustomBG>();
+			bg = Node(null, "MainCamera").gameObject.AddComponent<CustomBG>();
 			bg.extra_view = bg.extra_view_superV = bg.extra_view_merry = new GameObject[0];
-			bgImage = Node(bg.gameObject, "BG").AddComponent<Image>();
+			bgImage = Node(bg.transform, "BG").GetComponent<Image>();
 			Set(bg, "bgImage", bgImage);
 		});
 		Wait(0.1f);

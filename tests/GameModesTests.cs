@@ -2,18 +2,16 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using Engine = UnityStandIn.Engine;
+using static TestData;
 
 // The game modes of GameManager_resource, built as ViewerManager builds them (the mode and its viewer
 // on one object under UIManager/GamesContainer, the injected buttons and DataPush), played with
 // darts fed through Message.Recv.
 public class GameModesTests
 {
-	// Every UI element the screens find carries the components they read from it.
-	static readonly Type[] UI = { typeof(RectTransform), typeof(Image), typeof(RawImage), typeof(Text), typeof(CanvasGroup), typeof(GridLayoutGroup), typeof(Animator) };
 	// ViewerBase's children: three darts, four score boxes (named 1-4 as ViewerCricketCountUp finds them).
 	static readonly string[] Base = { "darts/[0-2]/[0-1]", "scoreBox/[1-4]/[0-4]", "scoreBox/[1-4]/Mask", "scoreBox/[1-4]/Icon", "scoreBox/[1-4]/headMask/head", "PlayerIconMask/PlayerIcon" };
 
@@ -26,14 +24,7 @@ public class GameModesTests
 		Engine.SetScenes(SceneMenu.sceneName);
 		UnityEngine.Random.InitState(1);
 		new GameObject("initObject", typeof(AudioSource), typeof(IdleSystem));
-		// The Init scene's popups, which every scene load clears.
-		GameObject popup = new GameObject("PopupManager", UI);
-		Build(popup.transform, "HintMessage", "BlackMask", "Loading", "YesNoMessage/Text", "YesNoMessage/BtnYes", "YesNoMessage/BtnNo",
-			"YesNoMessageOnline/Text", "YesNoMessageOnline/BtnYes", "YesNoMessageOnline/BtnNo", "YesNoMessageOnline/Name",
-			"YesNoMessageOnline/isHomeDarts", "YesNoMessageOnline/isSteelBoard");
-		foreach (string button in new[] { "BlackMask", "YesNoMessage/BtnYes", "YesNoMessage/BtnNo", "YesNoMessageOnline/BtnYes", "YesNoMessageOnline/BtnNo" })
-			popup.transform.Find(button).gameObject.AddComponent<Button>();
-		popup.AddComponent<PopupSystem>();
+		Popups();
 		GameSettingDatas.GetInstance().LoadData();
 		Game.Type = type;
 		Game.MaxRound = rounds;
@@ -50,21 +41,32 @@ public class GameModesTests
 		}
 	}
 
+	// The Init scene's popups, which every scene load clears.
+	internal static void Popups()
+	{
+		GameObject popup = new GameObject("PopupManager", UI);
+		At(popup.transform, "HintMessage", "BlackMask", "Loading", "YesNoMessage/Text", "YesNoMessage/BtnYes", "YesNoMessage/BtnNo",
+			"YesNoMessageOnline/Text", "YesNoMessageOnline/BtnYes", "YesNoMessageOnline/BtnNo", "YesNoMessageOnline/Name",
+			"YesNoMessageOnline/isHomeDarts", "YesNoMessageOnline/isSteelBoard");
+		popup.AddComponent<PopupSystem>();
+	}
+
 	void Mode<T, V>(params string[] paths) where T : gameSystem where V : ViewerBase
 	{
 		GameObject manager = new GameObject("UIManager", UI);
-		Build(manager.transform, "DartTips/TipsRemoveDarts", "SettingPanelGroup/Header/HeaderBG", "SettingPanelGroup/Header/BtnSetting",
+		At(manager.transform, "DartTips/TipsRemoveDarts", "SettingPanelGroup/Header/HeaderBG", "SettingPanelGroup/Header/BtnSetting",
 			"SettingPanelGroup/Header/Btn_prev", "SettingPanelGroup/Header/Btn_skip");
 		GameObject game = new GameObject("Game", UI);
 		game.SetActive(false);
 		game.transform.SetParent(Node(manager.transform, "GamesContainer"), false);
 		root = game.transform;
-		Build(root, Base);
-		Build(root, paths);
+		At(root, Base);
+		At(root, paths);
 		V viewer = game.AddComponent<V>();
 		T t = game.AddComponent<T>();
 		Fill(viewer);
 		Fill(t);
+		GamesTests.Conversations(t.onlineConversationsSystem.transform);
 		t._DataPush = manager.AddComponent<DataPush>();
 		mode = t;
 	}
@@ -241,9 +243,6 @@ public class GameModesTests
 	{
 		NewGame(GameType.GAME_403, 12, PlayerType.Player, PlayerType.Player);
 		Mode<gameTicTacToe, ViewerTictac>("zones/[0-8]/Number", "zones/[0-8]/Mark0", "zones/[0-8]/Mark1", "zones/[0-8]/Tip");
-		GameObject effect = Node(root, "endEffect").gameObject;
-		((ViewerTictac)root.GetComponent<ViewerBase>()).endEffect = effect.AddComponent<TicTicTac_EndEffect>();
-		Fill(effect.GetComponent<TicTicTac_EndEffect>());
 		Fill(new GameObject("BustMovie", UI).AddComponent<BustMovie>());
 		Start();
 		// The zones' numbers are on the screen; take a line without the bull.
@@ -418,79 +417,5 @@ public class GameModesTests
 		int expected = darts.Select(d => DataMap.GetScore(d[0])).Where(s => s[0] == 20).Sum(s => 20 * (s[1] == 4 ? 1 : s[1]));
 		Assert.Equal(expected, Game.Player[1].getTotalScore(0, 0));
 		Assert.True(expected > 0);
-	}
-
-	// ---- building what the screens find ----
-
-	static Transform Node(Transform parent, string name)
-	{
-		Transform t = parent.Find(name);
-		if (t != null) return t;
-		GameObject g = new GameObject(name, UI);
-		g.transform.SetParent(parent, false);
-		return g.transform;
-	}
-
-	// "a/[1-3]/b" makes a/1/b, a/2/b and a/3/b.
-	static void Build(Transform root, params string[] paths)
-	{
-		foreach (string path in paths) Build(root, path.Split('/'), 0);
-	}
-
-	static void Build(Transform t, string[] parts, int i)
-	{
-		if (i == parts.Length) return;
-		if (parts[i].StartsWith("["))
-		{
-			int[] range = parts[i].Trim('[', ']').Split('-').Select(int.Parse).ToArray();
-			for (int n = range[0]; n <= range[1]; n++) Build(Node(t, n.ToString()), parts, i + 1);
-		}
-		else Build(Node(t, parts[i]), parts, i + 1);
-	}
-
-	static Transform PathOf(Transform root, string path)
-	{
-		Transform t = root;
-		foreach (string part in path.Split('/')) t = Node(t, part);
-		return t;
-	}
-
-	// Sets the serialized fields a scene would: engine components on children named after the
-	// field (arrays: children 0, 1...), blank art, events and plain serialized records.
-	static void Fill(object c)
-	{
-		for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)
-					f.SetValue(c, Value(f.FieldType, f.GetValue(c), (c as Component)?.transform, f.Name));
-	}
-
-	static object Value(Type type, object v, Transform root, string name)
-	{
-		if (type.IsArray && type.GetArrayRank() == 1)
-		{
-			Type e = type.GetElementType();
-			Array a = (Array)v;
-			if (a == null || a.Length == 0) a = Array.CreateInstance(e, 10);
-			for (int i = 0; i < a.Length; i++) a.SetValue(Value(e, a.GetValue(i), root, name + "/" + i), i);
-			return a;
-		}
-		if (v != null && !(v is UnityEngine.Object o && o == null)) return v;
-		if (root != null && type == typeof(GameObject)) return PathOf(root, name).gameObject;
-		if (root != null && typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly)
-		{
-			Transform n = PathOf(root, name);
-			return n.GetComponent(type) ?? n.gameObject.AddComponent(type);
-		}
-		if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
-		if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-		if (typeof(UnityEventBase).IsAssignableFrom(type)) return Activator.CreateInstance(type);
-		if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.Assembly == typeof(gameSystem).Assembly)
-		{
-			object x = Activator.CreateInstance(type, true);
-			Fill(x);
-			return x;
-		}
-		return v;
 	}
 }

@@ -1,13 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 using Engine = UnityStandIn.Engine;
+using static TestData;
 
 // The main games in their own scenes (OI, Cricket, GameOver, CalsaTroPK, FinalTotalScore). The test
 // boots the Init scene, builds each scene's objects when the code loads it (what the scripts find),
@@ -16,7 +14,6 @@ using Engine = UnityStandIn.Engine;
 public class GamesTests
 {
     const int Up = 83, Down = 84, OK = 87;
-    static readonly Type[] UI = { typeof(Image), typeof(RawImage), typeof(Text), typeof(TextMesh), typeof(MeshRenderer), typeof(SpriteRenderer), typeof(Button) };
 
     // ---- 1. An 01 game ----
 
@@ -483,7 +480,7 @@ public class GamesTests
         Conversations(cs.onlineConversationsSystem.transform);
     }
 
-    static void GameOverScene()
+    internal static void GameOverScene()
     {
         At("GameOver2D/PointText", "GameOver2D/Players/P[1-4]/NickName", "GameOver2D/Players/P[1-4]/Rating", "GameOver2D/Players/P[1-4]/Flag",
             "GameOver2D/Players/P[1-4]/Frame0", "GameOver2D/Players/P[1-4]/Panel/UserPic", "GameOver2D/Players/P[1-4]/Color", "GameOver2D/Players/P[1-4]/AwardText",
@@ -521,89 +518,9 @@ public class GamesTests
         Fill(view);
     }
 
-    static void Conversations(Transform t)
+    internal static void Conversations(Transform t)
     {
         At(t, "OnlineConversationsUI/BG", "OnlineConversationsUI/Title", "OnlineConversationsUI/Description", "OnlineConversationsUI/ConversationsGroup/Conversations_[1-7]/Select",
             "OnlineConversationsUI/ConversationsGroup/Conversations_[1-7]/Text", "OnlineConversationsUI/ConversationsGroup/CloseBack/Select", "ReceiveOnlineConversationsUI/Text");
-    }
-
-    static T Add<T>(string path) where T : Component
-    {
-        T c = At(path)[0].gameObject.AddComponent<T>();
-        Fill(c);
-        return c;
-    }
-
-    // "a/b[0-2]/c" makes a/b0/c, a/b1/c and a/b2/c; gives the last objects of every path.
-    static List<Transform> At(params string[] paths) => At(null, paths);
-
-    static List<Transform> At(Transform root, params string[] paths)
-    {
-        var leaves = new List<Transform>();
-        foreach (string path in paths) Expand(root, path.Split('/'), 0, leaves);
-        return leaves;
-    }
-
-    static void Expand(Transform t, string[] parts, int i, List<Transform> leaves)
-    {
-        if (i == parts.Length) { leaves.Add(t); return; }
-        Match m = Regex.Match(parts[i], @"^(.*)\[(\d+)-(\d+)\](.*)$");
-        if (!m.Success) { Expand(Node(t, parts[i]), parts, i + 1, leaves); return; }
-        for (int n = int.Parse(m.Groups[2].Value); n <= int.Parse(m.Groups[3].Value); n++)
-            Expand(Node(t, m.Groups[1].Value + n + m.Groups[4].Value), parts, i + 1, leaves);
-    }
-
-    static Transform Node(Transform parent, string name)
-    {
-        Transform t = parent != null ? parent.Find(name) : GameObject.Find("/" + name)?.transform;
-        if (t != null) return t;
-        GameObject g = new GameObject(name, UI);
-        if (parent != null) g.transform.SetParent(parent, false);
-        return g.transform;
-    }
-
-    // Sets the serialized fields as the scene would: objects and components on children named after
-    // the field (arrays: children 0, 1...), the game's own components filled the same way, blank
-    // art, events and plain serialized records.
-    static void Fill(object c, int depth = 0, Transform root = null, string prefix = "")
-    {
-        for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)
-                    f.SetValue(c, Value(f.FieldType, f.GetValue(c), (c as Component)?.transform ?? root, prefix + f.Name, depth));
-    }
-
-    static object Value(Type type, object v, Transform root, string name, int depth)
-    {
-        if (typeof(Delegate).IsAssignableFrom(type)) return v;
-        if (type.IsArray)
-        {
-            Type e = type.GetElementType();
-            Array a = (Array)v;
-            if (a == null || a.Length == 0) a = Array.CreateInstance(e, 10);
-            for (int i = 0; i < a.Length; i++) a.SetValue(Value(e, a.GetValue(i), root, name + "/" + i, depth), i);
-            return a;
-        }
-        if (v != null && !(v is UnityEngine.Object o && o == null)) return v;
-        if (root != null && type == typeof(GameObject)) return At(root, name)[0].gameObject;
-        if (root != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (type.Assembly == typeof(GameObject).Assembly || depth < 2))
-        {
-            Transform n = At(root, name)[0];
-            Component c = n.GetComponent(type);
-            if (c != null) return c;
-            c = n.gameObject.AddComponent(type);
-            if (type.Assembly != typeof(GameObject).Assembly) Fill(c, depth + 1);
-            return c;
-        }
-        if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
-        if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-        if (typeof(UnityEventBase).IsAssignableFrom(type)) return Activator.CreateInstance(type);
-        if (type.IsClass && type.IsSerializable && type.Assembly == typeof(OISystem).Assembly)
-        {
-            object x = Activator.CreateInstance(type, true);
-            Fill(x, depth, root, name + "/");
-            return x;
-        }
-        return v;
     }
 }

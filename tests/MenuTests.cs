@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Engine = UnityStandIn.Engine;
+using static TestData;
 
 // The menu, its settings and the coin-operated business mode, from the Init scene on. The test does
 // Unity's part of each scene: the objects the code finds, the serialized fields filled with children
@@ -14,7 +14,6 @@ using Engine = UnityStandIn.Engine;
 public class MenuTests
 {
 	const int Up = 83, Down = 84, Back = 85, Next = 86, OK = 87;
-	static readonly Type[] UI = { typeof(RectTransform), typeof(Text), typeof(RawImage), typeof(Image), typeof(Outline) };
 	static readonly Type[] Pages = { typeof(NewMenu2D_Main), typeof(NewMenu2D_OnlinePK), typeof(NewMenu2D_League), typeof(NewMenu2D_Medley),
 		typeof(NewMenu2D_01Game), typeof(NewMenu2D_Cricket), typeof(NewMenu2D_FunZone), typeof(NewMenu2D_Practice), typeof(NewMenu2D_Setting),
 		typeof(NewMenu2D_ThirdPage), typeof(NewMenu2D_FourPage), typeof(NewMenu2D_MedleThirdPage), typeof(NewMenu2D_AllYouCanPlay),
@@ -25,11 +24,11 @@ public class MenuTests
 	{
 		["Loading"] = () => new GameObject("Loading").AddComponent<Loading>(),
 		["NewMenu2D"] = Menu2D,
-		["PlayerLogin"] = () => Put<PlayerLoginSystem>(null, "PlayerLoginSystem"),
+		["PlayerLogin"] = () => Add<PlayerLoginSystem>("PlayerLoginSystem"),
 		["cardLogin"] = CardLogin,
 		["Menu"] = Menu3D,
 		["CalsaTroPK"] = GamesTests.MatchScene,
-		["OpenGame"] = () => { Put<OpenGameSystem>(null, "OpenGame"); Paths(null, "301", "501", "301_cricket", "501_cricket", "701_cricket", "cricket", "701").ForEach(t => t.gameObject.AddComponent<Button>()); },
+		["OpenGame"] = () => { Add<OpenGameSystem>("OpenGame"); At("301", "501", "301_cricket", "501_cricket", "701_cricket", "cricket", "701"); },
 	};
 
 	// 1. Choosing a game: keys move through the columns, Back returns one; 01 -> 501 -> 2P sets the game and
@@ -396,8 +395,8 @@ public class MenuTests
 			Program.BuildInitScene();
 			Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect"));
 			Engine.AddPrefab("MenuBackground/Classic", new GameObject("Classic", UI));
-			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/SelectPlayer", Put<PlayerLogin_SelectPlayerItem>(null, "SelectPlayer").gameObject);
-			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/OptionalPlayer", Put<PlayerLogin_OptionalPlayerItem>(null, "OptionalPlayer").gameObject);
+			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/SelectPlayer", Add<PlayerLogin_SelectPlayerItem>("SelectPlayer").gameObject);
+			Engine.AddPrefab("Prefabs/Scene/PlayerLogin/OptionalPlayer", Add<PlayerLogin_OptionalPlayerItem>("OptionalPlayer").gameObject);
 		});
 		Engine.Step(20);
 		Shown();
@@ -451,26 +450,27 @@ public class MenuTests
 	static void Menu2D()
 	{
 		Transform touch = new GameObject("TouchCanvas", UI).transform;
-		Paths(touch, "CardPrice", "CoinPrice", "AnnouncementIcon/0", "CountdownAllTimeObject/0");
+		At(touch, "CardPrice", "CoinPrice", "AnnouncementIcon/0", "CountdownAllTimeObject/0");
 		Fill(touch.gameObject.AddComponent<NewMenu2D_Announcement>());
 		Transform root = new GameObject("NewMenu2D", UI).transform;
-		Paths(root, "MainItem/Group/[0-7]/[0-1]", "SecondItem/Group/[0-9]/[0-1]", "ThirdItem/Group/[0-6]/[0-1]", "ThirdItem/PrePage",
+		At(root, "MainItem/Group/[0-7]/[0-1]", "SecondItem/Group/[0-9]/[0-1]", "ThirdItem/Group/[0-6]/[0-1]", "ThirdItem/PrePage",
 			"ThirdItem/NextPage", "FourItem/Group/[0-4]/[0-1]", "SettingImage/Lock", "SettingImage/Text", "SettingImage/Mac",
 			"TipGroup/Tip_OK/Tip_OK_Text", "RawImage", "AllYouCanPlay_Icon", "AllYouCanPlay_Time", "Mask/NetWorkMsg/[0-6]",
 			"m_settingTitles/[0-11]", "m_settingBtns/[0-11]/0", "m_DevLockButton/0", "SettingItem/MAC", "SettingItem/Version",
 			"SettingItem/BlueToothStu", "SettingItem/BtnSave", "SettingItem/FeedBack", "SettingItem/GameInformation",
 			"LeagueRankings/PageSwitching/Up/0", "LeagueRankings/PageSwitching/Down/0");
-		PutAll<NewMenu2D_Setting_MainItem>(root, "m_settingobj/MainItem/[0-4]", typeof(Toggle));
-		Paths(root, "m_settingobj/SecondItem");
+		At(root, "m_settingobj/MainItem/[0-4]").ForEach(t => t.gameObject.AddComponent<Toggle>());
+		PutAll<NewMenu2D_Setting_MainItem>(root, "m_settingobj/MainItem/[0-4]");
+		At(root, "m_settingobj/SecondItem");
 		PutAll<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Normal/SecondItem/[0-7]");
 		PutAll<NewMenu2D_Setting_SecondItem>(root, "SettingItem/Advanced/SecondItem/[0-11]");
-		Paths(root, "SettingItem/Round/GameClass/[0-3]").ForEach(t => t.gameObject.AddComponent<Toggle>());
+		At(root, "SettingItem/Round/GameClass/[0-3]").ForEach(t => t.gameObject.AddComponent<Toggle>());
 		foreach (var row in PutAll<NewMenu2D_Setting_Round_SecondItem>(root, "SettingItem/Round/ItemGrounp/[0-6]"))
 			row.transform.Find("dropdown").GetComponent<Dropdown>().options = new[] { "-", "8", "10", "15", "20" }.Select(o => new Dropdown.OptionData(o)).ToList();
-		Transform member = Put<NewMenu2D_Member>(root, "m_memberobj").transform;
-		Put<NewMenu2D_MemberLogin>(member, "m_login");
-		Put<NewMenu2D_MemberInfo>(member, "m_info");
-		Put<SetGameKeyPage>(root, "SetGameKeyPageObj");
+		Transform member = Add<NewMenu2D_Member>(root, "m_memberobj").transform;
+		Add<NewMenu2D_MemberLogin>(member, "m_login");
+		Add<NewMenu2D_MemberInfo>(member, "m_info");
+		Add<SetGameKeyPage>(root, "SetGameKeyPageObj");
 		foreach (Type page in Pages) root.gameObject.AddComponent(page);
 		foreach (MonoBehaviour c in root.GetComponents<MonoBehaviour>()) Fill(c);
 		foreach (string hidden in new[] { "SetGameKeyPageObj", "m_settingobj", "settingKeyboardObj", "user_information", "setting_item_interface", "fourItem", "latestVersion" })
@@ -492,108 +492,30 @@ public class MenuTests
 		var system = root.gameObject.AddComponent<cardPlayerSystem>();
 		system.CardPlayer = seats.Select(s => s.gameObject).ToArray();
 		Fill(system);
-		Paths(root, "gameCardText");
+		At(root, "gameCardText");
 	}
 
 	// Menu (legacy 3D): the view, the camera's title texts, one second-menu item and the two-seat button.
 	static void Menu3D()
 	{
-		Paths(new GameObject("MainCamera").transform, "gamename1", "gamename").ForEach(t => t.gameObject.AddComponent<TextMesh>());
+		At("MainCamera/gamename1", "MainCamera/gamename");
 		var view = new GameObject("View", UI);
-		Paths(view.transform, "coinText/0");
+		At(view.transform, "coinText/0");
 		Fill(view.AddComponent<ViewMenu>());
-		Transform group = Paths(new GameObject("allMenuItem").transform, "group1/BC_01/secondmenu/1", "group1/BC_01/2P/[0-1]")[0];
+		Transform group = At(new GameObject("allMenuItem").transform, "group1/BC_01/secondmenu/1", "group1/BC_01/2P/[0-1]")[0];
 		group.parent.gameObject.AddComponent<SubSecondManager>();
 		group.gameObject.AddComponent<MouseTouch>();
 		group.gameObject.AddComponent<GUIText>();
-		group.gameObject.AddComponent<MeshRenderer>();
 		group.gameObject.AddComponent<SecondItemControl>().secondItemTitle = "501";
 		GameObject button = GameObject.Find("allMenuItem/group1/BC_01/2P");
-		button.AddComponent<BoxCollider>();
 		button.AddComponent<menuEvent>();
 	}
 
 	// ---- Unity's part of a scene ----
 
 	static void Wire(Transform root, string name, UnityEngine.Events.UnityAction action) =>
-		Paths(root, name)[0].gameObject.AddComponent<Button>().onClick.AddListener(action);
+		At(root, name)[0].GetComponent<Button>().onClick.AddListener(action);
 
-	// "a/[0-2]/b" makes a/0/b, a/1/b and a/2/b; each node carries the UI components the scripts read from it.
-	static List<Transform> Paths(Transform root, params string[] paths)
-	{
-		var leaves = new List<Transform>();
-		foreach (string path in paths)
-		{
-			var level = new List<Transform> { root };
-			foreach (string part in path.Split('/'))
-			{
-				int[] range = part.StartsWith("[") ? part.Trim('[', ']').Split('-').Select(int.Parse).ToArray() : null;
-				var names = range == null ? new[] { part } : Enumerable.Range(range[0], range[1] - range[0] + 1).Select(i => i.ToString()).ToArray();
-				level = level.SelectMany(t => names.Select(n => Node(t, n))).ToList();
-			}
-			leaves.AddRange(level);
-		}
-		return leaves;
-	}
-
-	static Transform Node(Transform parent, string name)
-	{
-		Transform t = parent?.Find(name);
-		if (t != null) return t;
-		t = new GameObject(name, UI).transform;
-		if (parent != null) t.SetParent(parent, false);
-		return t;
-	}
-
-	static List<T> PutAll<T>(Transform root, string path, params Type[] also) where T : Component
-	{
-		var list = new List<T>();
-		foreach (Transform t in root == null ? new List<Transform> { Node(null, path) } : Paths(root, path))
-		{
-			foreach (Type a in also) t.gameObject.AddComponent(a);
-			T c = t.gameObject.AddComponent<T>();
-			Fill(c);
-			list.Add(c);
-		}
-		return list;
-	}
-
-	static T Put<T>(Transform root, string path) where T : Component => PutAll<T>(root, path)[0];
-
-	// The serialized fields a scene fills: a component on the same object (the menu's pages), else a child
-	// named after the field with the component (the project's own filled likewise), blank art, empty lists.
-	static void Fill(Component c, int depth = 0)
-	{
-		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)
-					f.SetValue(c, Value(f.FieldType, f.GetValue(c), c, f.Name, depth));
-	}
-
-	static object Value(Type type, object v, Component owner, string name, int depth)
-	{
-		if (type == typeof(string)) return v ?? "";
-		if (type.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()))
-		{
-			Array a = (Array)v;
-			if (a == null || a.Length == 0) a = Array.CreateInstance(type.GetElementType(), 5);
-			for (int i = 0; i < a.Length; i++) a.SetValue(Value(type.GetElementType(), a.GetValue(i), owner, name + "/" + i, depth), i);
-			return a;
-		}
-		if (v == null && (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type)))
-			return type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type);
-		if (v is UnityEngine.Object o ? o : v != null) return v;
-		if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
-		if (type == typeof(GameObject)) return Node(owner.transform, name).gameObject;
-		if (type == typeof(Transform) || type == typeof(RectTransform)) return Node(owner.transform, name);
-		if (!typeof(Component).IsAssignableFrom(type)) return v;
-		bool own = type.Assembly != typeof(GameObject).Assembly;
-		Component same = own ? owner.GetComponent(type) ?? UnityEngine.Object.FindObjectOfType(type) as Component : null;
-		if (same != null) return same;
-		Transform n = Node(owner.transform, name);
-		Component made = n.GetComponent(type);
-		if (made == null && !type.IsAbstract && (!own || depth < 2)) made = n.gameObject.AddComponent(type);
-		if (made is MonoBehaviour && own) Fill(made, depth + 1);
-		return made;
-	}
+	static List<T> PutAll<T>(Transform root, string path) where T : Component =>
+		At(root, path).Select(t => { T c = t.gameObject.AddComponent<T>(); Fill(c); return c; }).ToList();
 }

@@ -12,6 +12,7 @@ using MileRia.Assets.Script.Init.Network;
 using UnityEngine;
 using Xunit;
 using Engine = UnityStandIn.Engine;
+using static TestData;
 
 // Issue 12's jobs against the running server stand-in (DARTS_SERVER; the online lobby on DARTS_ONLINE_PORT).
 public class OnlineTests
@@ -50,68 +51,6 @@ public class OnlineTests
 		Game.IsTeam = Game.IsLeague = Game.Online_Robot = false;
 		Engine.Build(Program.BuildInitScene);
 		Until(() => Application.loadedLevelName == "NewMenu2D");
-	}
-
-	// The object at that path (under parent, or from the scene's root), made as needed with the parts that the
-	// scripts read from such objects; ".." steps up.
-	internal static GameObject Node(string path, Transform parent = null)
-	{
-		Transform t = parent;
-		foreach (string name in path.Trim('/').Split('/'))
-		{
-			if (name == "..") { t = t.parent; continue; }
-			Transform c = t == null ? GameObject.Find("/" + name)?.transform : t.Find(name);
-			if (c == null)
-			{
-				c = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.Image), typeof(MeshRenderer), typeof(TextMesh), typeof(BoxCollider)).transform;
-				c.SetParent(t, false);
-			}
-			t = c;
-		}
-		return t.gameObject;
-	}
-
-	// A component at that path, each of its serialized fields that is empty given an object named after the
-	// field (arrays: three, or as sizes says), as a scene holds them; the project's components filled in turn.
-	internal static T Add<T>(string path, params (string field, int length)[] sizes) where T : Component
-	{
-		T c = Node(path).AddComponent<T>();
-		Fill(c, sizes);
-		return c;
-	}
-
-	static void Fill(object c, (string field, int length)[] sizes, Transform root = null)
-	{
-		root = (c as Component)?.transform ?? root;
-		for (Type t = c.GetType(); t.Assembly == typeof(Game).Assembly; t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(HideInInspector), false))
-					f.SetValue(c, Value(f.FieldType, f.GetValue(c), root, f.Name, sizes));
-	}
-
-	static object Value(Type type, object v, Transform root, string name, (string field, int length)[] sizes)
-	{
-		if (type.IsArray && type.GetElementType().IsClass)
-		{
-			Array a = v as Array;
-			if (a == null || a.Length == 0) a = Array.CreateInstance(type.GetElementType(), sizes.FirstOrDefault(z => z.field == name).length is int n && n > 0 ? n : 3);
-			for (int i = 0; i < a.Length; i++) a.SetValue(Value(type.GetElementType(), a.GetValue(i), root, name + i, sizes), i);
-			return a;
-		}
-		if (v != null && !(v is UnityEngine.Object o && o == null)) return v;
-		if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
-		if (type == typeof(GameObject)) return Node(name, root);
-		if (typeof(Component).IsAssignableFrom(type))
-		{
-			GameObject g = Node(name, root);
-			Component x = g.GetComponent(type) ?? g.AddComponent(type);
-			if (type.Assembly == typeof(Game).Assembly) Fill(x, sizes);
-			return x;
-		}
-		if (!type.IsClass || !type.IsSerializable || type.Assembly != typeof(Game).Assembly) return v;
-		object r = Activator.CreateInstance(type, true);
-		Fill(r, sizes, Node(name, root).transform);
-		return r;
 	}
 
 	// A member with a card and a photo (3x2) on the stand-in: its id and card.
@@ -182,21 +121,15 @@ public class OnlineTests
 		{
 			if (name == "OnlineMenu")
 			{
-				foreach (string p in new[] { "nickName", "rank", "area", "vPoint", "dbrank", "vpoint_bet" }) Node("/playerset/localPlayer/" + p);
-				foreach (string p in new[] { "/btn/gameName/GameObject", "/btn/gameName/Txt", "/ui/photo1", "/ui/coin_bg/cardCoin", "/ui/coin_bg/vCoin", "/ui/coin/0", "/ui/coin/1", "/ui/coin/2" }) Node(p);
-				Node("/uiControler").AddComponent<uiControl>().CoinContainer = Node("/ui/coin");
+				foreach (string p in new[] { "nickName", "rank", "area", "vPoint", "dbrank", "vpoint_bet" }) At("/playerset/localPlayer/" + p);
+				At("/btn/gameName/GameObject", "/btn/gameName/Txt", "/ui/photo1", "/ui/coin_bg/cardCoin", "/ui/coin_bg/vCoin", "/ui/coin/[0-2]");
+				At("/uiControler")[0].gameObject.AddComponent<uiControl>().CoinContainer = At("/ui/coin")[0].gameObject;
 			}
 			if (name == "Cricket")
 			{
 				// Cricket's chat panel; cricketSystem hands it the players.
-				string ui = "/UI/Talk/OnlineConversationsUI/";
-				for (int i = 1; i <= 7; i++) Node(ui + "ConversationsGroup/Conversations_" + i + "/Select");
-				for (int i = 1; i <= 7; i++) Node(ui + "ConversationsGroup/Conversations_" + i + "/Text");
-				foreach (string p in new[] { "ConversationsGroup/CloseBack/Select", "BG", "Title", "Description", "../ReceiveOnlineConversationsUI/Text", "../Button" }) Node(ui + p);
-				var talk = Node("/UI/Talk").AddComponent<OnlineConversationsSystem>();
-				talk.OnlineConversationsUI = Node(ui);
-				talk.ReceiveOnlineConversationsUI = Node("/UI/Talk/ReceiveOnlineConversationsUI");
-				talk.OnlineConversationsBtn = Node("/UI/Talk/Button");
+				var talk = Add<OnlineConversationsSystem>("/UI/Talk");
+				GamesTests.Conversations(talk.transform);
 				talk.player = Game.Player;
 			}
 		});
@@ -323,7 +256,7 @@ public class OnlineTests
 	{
 		Boot(name =>
 		{
-			if (name == "Mall") Add<MallSystem>("/Mall", ("mall_SecondItems", 7), ("mall_FourItems", 6), ("players", 4));
+			if (name == "Mall") Add<MallSystem>("/Mall", ("gameSelects", 3), ("itemPricesText", 3), ("itemDaysText", 3));
 		});
 		string key = "fx_.bak." + Guid.NewGuid().ToString("N").Substring(0, 6), url = "sea" + key.Substring(8);
 		Admin("mall", ("i18n_index", key), ("name", "Sea"), ("type", "fx_.bak"), ("url", url), ("game_ver", "1"),
@@ -376,24 +309,10 @@ public class OnlineTests
 			if (name == "CalsaTroLeague")
 			{
 				Add<TossCoinMovie>("/TossCoinMovie");
-				Add<LeagueSystem>("/LeagueSystem", ("gameDetail", 7));
-				foreach (string p in new[] { "UpperLimit/UpperLimitText", "LowerLimit/LowerLimitText" }) Node("/LeagueSystem/mainScreen/rank_1V1/" + p);
+				Add<LeagueSystem>("/LeagueSystem");
+				At("/LeagueSystem/mainScreen/rank_1V1/UpperLimit/UpperLimitText", "/LeagueSystem/mainScreen/rank_1V1/LowerLimit/LowerLimitText");
 			}
-			if (name == "GameOver")
-			{
-				for (int i = 1; i <= 4; i++)
-				{
-					foreach (string p in new[] { "Panel/UserPic", "NickName", "Flag", "Frame0", "Color", "AwardText", "Rating" }) Node("/GameOver2D/Players/P" + i + "/" + p);
-					foreach (string p in new[] { "player", "scoreall", "scoreround", "bonus", "1234" }) Node("/peaple" + i + "/" + p);
-				}
-				foreach (string p in new[] { "/GameOver2D/Players/WinnerShow/WinnerImg", "/GameOver2D/Players/WinnerShow/Eff0", "/GameOver2D/PointText", "/playermod" }) Node(p);
-				Add<WinnerEff>("/GameOver2D/Players/WinnerShow");
-				Node("/motion").AddComponent<AudioSource>();
-				Add<GameOverType>("/motion");
-				Add<GameOver>("/motion");
-				Add<GameOverSystem>("/motion");
-				foreach (string p in new[] { "DynamicMenuBackground_Linux", "DynamicMenuBackground_Phone", "ViseoManager" }) Node("/motion/bounsMovie/" + p);
-			}
+			if (name == "GameOver") GamesTests.GameOverScene();
 		});
 		Engine.Build(() => Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect"))); // the card login's effect
 		// The machine's leagues that earlier runs left on the server move to another machine (as a kept result may
@@ -447,7 +366,6 @@ public class OnlineTests
 		Message.Recv = Message.OK;   // the second leg
 		Until(() => Loading.SceneIndex == SceneMenu.Cricket);
 		Assert.Equal((GameType)301, Game.Type);
-		// The results screen's view parses rank texts (P1..P4/Rating) that GameOverType does not write: not the league's.
-		Assert.All(Engine.Exceptions, e => Assert.Contains("GameOver.ShowWinner", e.StackTrace));
+		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Engine = UnityStandIn.Engine;
+using static TestData;
 
 // The screens of issue 7, each driven by the project's code that uses it: board inspection, the
 // league coin toss, a card-login seat, a number display and the in-game setting panel.
@@ -65,10 +66,10 @@ public class ScreensTests
 			+ "\"team2\":{\"name\":\"Away\",\"logo\":\"\",\"shop\":\"\",\"member\":[]},\"match_detail\":[{\"order\":1,\"player_count\":1,"
 			+ "\"team1\":[{\"name\":\"Ann\"}],\"team2\":[{\"name\":\"Bob\"}],\"legs\":[{\"order\":1,\"game\":101,\"setting\":{\"g01_in\":\"open\",\"g01_out\":\"open\"},\"rating_1\":[],\"rating_2\":[]}]}]}");
 		Game.Player = new[] { new PlayerObject(10, PlayerType.Human, "Ann"), new PlayerObject(10, PlayerType.Human, "Bob") };
-		var movie = Add<TossCoinMovie>(null, "TossCoinMovie");
+		var movie = Add<TossCoinMovie>("TossCoinMovie");
 		var screen = Add<League_TossCionScreen>(Node(null, "League"), "TossCoinScreen");
 		Field<GameObject>(screen, "GuestFirstObj").SetActive(false);
-		var view = Add<LeagueView>(null, "LeagueView");
+		var view = Add<LeagueView>("LeagueView");
 		var system = new GameObject("LeagueSystem");
 		system.SetActive(false);
 		screen.SetLeagueSystemAndView(system.AddComponent<LeagueSystem>(), view);
@@ -193,62 +194,8 @@ public class ScreensTests
 		return s;
 	}
 
-	static Transform Node(Transform parent, string name)
-	{
-		var g = new GameObject(name, typeof(RectTransform), typeof(Image), typeof(RawImage), typeof(Text));
-		g.transform.SetParent(parent, false);
-		return g.transform;
-	}
-
-	// A component on its own object (or on the parent itself when name is null), its serialized fields filled.
-	static T Add<T>(Transform parent, string name) where T : Component
-	{
-		T c = (name == null ? parent : Node(parent, name)).gameObject.AddComponent<T>();
-		Fill(c);
-		return c;
-	}
-
 	static T Field<T>(object o, string name)
 	{
 		return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
-	}
-
-	// Every serialized field that is still empty gets an object named after it (arrays: as many as
-	// they are long, or two), carrying UI parts; project components and records are filled in turn.
-	static void Fill(object c, Transform root = null)
-	{
-		root = (c as Component)?.transform ?? root;
-		for (Type t = c.GetType(); t.Assembly != typeof(GameObject).Assembly && t != typeof(object); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)
-					f.SetValue(c, Value(f.FieldType, f.GetValue(c), root, f.Name));
-	}
-
-	static object Value(Type type, object v, Transform root, string name)
-	{
-		if (type.IsArray)
-		{
-			Array a = (Array)v;
-			if (a == null || a.Length == 0) a = Array.CreateInstance(type.GetElementType(), 2);
-			for (int i = 0; i < a.Length; i++) a.SetValue(Value(type.GetElementType(), a.GetValue(i), root, name + i), i);
-			return a;
-		}
-		if (v != null && !(v is UnityEngine.Object o && o == null)) return v;
-		if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(4, 4);
-		if (type == typeof(GameObject)) return Node(root, name).gameObject;
-		if (typeof(Component).IsAssignableFrom(type))
-		{
-			Transform n = Node(root, name);
-			Component x = n.GetComponent(type) ?? n.gameObject.AddComponent(type);
-			if (type.Assembly != typeof(GameObject).Assembly) Fill(x);
-			return x;
-		}
-		if (type.IsClass && type.IsSerializable && type.Assembly == typeof(Game).Assembly)
-		{
-			object x = Activator.CreateInstance(type, true);
-			Fill(x, root);
-			return x;
-		}
-		return v;
 	}
 }

@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Engine = UnityStandIn.Engine;
+using static TestData;
 
 // The jobs that talk to the game's servers, run through the project's own code against the stand-in
 // (stubs/GameServer) that DARTS_SERVER names; .ci/run starts it. Members, machines and prices come in
@@ -20,7 +21,6 @@ public class ServerTests
 {
 	static readonly string Server = Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "127.0.0.1:5080";
 	static readonly HttpClient Http = new HttpClient();
-	static readonly Type[] UI = { typeof(RectTransform), typeof(Image), typeof(RawImage), typeof(Text), typeof(Animator), typeof(Button) };
 
 	class Runner : MonoBehaviour { }
 
@@ -38,22 +38,7 @@ public class ServerTests
 		Engine.Reset(keepData ? Application.persistentDataPath : TestData.NewFolder());
 		Engine.SetScenes(SceneMenu.sceneName);
 		PlayerInfoPool.ClearAll();
-		GameObject popup = new GameObject("PopupManager", UI);
-		foreach (string path in new[] { "HintMessage", "BlackMask", "Loading", "YesNoMessage/Text", "YesNoMessage/BtnYes", "YesNoMessage/BtnNo",
-			"YesNoMessageOnline/Text", "YesNoMessageOnline/BtnYes", "YesNoMessageOnline/BtnNo", "YesNoMessageOnline/Name",
-			"YesNoMessageOnline/isHomeDarts", "YesNoMessageOnline/isSteelBoard", "LockGameMessage_ConnectFee/Text", "LockGameMessage_InvalidMac/Text" })
-		{
-			Transform parent = popup.transform;
-			foreach (string name in path.Split('/'))
-			{
-				Transform next = parent.Find(name);
-				if (next == null) (next = new GameObject(name, UI).transform).SetParent(parent, false);
-				parent = next;
-			}
-		}
-		popup.transform.Find("LockGameMessage_ConnectFee").gameObject.SetActive(false);
-		popup.transform.Find("LockGameMessage_InvalidMac").gameObject.SetActive(false);
-		popup.AddComponent<PopupSystem>();
+		GameModesTests.Popups();
 		return new GameObject("runner").AddComponent<Runner>();
 	}
 
@@ -112,7 +97,7 @@ public class ServerTests
 		Assert.True(onlineError);
 	}
 
-	static NewMenu2D_Member MemberPage()
+	internal static NewMenu2D_Member MemberPage()
 	{
 		NewMenu2D_MemberLogin form = new GameObject("login").AddComponent<NewMenu2D_MemberLogin>();
 		form.m_account = new GameObject("account").AddComponent<InputField>();
@@ -161,13 +146,12 @@ public class ServerTests
 		NewMember(taken, Uid());
 		NewMember("Ada", card);
 		new GameObject("bluetoothObject").AddComponent<bluetoothAndroid>();
-		OnlineTests.Node("/UIManager/EventSystem");
-		OnlineTests.Node("/Login/tagModel").AddComponent<Button>();
-		OnlineTests.Node("/Login/btnLogInOut").AddComponent<I2.Loc.Localize>();
-		PlayerInfo info = OnlineTests.Add<PlayerInfo>("/UIManager");
+		At("UIManager/EventSystem", "Login/tagModel");
+		At("Login/btnLogInOut")[0].gameObject.AddComponent<I2.Loc.Localize>();
+		PlayerInfo info = Add<PlayerInfo>("UIManager");
 		UIManager ui = info.gameObject.AddComponent<UIManager>();
-		ui.LOGIN = OnlineTests.Add<PageLogin>("/Login");
-		PagePlayerInfo page = ui.PLAYERINFO = OnlineTests.Add<PagePlayerInfo>("/PlayerInfo");
+		ui.LOGIN = Add<PageLogin>("Login");
+		PagePlayerInfo page = ui.PLAYERINFO = Add<PagePlayerInfo>("PlayerInfo");
 		Engine.Step();
 		info.account.text = "acc" + card;
 		info.password.text = "secret" + card;
