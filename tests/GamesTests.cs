@@ -190,12 +190,7 @@ public class GamesTests
         Enter();                                // leg 1: 301 in the OI scene
         Assert.Equal("OI", ActiveScene());
         Engine.Step(90);
-        Darts(40, 40, 40);
-        Next();
-        Darts(1, 1, 1);
-        Next();
-        Darts(40, 39, 62);                      // Player 1 checks out
-        ToResults();
+        FirstPlayerChecksOut();
         Engine.Step(120);
         Enter();                                // the results go back to the match
         // The leg's winner changes sides: the loser throws first in the next leg.
@@ -218,12 +213,7 @@ public class GamesTests
         Enter();
         Assert.Equal("OI", ActiveScene());
         Engine.Step(90);
-        Darts(40, 40, 40);
-        Next();
-        Darts(1, 1, 1);
-        Next();
-        Darts(40, 39, 62);                      // Player 1 checks out
-        ToResults();
+        FirstPlayerChecksOut();
         Engine.Step(120);
         Enter();
         Assert.Equal(new[] { true, false, true }, Game.Player.Single(p => p.name == "Player 1").winRound.Take(3).ToArray());
@@ -255,12 +245,7 @@ public class GamesTests
         Game.Player[0].id = id;
         int others = Records(m => m != id);
         Load(SceneMenu.OI);
-        Darts(40, 40, 40);
-        Next();
-        Darts(1, 1, 1);
-        Next();
-        Darts(40, 39, 62);
-        ToResults();
+        FirstPlayerChecksOut();
         for (int i = 0; i < 500 && Records(m => m == id) == 0; i++) System.Threading.Thread.Sleep(10);
         Assert.Equal(1, Records(m => m == id));
         Assert.Equal(others, Records(m => m != id));
@@ -285,12 +270,7 @@ public class GamesTests
             Game.Player[0].token = ServerTests.Token(card);
             Engine.Build(() => Engine.AddPrefab("Prefabs/Object/EffectAudio", new GameObject("EffectAudio", typeof(AudioSource)))); // the draw's sounds
             Load(SceneMenu.OI);
-            Darts(40, 40, 40);
-            Next();
-            Darts(1, 1, 1);
-            Next();
-            Darts(40, 39, 62);                  // Ann checks out
-            ToResults();
+            FirstPlayerChecksOut();
             Engine.Step(30);
             GameOverSystem results = GameObject.Find("/motion").GetComponent<GameOverSystem>();
             FieldInfo answer = typeof(GameOverSystem).GetField("bounsJson", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -378,6 +358,17 @@ public class GamesTests
         Engine.LoadedScenes.Clear();
         for (int i = 0; i < 600 && !Engine.LoadedScenes.Contains("Loading"); i++) Engine.Step();
         Assert.Equal(SceneMenu.GameOver, Loading.SceneIndex);
+    }
+
+    // A 301 that the first player checks out in two turns (180, then 60 + 57 + D2), the other throwing 3; then the results.
+    static void FirstPlayerChecksOut()
+    {
+        Darts(40, 40, 40);
+        Next();
+        Darts(1, 1, 1);
+        Next();
+        Darts(40, 39, 62);
+        ToResults();
     }
 
     static string[] Board() => new[] { Txt("/view/team1/TxtName"), Txt("/view/WinCount/TxtScore0"), Txt("/view/team2/TxtName"), Txt("/view/WinCount/TxtScore1") };
