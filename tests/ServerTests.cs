@@ -30,7 +30,7 @@ public class ServerTests
 
 	internal static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 10);
 
-	internal static JsonNode NewMember(string name, string card) => Admin("members", "{\"account\":\"acc" + card + "\",\"password\":\"secret" + card + "\",\"nickname\":\"" + name + "\",\"nation\":\"TW\",\"card\":\"" + card + "\"}");
+	internal static JsonNode NewMember(string name, string card) => Admin("members", "{\"account\":\"acc" + card + "\",\"password\":\"secret" + card + "\",\"nickname\":\"" + name + "\",\"nation\":\"TW\",\"address\":\"1 Road\",\"phone\":\"555\",\"card\":\"" + card + "\"}");
 
 	// Each test starts as the Init scene does: a clean engine, no members logged in, the PopupManager.
 	static Runner Start(bool keepData = false)
@@ -136,7 +136,7 @@ public class ServerTests
 	}
 
 	// Job 9: the member page (PagePlayerInfo) of a member logged in on the login page (PlayerInfo): a taken nickname
-	// is refused and a free one becomes the member's; the photo picked on the device is kept on the server, so that
+	// is refused and a free one becomes the member's, keeping the address and phone; the photo picked on the device is kept on the server, so that
 	// the saved login at the next start brings both.
 	[Fact]
 	public void MemberPageRefusesATakenNicknameAndKeepsAFreeOneAndThePhoto()
@@ -165,6 +165,8 @@ public class ServerTests
 		page.nickname.text = free;
 		page.onBtnChangeNickname();
 		Until(() => PlayerInfoPool.GetInfo(0, "nickname") == free);
+		var kept = Admin("data")["members"].AsArray().Single(m => m["nickname"].ToString() == free);
+		Assert.Equal(("1 Road", "555"), (kept["address"].ToString(), kept["phone"].ToString())); // the PUT sends back what the member answer gave
 
 		string folder = System.IO.Path.Combine(Application.persistentDataPath, "picked");
 		System.IO.Directory.CreateDirectory(folder);

@@ -78,13 +78,13 @@ public class onlineMenuEvent : MonoBehaviour
                     // screen.
                     if (otherPlayerVer < 1.23)
                     {
-                        OnlinePlayer.GameType = GameType.Game501;
-                        Game.Type = GameType.Game501;
+                        OnlinePlayer.GameType = GameType.OI_501;
+                        Game.Type = GameType.OI_501;
                     }
                     else
                     {
-                        OnlinePlayer.GameType = GameType.Game501;
-                        Game.Type = GameType.Game501;
+                        OnlinePlayer.GameType = GameType.OI_501;
+                        Game.Type = GameType.OI_501;
                         isGame501_MOD = true;
                     }
                 }
@@ -100,8 +100,8 @@ public class onlineMenuEvent : MonoBehaviour
                     }
                     else
                     {
-                        OnlinePlayer.GameType = GameType.Game701;
-                        Game.Type = GameType.Game701;
+                        OnlinePlayer.GameType = GameType.OI_701;
+                        Game.Type = GameType.OI_701;
                         isGame701_MOD = true;
                     }
                 }

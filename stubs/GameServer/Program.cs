@@ -25,6 +25,7 @@ public static partial class Server
 		if (!Items("app_versions").Any()) List("app_versions").Add(new JsonObject { ["ver"] = "01.61.11", ["date"] = Now });
 		string port = Environment.GetEnvironmentVariable("DARTS_SERVER_PORT") ?? "5080";
 		Lobby.Start(int.Parse(Environment.GetEnvironmentVariable("DARTS_ONLINE_PORT") ?? "8008"));
+		foreach (int relay in new[] { 9050, 9051 }) Task.Run(() => Relay(relay));
 		var http = new HttpListener();
 		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		http.Start();
@@ -189,6 +190,8 @@ public static partial class Server
 			["account"] = S(m["account"]),
 			["nickname"] = S(m["nickname"]),
 			["nation"] = S(m["nation"]),
+			["address"] = S(m["address"]),
+			["phone"] = S(m["phone"]),
 			["email"] = S(m["email"]),
 			["logo"] = "http://" + q.Host + "/logo/" + id + ".png",
 			["is_locked"] = m["is_locked"]?.ToString() == "true" ? "true" : "false",
@@ -226,7 +229,7 @@ public static partial class Server
 	{
 		string p = q.Path.TrimEnd('/');
 		if (p.StartsWith("/_admin/")) return Admin(p.Substring(8), q);
-		if (p.Length == 0) return Text("GameServer stand-in " + Now); // connectivity probes
+		if (p.Length == 0) return q.F.ContainsKey("id") ? Voice(q) : Text("GameServer stand-in " + Now); // voice messages; else connectivity probes
 		if (p.StartsWith("/logo/") || p.Contains("/download/portrait/")) // a member's kept photo, else a blank one
 			return new Reply(200, "image/png", MemberById(Path.GetFileNameWithoutExtension(p))?["photo"] is JsonNode photo ? Convert.FromBase64String(S(photo)) : Png);
 		if (p.Contains("/download/team/")) return new Reply(200, "image/png", Png);

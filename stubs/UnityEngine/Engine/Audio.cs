@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio: clips hold real sample buffers, sources "play" silently for the clip's length, no microphone.
+// Stand-in for Unity's audio: clips hold real sample buffers, sources "play" silently for the clip's length, one microphone that records silence.
 using System;
 
 namespace UnityEngine
@@ -43,11 +43,11 @@ namespace UnityEngine
         public static float volume { get; set; } = 1f;
     }
 
-    // A machine without a microphone.
+    // A machine with one microphone, which records silence: a clip of the asked length and frequency.
     public static class Microphone
     {
-        public static string[] devices => new string[0];
-        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) => null;
+        public static string[] devices => new[] { "Microphone" };
+        public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) => AudioClip.Create(deviceName, lengthSec * frequency, 1, frequency, false);
         public static void End(string deviceName) { }
     }
 }

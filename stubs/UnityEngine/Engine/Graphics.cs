@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types: textures with a real pixel buffer (PNG encoding), sprites, materials, renderers, cameras, canvases.
+// Stand-in for Unity's rendering types: textures with a real pixel buffer (PNG encoding; JPEG through SkiaSharp), sprites, materials, renderers, cameras, canvases.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -88,9 +88,21 @@ namespace UnityEngine
             Chunk(png, "IHDR", ihdr); Chunk(png, "IDAT", z.ToArray()); Chunk(png, "IEND", new byte[0]);
             return png.ToArray();
         }
-        // JPEG coding is not part of the stand-in: the pixels are encoded as PNG, which LoadImage reads as well.
-        public byte[] EncodeToJPG(int quality) => EncodeToPNG();
-        public byte[] EncodeToJPG() => EncodeToPNG();
+        // JPEG coding hands on to SkiaSharp (Unity's default quality is 75).
+        public byte[] EncodeToJPG(int quality)
+        {
+            byte[] rgba = new byte[width * height * 4];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = pixels[(height - 1 - y) * width + x];
+                    Array.Copy(new[] { c.r, c.g, c.b, c.a }, 0, rgba, (y * width + x) * 4, 4);
+                }
+            using (var image = SkiaSharp.SKImage.FromPixelCopy(new SkiaSharp.SKImageInfo(width, height, SkiaSharp.SKColorType.Rgba8888, SkiaSharp.SKAlphaType.Unpremul), rgba))
+            using (var jpg = image.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, quality))
+                return jpg.ToArray();
+        }
+        public byte[] EncodeToJPG() => EncodeToJPG(75);
 
         static void PutBigEndian(byte[] d, int at, int v) { d[at] = (byte)(v >> 24); d[at + 1] = (byte)(v >> 16); d[at + 2] = (byte)(v >> 8); d[at + 3] = (byte)v; }
         static void Chunk(Stream s, string type, byte[] data)
