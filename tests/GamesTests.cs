@@ -428,7 +428,7 @@ public class GamesTests
         foreach (Transform t in At("UI/dartsScore/DartWhirl[0-2]")) Fill(t.gameObject.AddComponent<DartWhirl>());
     }
 
-    static void OIScene()
+    internal static void OIScene()
     {
         GameScene();
         At("MainCamera/GameSence/PlayerList/[0-3]/Score", "MainCamera/GameSence/PlayerList/[0-3]/Name", "MainCamera/GameSence/PlayerList/[0-3]/PlayImage",
@@ -451,7 +451,7 @@ public class GamesTests
         Conversations(oi.onlineConversationsSystem.transform);
     }
 
-    static void CricketScene()
+    internal static void CricketScene()
     {
         GameScene();
         At("UI/Players/Player[1-4]/Image", "UI/Players/Player[1-4]/Name", "UI/Players/Player[1-4]/Score", "UI/Players/Player[1-4]/Black",

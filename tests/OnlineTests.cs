@@ -79,11 +79,12 @@ public class OnlineTests
 		readonly TcpClient tcp = new TcpClient();
 		readonly StreamWriter writer;
 		public readonly BlockingCollection<JsonObject> Got = new BlockingCollection<JsonObject>();
-		public string Id;
+		public string Id, MemberId;
 
 		public Machine(string nick)
 		{
-			string card = NewMember(nick).card;
+			string card;
+			(MemberId, card) = NewMember(nick);
 			string token = JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/MemberAPI/login.php?card_login=1&card_no=" + card).Result)["token"].ToString();
 			tcp.Connect(Server.Split(':')[0], int.Parse(Environment.GetEnvironmentVariable("DARTS_ONLINE_PORT") ?? "8008"));
 			writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true };
