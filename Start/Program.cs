@@ -135,9 +135,15 @@ public static class Program
         Child(Child(menu, "Main"), "Text").AddComponent<TextMesh>();
         Child(Child(menu, "LeftButton"), "Text").AddComponent<TextMesh>();
         Child(Child(menu, "RightButton"), "Text").AddComponent<TextMesh>();
+        // The online menu's dialog: children 3 and 4 are the buttons that onlineMenuKey presses, 5 the Canvas whose
+        // Text shows the stake; 1 and 2 are pictures that no script reads.
         var game = Child(message, "MessageGame");
         Child(Child(game, "Main"), "Text").AddComponent<TextMesh>();
-        Child(Child(game, "RightButton"), "Text").AddComponent<TextMesh>();
+        Child(game, "Background");
+        Child(game, "Frame");
+        Child(game, "LeftButton", typeof(onlineMenuEvent));
+        Child(Child(game, "RightButton", typeof(onlineMenuEvent)), "Text").AddComponent<TextMesh>();
+        Child(Child(game, "Canvas"), "Text", typeof(Text));
         var quit = Child(message, "MessageQuitGame");
         Child(quit, "YesButton").AddComponent<MessageQuitGameButtonEvent>();
         Child(quit, "NoButton").AddComponent<MessageQuitGameButtonEvent>();

@@ -114,39 +114,63 @@ public class OnlineTests
 		}
 	}
 
-	// This machine (the project's Online and onlineMenuSystem) logs in to the lobby in the OnlineMenu scene; the
-	// other machine invites it to Cricket and it accepts with the Left key, as the invite popup asks; then Cricket loads.
-	static Machine StartMatch()
+	// The OnlineMenu scene's objects that the lobby's scripts find: the local and the selected player, the list's seven
+	// entries, the game's name, the buttons that onlineMenuKey presses, and the In/Out dialog (Canvas, its mask child 1).
+	static void OnlineMenuScene()
+	{
+		foreach (string p in new[] { "nickName", "rank", "area", "vPoint", "dbrank", "vpoint_bet" }) At("/playerset/localPlayer/" + p);
+		At("/playerset/onlinePlayer/photo0", "/playerset/onlinePlayer/nickName", "/playerset/onlinePlayer/rank", "/playerset/onlinePlayer/area", "/playerset/onlinePlayer/dbrank");
+		foreach (Transform entry in At("/playerset/list/playNameBtn[0-6]"))
+		{
+			At(entry, "playName", "ranking", "player_status", "select", "player_ machine/ machine_text", "areaplane");
+			entry.gameObject.AddComponent<playerMenuControl>();
+		}
+		At("/btn/gameName/GameObject", "/btn/gameName/Txt", "/btn/listRightBtn", "/ui/photo1", "/ui/coin_bg/cardCoin", "/ui/coin_bg/vCoin", "/ui/coin/[0-2]", "backGround");
+		At("/uiControler")[0].gameObject.AddComponent<uiControl>().CoinContainer = At("/ui/coin")[0].gameObject;
+		var key = Add<onlineMenuKey>("/onlineMenuKey");
+		key.PlayersButton = At("/playerset/list")[0].gameObject;
+		key.GameButton = Add<gameRightBtncontrol>("/btn/gameRightBtn").gameObject;
+		key.StartButton = Add<onlineMenuEvent>("/btn/ConfirmBtn").gameObject;
+		key.BackButton = Add<onlineMenuEvent>("/btn/backBtn").gameObject;
+		At("/Canvas/Title", "/Canvas/BlackMask/Panel/[0-6]", "/Canvas/BlackMask/Panel/6/[0-2]", "/Canvas/BlackMask/Panel/In/0", "/Canvas/BlackMask/Panel/Out/0",
+			"/Canvas/BlackMask/Panel/Yes/0", "/Canvas/BlackMask/Panel/No/0");
+		var setting = Add<onlineOISetting>("/Canvas");
+		Transform panel = At("/Canvas/BlackMask/Panel")[0];
+		(setting.blackMask, setting.settingTitle, setting.inOutText) = (panel.parent, panel.Find("0"), panel.Find("1"));
+		(setting.inBtn, setting.outBtn, setting.yesBtn, setting.noBtn) = (panel.Find("In"), panel.Find("Out"), panel.Find("Yes"), panel.Find("No"));
+		setting.settingArray = new[] { "Open", "Double", "Triple", "Master" };
+		setting.closeListCollider = At("/playerset/list/playNameBtn[0-6]").ToArray();
+	}
+
+	// This machine (the project's Online and onlineMenuSystem) logs in to the lobby in the OnlineMenu scene, where the
+	// list's first player, the other machine, is selected; the game key steps to the game and OK invites (the 01 games
+	// through their In/Out dialog, whose OK starts). The other machine accepts and the game's scene loads.
+	static Machine StartMatch(string game = "Cricket")
 	{
 		Boot(name =>
 		{
-			if (name == "OnlineMenu")
-			{
-				foreach (string p in new[] { "nickName", "rank", "area", "vPoint", "dbrank", "vpoint_bet" }) At("/playerset/localPlayer/" + p);
-				At("/btn/gameName/GameObject", "/btn/gameName/Txt", "/ui/photo1", "/ui/coin_bg/cardCoin", "/ui/coin_bg/vCoin", "/ui/coin/[0-2]");
-				At("/uiControler")[0].gameObject.AddComponent<uiControl>().CoinContainer = At("/ui/coin")[0].gameObject;
-			}
-			if (name == "Cricket")
-			{
-				// Cricket's chat panel; cricketSystem hands it the players.
-				var talk = Add<OnlineConversationsSystem>("/UI/Talk");
-				GamesTests.Conversations(talk.transform);
-				talk.player = Game.Player;
-			}
+			if (name == "OnlineMenu") OnlineMenuScene();
+			if (name == "Cricket") GamesTests.CricketScene();
+			if (name == "OI") GamesTests.OIScene();
 		});
 		LoginCard(NewMember("Near").card);
 		var other = new Machine("Far");
 		Game.LoadLevel(SceneMenu.Online);
-		Until(() => OnlinePlayer.GetPlayer(other.Id) != null);
-		string near = other.Next("add")["player"]["id"].ToString();
-
-		other.Send("{\"type\":\"invite\",\"content\":{\"id\":\"" + near + "\",\"game_type\":\"" + (int)GameType.Cricket + "\"}}");
-		Until(() => Online.State == OnlineState.Inviting);
-		Message.Recv = Message.KeyLeft;
-		Assert.Equal(near, other.Next("game_start")["id"].ToString());
-		Until(() => Application.loadedLevelName == "Cricket");
-		Assert.Equal(PlayerType.Online, Game.Player[1].type);
-		Assert.Equal("Far", Game.Player[1].name);
+		Until(() => OnlinePlayer.SelectedPlayer?.id == other.Id);
+		var name = GameObject.Find("/btn/gameName/GameObject").GetComponent<TextMesh>();
+		while (name.text != game) { Message.Recv = Message.KeyLeft; Engine.Step(); }
+		Message.Recv = Message.OK;
+		if (game == "501" || game == "701")
+		{
+			Until(() => onlineMenuEvent.isGame501_MOD || onlineMenuEvent.isGame701_MOD);
+			Message.Recv = Message.OK;
+		}
+		JsonObject invite = other.Next("invite");
+		string near = invite["id"].ToString();
+		other.Send("{\"type\":\"response\",\"content\":{\"id\":\"" + near + "\",\"game_type\":\"" + invite["game_type"] + "\",\"response\":\"true\"}}");
+		Until(() => Application.loadedLevelName == (game == "Cricket" ? "Cricket" : "OI"));
+		Assert.Equal(PlayerType.Online, Game.Player[0].type);
+		Assert.Equal("Far", Game.Player[0].name);
 		return other;
 	}
 
@@ -154,23 +178,55 @@ public class OnlineTests
 	// frame of the OnlineMenu scene (in Unity too): that exception, and no other.
 	static void NoOtherExceptions() => Assert.All(Engine.Exceptions, e => Assert.Contains("uiControl.Start", e.StackTrace));
 
+	static string Score(int seat) => GameObject.Find("/UI/Players/Player" + (seat + 1) + "/Score").GetComponent<UnityEngine.UI.Text>().text;
+
+	// Online Cricket (15 rounds), with the webcam in the scene: the other machine, on the first seat, throws T20, T20, T19
+	// and ends its round; cricketSystem records them on its seat and the turn passes. This machine's darts are recorded on
+	// its own seat and go to the other machine. When the other machine leaves, the robot plays on in its seat.
 	[Fact]
-	public void TwoMachinesPlayAMatchThroughTheLobby()
+	public void TwoMachinesPlayCricketThroughTheLobby()
 	{
 		using (var other = StartMatch())
 		{
-			other.Send("{\"type\":\"hit\",\"area\":\"60\"}");
-			Until(() => OnlineMessage.Recv == 60);
-			Online.Hit("23");
-			Assert.Equal("23", other.Next("hit")["area"].ToString());
+			Assert.Equal(15, Game.MaxRound);
+			Engine.Step(90); // the tips and the start delay
+			foreach (string area in new[] { "40", "40", "39" }) other.Send("{\"type\":\"hit\",\"area\":\"" + area + "\"}");
+			Until(() => Game.Player[0].getMPR(0, 3) == 9 && Score(0) == "60");
+			Assert.Equal("0", Score(1));
+			other.Send("{\"type\":\"round_end\"}");
+			Until(() => Field<int>(GameObject.Find("/view").GetComponent<cricketSystem>(), "currentPlayer") == 1);
+			Engine.Step(90);
+			foreach (int code in new[] { 38, 38, 38 }) { Message.Recv = code; Engine.Step(25); } // T18 three times
+			Until(() => Score(1) == "108");
+			Assert.Equal("60", Score(0));
+			Assert.Equal(new[] { "38", "38", "38" }, new[] { other.Next("hit"), other.Next("hit"), other.Next("hit") }.Select(h => h["area"].ToString()));
 
-			// This machine leaves (as initSystem does back in the menu): the other gets game_over, and this
-			// machine's connection and its threads end.
-			Online.Disconnect();
-			other.Next("game_over");
-			Assert.Equal(OnlineState.Null, Online.State);
-			Assert.Null(Online.OnlineObject);
-			Until(() => new[] { "ReadThread", "WriteThread" }.All(f => !((Thread)typeof(Online).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).IsAlive));
+			other.Leave();
+			Until(() => Game.Online_Robot);
+		}
+		NoOtherExceptions();
+	}
+
+	static string OIScore(int seat) => GameObject.Find("/MainCamera/GameSence/PlayerList/" + seat + "/Score").GetComponent<TextMesh>().text;
+
+	// Online 501 (the 01 game from 501, 15 rounds) in the OI scene, with the webcam: the other machine's darts take its
+	// seat down from 501, and after its round's end this machine's darts take its own seat down.
+	[Fact]
+	public void TwoMachinesPlay501ThroughTheLobby()
+	{
+		using (var other = StartMatch("501"))
+		{
+			Assert.Equal((GameType.Game202, 15), (Game.Type, Game.MaxRound));
+			Engine.Step(90);
+			foreach (string area in new[] { "40", "40", "40" }) other.Send("{\"type\":\"hit\",\"area\":\"" + area + "\"}");
+			Until(() => OIScore(0) == "321");
+			other.Send("{\"type\":\"round_end\"}");
+			var oi = GameObject.Find("/MainCamera").GetComponent<OISystem>();
+			Until(() => oi.currentPlayer == 1);
+			Engine.Step(90);
+			foreach (int code in new[] { 39, 39, 39 }) { Message.Recv = code; Engine.Step(25); } // T19 three times
+			Until(() => OIScore(1) == "330");
+			Assert.Equal("321", OIScore(0));
 		}
 		NoOtherExceptions();
 	}
@@ -181,7 +237,7 @@ public class OnlineTests
 	public void TheOpponentsPortraitIsFetchedAndShown()
 	{
 		using (var other = StartMatch())
-			Until(() => Game.Player[1].photoMaterial.mainTexture?.width == 3);
+			Until(() => Game.Player[0].photoMaterial.mainTexture?.width == 3);
 		NoOtherExceptions();
 	}
 

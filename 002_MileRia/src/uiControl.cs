@@ -14,7 +14,7 @@ public class uiControl : MonoBehaviour {
     public string cardcoin;
     public string vcoin;
     public Texture[] PlayerStu = new Texture[13];
-    public string[] gamename = new string[7] { "501", "CRICKET", "COUNT-UP", "SNIPER", "TIC-TAC-TOE", "701", "SHANGAI" };
+    public string[] gamename = new string[7] { "501", "Cricket", "Count Up", "Sniper", "TicTacToe", "701", "SHANGAI" };
     public int totalgame;
     public string[] servername = new string[4] { "Match Point Qualifiers", "Dream Challenge", "T.I.P Challenge", "LegendTour 2015-1st Quarter" };
     public int totalserver;
