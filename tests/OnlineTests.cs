@@ -241,6 +241,36 @@ public class OnlineTests
 		NoOtherExceptions();
 	}
 
+	// The webcam: this machine's WebCamTest sends its frames through the relay (UDP 9050) after its "port" line. The other
+	// machine logs in there with its own line and, running the same program, answers with what it gets: that takes this
+	// machine's WebCameraServer from the header alone through the header with FF D9 to the picture's data, which it
+	// rebuilds and WebCamTest loads into its online texture (the camera is absent: a blank 160x120 picture).
+	[Fact]
+	public void TheWebcamFrameCrossesTheRelay()
+	{
+		using (var other = StartMatch())
+		using (var udp = new UdpClient(ServerIpControl.WEBCAM_SERVER, 9050))
+		{
+			byte[] port = System.Text.Encoding.UTF8.GetBytes("port," + other.MemberId + "," + PlayerInfoPool.GetInfo(0, "member_id"));
+			udp.Send(port, port.Length);
+			var cam = GameObject.Find("/WebCamera").GetComponent<WebCamTest>();
+			byte[] first = null;
+			Until(() =>
+			{
+				for (var from = new System.Net.IPEndPoint(0, 0); udp.Available > 0;)
+				{
+					byte[] b = udp.Receive(ref from);
+					first ??= b;
+					udp.Send(b, b.Length);
+				}
+				return Field<Texture2D[]>(cam, "online_Texure")[0]?.width == 160;
+			});
+			Assert.Equal(120, Field<Texture2D[]>(cam, "online_Texure")[0].height);
+			Assert.Equal(new byte[] { 0xff, 0xd8 }, first.Take(2));
+		}
+		NoOtherExceptions();
+	}
+
 	[Fact]
 	public void TalkReachesTheOtherMachinesConversations()
 	{
