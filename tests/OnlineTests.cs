@@ -296,6 +296,41 @@ public class OnlineTests
 		NoOtherExceptions();
 	}
 
+	// A voice message: this machine records one through SoundRecord (open, OK to start, OK to stop) and the other machine
+	// fetches it from the voice server (AUDIO_SERVER "/?id=", by its member id); the other machine's recording, sent there
+	// for this machine's member, is fetched by SoundRecord's polling and played.
+	[Fact]
+	public void VoiceMessagesReachTheOtherMachine()
+	{
+		using (var other = StartMatch())
+		{
+			Engine.Step(); // the scene's first frame: SoundRecord starts
+			var record = SoundRecord.instance;
+			At(record.transform, "items/Text"); // an option's label, which SoundRecord finds beside the option's image
+			record.SendRight();
+			record.SendOk();
+			record.SendOk();
+			var clip = Field<AudioSource>(record, "tragetAudioSource").clip; // the microphone records silence
+			byte[] sent = SoundRecord.wav_encode_f(new float[clip.samples * clip.channels]), got = null;
+			Until(() => (got = Http.GetByteArrayAsync("http://" + Server + "/?id=" + other.MemberId).Result).Length > 0);
+			Assert.Equal(sent, got);
+
+			// The other machine's recording (a short ramp), posted for this machine's member (player 0) as MicrophoneServer.SendLine
+			// posts it: form file "data", its names quoted as the form writes them.
+			byte[] far = SoundRecord.wav_encode_f(Enumerable.Range(0, 4000).Select(i => i / 4000f).ToArray());
+			var form = new MultipartFormDataContent { { new ByteArrayContent(far), "\"data\"", "\"sound.dat\"" } };
+			Http.PostAsync("http://" + Server + "/?id=" + PlayerInfoPool.GetInfo(0, "member_id", null), form).Result.EnsureSuccessStatusCode();
+			var played = Field<AudioSource>(record, "playAudioSource");
+			Until(() => played.clip != null);
+			float[] expected = SoundRecord.wav_decode_f(far), samples = new float[played.clip.samples];
+			played.clip.GetData(samples, 0);
+			Assert.Equal(expected.Length, played.clip.samples);
+			Assert.Equal(expected, samples);
+			Assert.True(played.isPlaying);
+		}
+		NoOtherExceptions();
+	}
+
 	// SuperV: the machine's match comes from the schedule (refreshed at once when a card is put, as the card
 	// login asks); a leg's result goes up through API.UploadSupervMatchResult and the stand-in keeps it, so the
 	// schedule then gives the legs played and the machine would resume after them.
