@@ -342,7 +342,7 @@ public class GamesTests
     }
 
     // Each dart lands after the board's hit block; a miss after its longer block.
-    static void Darts(params int[] codes)
+    internal static void Darts(params int[] codes)
     {
         foreach (int code in codes)
         {

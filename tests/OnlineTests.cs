@@ -96,6 +96,12 @@ public class OnlineTests
 
 		public void Send(string line) => writer.WriteLine(line);
 
+		// The other machine's darts, as its game sends them through the lobby.
+		public void Hit(params string[] areas)
+		{
+			foreach (string area in areas) Send("{\"type\":\"hit\",\"area\":\"" + area + "\"}");
+		}
+
 		// The next message of that type, stepping the game's frames while waiting.
 		public JsonObject Next(string type)
 		{
@@ -190,13 +196,13 @@ public class OnlineTests
 		{
 			Assert.Equal(15, Game.MaxRound);
 			Engine.Step(90); // the tips and the start delay
-			foreach (string area in new[] { "40", "40", "39" }) other.Send("{\"type\":\"hit\",\"area\":\"" + area + "\"}");
+			other.Hit("40", "40", "39");
 			Until(() => Game.Player[0].getMPR(0, 3) == 9 && Score(0) == "60");
 			Assert.Equal("0", Score(1));
 			other.Send("{\"type\":\"round_end\"}");
 			Until(() => Field<int>(GameObject.Find("/view").GetComponent<cricketSystem>(), "currentPlayer") == 1);
 			Engine.Step(90);
-			foreach (int code in new[] { 38, 38, 38 }) { Message.Recv = code; Engine.Step(25); } // T18 three times
+			GamesTests.Darts(38, 38, 38); // T18 three times
 			Until(() => Score(1) == "108");
 			Assert.Equal("60", Score(0));
 			Assert.Equal(new[] { "38", "38", "38" }, new[] { other.Next("hit"), other.Next("hit"), other.Next("hit") }.Select(h => h["area"].ToString()));
@@ -210,7 +216,7 @@ public class OnlineTests
 	static string OIScore(int seat) => GameObject.Find("/MainCamera/GameSence/PlayerList/" + seat + "/Score").GetComponent<TextMesh>().text;
 
 	// Online 501 (the 01 game from 501, 15 rounds) in the OI scene, with the webcam: the other machine's darts take its
-	// seat down from 501, and after its round's end this machine's darts take its own seat down.
+	// seat down from 501, and after its round's end this machine's darts take its own seat down. Then this machine leaves.
 	[Fact]
 	public void TwoMachinesPlay501ThroughTheLobby()
 	{
@@ -218,15 +224,23 @@ public class OnlineTests
 		{
 			Assert.Equal((GameType.Game202, 15), (Game.Type, Game.MaxRound));
 			Engine.Step(90);
-			foreach (string area in new[] { "40", "40", "40" }) other.Send("{\"type\":\"hit\",\"area\":\"" + area + "\"}");
+			other.Hit("40", "40", "40");
 			Until(() => OIScore(0) == "321");
 			other.Send("{\"type\":\"round_end\"}");
 			var oi = GameObject.Find("/MainCamera").GetComponent<OISystem>();
 			Until(() => oi.currentPlayer == 1);
 			Engine.Step(90);
-			foreach (int code in new[] { 39, 39, 39 }) { Message.Recv = code; Engine.Step(25); } // T19 three times
+			GamesTests.Darts(39, 39, 39); // T19 three times
 			Until(() => OIScore(1) == "330");
 			Assert.Equal("321", OIScore(0));
+
+			// This machine leaves (as initSystem does back in the menu): the other gets game_over, and this
+			// machine's connection and its threads end.
+			Online.Disconnect();
+			other.Next("game_over");
+			Assert.Equal(OnlineState.Null, Online.State);
+			Assert.Null(Online.OnlineObject);
+			Until(() => new[] { "ReadThread", "WriteThread" }.All(f => !((Thread)typeof(Online).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).IsAlive));
 		}
 		NoOtherExceptions();
 	}
