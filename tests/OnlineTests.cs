@@ -80,6 +80,7 @@ public class OnlineTests
 		readonly StreamWriter writer;
 		public readonly BlockingCollection<JsonObject> Got = new BlockingCollection<JsonObject>();
 		public string Id, MemberId;
+		public JsonObject Invite; // the invite that this machine sent it
 
 		public Machine(string nick)
 		{
@@ -150,8 +151,9 @@ public class OnlineTests
 
 	// This machine (the project's Online and onlineMenuSystem) logs in to the lobby in the OnlineMenu scene, where the
 	// list's first player, the other machine, is selected; the game key steps to the game and OK invites (the 01 games
-	// through their In/Out dialog, whose OK starts). The other machine accepts and the game's scene loads.
-	static Machine StartMatch(string game = "Cricket")
+	// through their In/Out dialog, where the keys given press In or Out before OK starts). The other machine accepts and
+	// the game's scene loads.
+	static Machine StartMatch(string game = "Cricket", params int[] setting)
 	{
 		Boot(name =>
 		{
@@ -169,9 +171,10 @@ public class OnlineTests
 		if (game == "501" || game == "701")
 		{
 			Until(() => onlineMenuEvent.isGame501_MOD || onlineMenuEvent.isGame701_MOD);
+			foreach (int key in setting) { Message.Recv = key; Engine.Step(); }
 			Message.Recv = Message.OK;
 		}
-		JsonObject invite = other.Next("invite");
+		JsonObject invite = other.Invite = other.Next("invite");
 		string near = invite["id"].ToString();
 		other.Send("{\"type\":\"response\",\"content\":{\"id\":\"" + near + "\",\"game_type\":\"" + invite["game_type"] + "\",\"response\":\"true\"}}");
 		Until(() => Application.loadedLevelName == (game == "Cricket" ? "Cricket" : "OI"));
@@ -186,7 +189,7 @@ public class OnlineTests
 
 	static string Score(int seat) => GameObject.Find("/UI/Players/Player" + (seat + 1) + "/Score").GetComponent<UnityEngine.UI.Text>().text;
 
-	// Online Cricket (15 rounds), with the webcam in the scene: the other machine, on the first seat, throws T20, T20, T19
+	// Online Cricket (game 301, 15 rounds), with the webcam in the scene: the other machine, on the first seat, throws T20, T20, T19
 	// and ends its round; cricketSystem records them on its seat and the turn passes. This machine's darts are recorded on
 	// its own seat and go to the other machine. When the other machine leaves, the robot plays on in its seat.
 	[Fact]
@@ -194,7 +197,7 @@ public class OnlineTests
 	{
 		using (var other = StartMatch())
 		{
-			Assert.Equal(15, Game.MaxRound);
+			Assert.Equal(("301", 15), (other.Invite["game_type"].ToString(), Game.MaxRound)); // no In/Out after a Cricket's number
 			Engine.Step(90); // the tips and the start delay
 			other.Hit("40", "40", "39");
 			Until(() => Game.Player[0].getMPR(0, 3) == 9 && Score(0) == "60");
@@ -241,6 +244,49 @@ public class OnlineTests
 			Assert.Equal(OnlineState.Null, Online.State);
 			Assert.Null(Online.OnlineObject);
 			Until(() => new[] { "ReadThread", "WriteThread" }.All(f => !((Thread)typeof(Online).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).IsAlive));
+		}
+		NoOtherExceptions();
+	}
+
+	// Online 701 with Double Out chosen in the In/Out dialog: the invite carries the game's number, then the In and
+	// Out indexes, and this machine plays Open In, Double Out.
+	[Fact]
+	public void A701InviteCarriesTheInAndOutChosen()
+	{
+		using (var other = StartMatch("701", Key.NumMinusMinus))
+		{
+			Assert.Equal("20301", other.Invite["game_type"].ToString());
+			Assert.Equal((GameType.OI_701, 0, 1), (Game.Type, OISystem.OISetIn, OISystem.OISetOut));
+		}
+		NoOtherExceptions();
+	}
+
+	// This machine accepts: the other machine invites it, waiting in the OnlineMenu scene, to that 701; the popup
+	// names the game, Left accepts and the game plays Double Out. More than the invite's 10 s later the other
+	// machine leaves, and the robot plays on in its seat.
+	[Fact]
+	public void TheAcceptingMachinePlaysOnAfterTheInvitesTimer()
+	{
+		Boot(name =>
+		{
+			if (name == "OnlineMenu") OnlineMenuScene();
+			if (name == "OI") GamesTests.OIScene();
+		});
+		LoginCard(NewMember("Near").card);
+		using (var other = new Machine("Far"))
+		{
+			Game.LoadLevel(SceneMenu.Online);
+			string near = other.Next("add")["player"]["id"].ToString();
+			Until(() => OnlinePlayer.SelectedPlayer?.id == other.Id);
+			other.Send("{\"type\":\"invite\",\"content\":{\"id\":\"" + near + "\",\"game_type\":\"20301\"}}");
+			var popup = PopupSystem.YESNOMESSAGEONLINE.transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
+			Until(() => popup.text.Contains("Open In Double Out 701"));
+			Message.Recv = Message.KeyLeft;
+			Until(() => Application.loadedLevelName == "OI");
+			Assert.Equal((GameType.OI_701, 0, 1), (Game.Type, OISystem.OISetIn, OISystem.OISetOut));
+			Engine.Step(330);
+			other.Leave();
+			Until(() => Game.Online_Robot);
 		}
 		NoOtherExceptions();
 	}

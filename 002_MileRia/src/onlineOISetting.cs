@@ -198,7 +198,9 @@ public class onlineOISetting : MonoBehaviour {
 		// here.
 		int isSteel = (Game.isSteelBoard == true)? 1:0;
 		
-		Online.Invite (OnlinePlayer.SelectedPlayer.id, ((int)OnlinePlayer.GameType).ToString(), StakeVpoint_bet.ToString(), onlineMenuSystem.instance.OnlineGambling_id.ToString(),isSteel,isHomeDarts);
+		// A 501/701 invite (its In/Out dialog shown) carries the In and Out indexes after the game's number.
+		string gameType = ((int)OnlinePlayer.GameType).ToString() + ((onlineMenuEvent.isGame501_MOD || onlineMenuEvent.isGame701_MOD) ? inBtnTotal.ToString() + outBtnTotal : "");
+		Online.Invite (OnlinePlayer.SelectedPlayer.id, gameType, StakeVpoint_bet.ToString(), onlineMenuSystem.instance.OnlineGambling_id.ToString(),isSteel,isHomeDarts);
 		// TryParse of an int's own string always succeeds, so these lines copy the in/out indexes.
 		int.TryParse(inBtnTotal.ToString(), out OISystem.OISetIn);
 		int.TryParse(outBtnTotal.ToString(), out OISystem.OISetOut);

@@ -5,8 +5,8 @@ using System.Text.Json.Nodes;
 
 /// <summary>
 /// Machines log in with a member's token and see each other; an invite, its cancel and the response go to the
-/// machine named by "id"; once a match is accepted, round_start, round_end, hit, game_over and talk pass between
-/// the two machines of the match. Every message that carries a "time" is acknowledged with a "repeat" of that time,
+/// machine named by "id"; an accepted invite starts the match with game_start to both machines, and round_start,
+/// round_end, hit, game_over and talk pass between the two machines of the match. Every message that carries a "time" is acknowledged with a "repeat" of that time,
 /// which is what lets the client send its next message.
 /// </summary>
 static class Lobby
@@ -151,6 +151,7 @@ static class Lobby
 					to.Player["bhv"] = "fgt";
 					fwd["type"] = "game_start";
 					to.Send(fwd);
+					c.Send(new JsonObject { ["type"] = "game_start", ["id"] = to.Id });
 					foreach (var o in conns.Where(x => x != c && x != to && x.Id != ""))
 						o.Send(new JsonObject { ["type"] = "game_init", ["players"] = new JsonArray(new JsonObject { ["id"] = to.Id }, new JsonObject { ["id"] = c.Id }) });
 				}
