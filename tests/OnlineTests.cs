@@ -149,11 +149,9 @@ public class OnlineTests
 		setting.closeListCollider = At("/playerset/list/playNameBtn[0-6]").ToArray();
 	}
 
-	// This machine (the project's Online and onlineMenuSystem) logs in to the lobby in the OnlineMenu scene, where the
-	// list's first player, the other machine, is selected; the game key steps to the game and OK invites (the 01 games
-	// through their In/Out dialog, where the keys given press In or Out before OK starts). The other machine accepts and
-	// the game's scene loads.
-	static Machine StartMatch(string game = "Cricket", params int[] setting)
+	// This machine's member logs in by card and enters the OnlineMenu scene, where the list's first player, the other
+	// machine, is selected.
+	static Machine EnterLobby()
 	{
 		Boot(name =>
 		{
@@ -165,6 +163,15 @@ public class OnlineTests
 		var other = new Machine("Far");
 		Game.LoadLevel(SceneMenu.Online);
 		Until(() => OnlinePlayer.SelectedPlayer?.id == other.Id);
+		return other;
+	}
+
+	// This machine (the project's Online and onlineMenuSystem) enters the lobby; the game key steps to the game and OK
+	// invites (the 01 games through their In/Out dialog, where the keys given press In or Out before OK starts). The
+	// other machine accepts and the game's scene loads.
+	static Machine StartMatch(string game = "Cricket", params int[] setting)
+	{
+		var other = EnterLobby();
 		var name = GameObject.Find("/btn/gameName/GameObject").GetComponent<TextMesh>();
 		while (name.text != game) { Message.Recv = Message.KeyLeft; Engine.Step(); }
 		Message.Recv = Message.OK;
@@ -267,17 +274,9 @@ public class OnlineTests
 	[Fact]
 	public void TheAcceptingMachinePlaysOnAfterTheInvitesTimer()
 	{
-		Boot(name =>
+		using (var other = EnterLobby())
 		{
-			if (name == "OnlineMenu") OnlineMenuScene();
-			if (name == "OI") GamesTests.OIScene();
-		});
-		LoginCard(NewMember("Near").card);
-		using (var other = new Machine("Far"))
-		{
-			Game.LoadLevel(SceneMenu.Online);
 			string near = other.Next("add")["player"]["id"].ToString();
-			Until(() => OnlinePlayer.SelectedPlayer?.id == other.Id);
 			other.Send("{\"type\":\"invite\",\"content\":{\"id\":\"" + near + "\",\"game_type\":\"20301\"}}");
 			var popup = PopupSystem.YESNOMESSAGEONLINE.transform.Find("Text").GetComponent<UnityEngine.UI.Text>();
 			Until(() => popup.text.Contains("Open In Double Out 701"));

@@ -6,8 +6,8 @@ using System.Text.Json.Nodes;
 /// <summary>
 /// Machines log in with a member's token and see each other; an invite, its cancel and the response go to the
 /// machine named by "id"; an accepted invite starts the match with game_start to both machines, and round_start,
-/// round_end, hit, game_over and talk pass between the two machines of the match. Every message that carries a "time" is acknowledged with a "repeat" of that time,
-/// which is what lets the client send its next message.
+/// round_end, hit, game_over and talk pass between the two machines of the match. Every message that carries a "time"
+/// is acknowledged with a "repeat" of that time, which is what lets the client send its next message.
 /// </summary>
 static class Lobby
 {
