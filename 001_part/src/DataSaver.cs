@@ -71,9 +71,11 @@ public class DataSaver  {
 
             lock (mLock)
             {
-                stream = File.Open(filePath, FileMode.Open, FileAccess.Read);
-                obj = bf.Deserialize(stream);
-                stream.Close();
+                using (stream = File.Open(filePath, FileMode.Open, FileAccess.Read))
+                {
+                    obj = bf.Deserialize(stream);
+                    stream.Close();
+                }
             }
 
             return obj;
