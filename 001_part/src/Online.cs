@@ -66,6 +66,8 @@ public static class Online {
 
 	private static object sendLock = new object();
 
+	private static object recvLock = new object();
+
 
 
 
@@ -73,23 +75,27 @@ public static class Online {
 	public static string Recv {
 		get {
 			string returnString = string.Empty;
-			if (RecvKey != -1) {
-				returnString = _Recv [0];
-				for (int i = 1; i <= RecvKey; i++)
-					_Recv [i - 1] = _Recv [i];
-				RecvKey--;
+			lock (recvLock) {
+				if (RecvKey != -1) {
+					returnString = _Recv [0];
+					for (int i = 1; i <= RecvKey; i++)
+						_Recv [i - 1] = _Recv [i];
+					RecvKey--;
+				}
 			}
 			return returnString;
 		}
 		set {
 			if (value != string.Empty) {
-				if (RecvKey == _Recv.Length - 1) {
-					for (int i = 1; i < _Recv.Length; i++)
-						_Recv [i - 1] = _Recv [i];
-					RecvKey--;
+				lock (recvLock) {
+					if (RecvKey == _Recv.Length - 1) {
+						for (int i = 1; i < _Recv.Length; i++)
+							_Recv [i - 1] = _Recv [i];
+						RecvKey--;
+					}
+					RecvKey++;
+					_Recv [RecvKey] = value;
 				}
-				RecvKey++;
-				_Recv [RecvKey] = value;
 			}
 		}
 	}
@@ -330,6 +336,8 @@ public static class Online {
 		while (true) {
 			try {
 				content = vsStreamReader.ReadLine ();
+				if (content == null)
+					break;
 
                 lastRecvTime = DateTime.Now;
                 if (content != string.Empty) {
@@ -402,7 +410,7 @@ public static class Online {
 	//@[Json轉換成TT或FF 確認是否有該Field 模組]
 	public static bool HasJsonField(string JsonText, string whitchField) {
 		try { 
-			JSON.Parse(JsonText)[whitchField].ToString(); return true;
+			return JSON.Parse(JsonText)[whitchField] != null;
 		}
 		catch (Exception ex) { 
 			Log.Show("##Json Have't[" + whitchField + "]##\n" + ex); return false; 

@@ -278,8 +278,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		try
 		{
-			I2.Loc.SimpleJSON.JSON.Parse(JsonText)[whitchField].ToString();
-			return true;
+			return I2.Loc.SimpleJSON.JSON.Parse(JsonText)[whitchField] != null;
 		}
 		catch (Exception ex)
 		{
