@@ -51,6 +51,11 @@ public class PhotoObject : MonoBehaviour {
     IEnumerator wwwLoadingComplete(WWW www)
     {
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Destroy (photoGameObject);
+            yield break;
+        }
 		Texture2D icon = new Texture2D(128, 128);  
         www.LoadImageIntoTexture(icon);
         // The material wins when both targets are set. Without a RawImage the texture is

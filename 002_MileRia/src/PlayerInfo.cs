@@ -192,8 +192,8 @@ public class PlayerInfo : MonoBehaviour
 			{
 				dataUrl = new WWW(PlayerInfoPool.GetInfo(PlayerInfoPool.playerAmount, "logo"));
 				yield return dataUrl;
-				texture = new Texture2D(100, 100);
-				dataUrl.LoadImageIntoTexture(texture);
+				texture = string.IsNullOrEmpty(dataUrl.error) ? new Texture2D(100, 100) : Resources.Load("p5") as Texture2D;
+				if (string.IsNullOrEmpty(dataUrl.error)) dataUrl.LoadImageIntoTexture(texture);
 				Log.Show("UserIcon Saved!");
 			}
 			else
