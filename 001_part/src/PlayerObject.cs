@@ -468,11 +468,12 @@ public class PlayerObject
     /// </summary>
     public void EffCountClear()
     {
-        // Only the counts are zeroed. The log that ReduceEffCount reads keeps its entries.
+        // The counts are zeroed and the log that ReduceEffCount reads is emptied.
         for (int i = 0; i < effCount.Length; i++)
         {
             effCount[i] = 0;
         }
+        saveEffCountRoundAndDarts.Clear();
     }
 
     /// <summary>
