@@ -65,6 +65,7 @@ public class PopupSystem : MonoBehaviour
     /// </summary>
     public static void LoadingEnable()
     {
+        if (m_instance != null) m_instance.m_hintcounter++;
         LOADING.gameObject.SetActive(true);
         BLACKMASK.GetComponent<Button>().interactable = false;
         BlackMaskEnable();
@@ -185,11 +186,10 @@ public class PopupSystem : MonoBehaviour
         ClearPopup();
         BlackMaskEnable();
         LASTPOPUP = YESNOMESSAGE.gameObject;
-        YesNoMessage.AddEvent(yes, no);
-        // Added after the caller's handlers, so yes/no callbacks run first and the dialog is
-        // hidden and its listeners cleared afterwards; a callback that opens another dialog has
-        // its new listeners wiped by this cleanup.
+        // Added before the caller's handlers, so the dialog is hidden and its listeners cleared
+        // first; the yes/no callbacks still run on that click and may open another dialog.
         YesNoMessage.AddEvent(BtnClicked, BtnClicked);
+        YesNoMessage.AddEvent(yes, no);
         YesNoMessage.SetText(whatText, yesString, noString);
         YesNoMessage.Enable();
 
@@ -218,6 +218,7 @@ public class PopupSystem : MonoBehaviour
     /// </summary>
     public static void ClearPopup()
     {
+        if (m_instance != null) m_instance.m_hintcounter++;
         BlackMaskDisable();
         // LoadingDisable also re-enables the mask button and disables the mask again, so any open
         // loading state is cancelled too.
