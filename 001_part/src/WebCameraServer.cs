@@ -78,6 +78,7 @@ public static class WebCameraServer
         catch (Exception e)
         {
             DebugLog(e);
+            throw;
         }
     }
 

@@ -78,6 +78,7 @@ public static class WebCameraServer2
         catch (Exception e)
         {
             DebugLog(e);
+            throw;
         }
     }
 
