@@ -60,6 +60,7 @@ public class scan_QRCode : MonoBehaviour
 
 			
 			res = reader.Decode(t2D.GetPixels32(), t2D.width, t2D.height);
+			Destroy(t2D);
 			if (res != null)
 			{
 				text.text = res.Text;
