@@ -16,6 +16,7 @@ public class AdsSystem : MonoBehaviour {
 	int m_adsstatus;
 	ArrayList m_adslist;
 	int m_adscurrent;
+	Sprite m_adssprite;
 
     /// <summary>
     /// Rotates ad pictures kept under persistentDataPath/Ads/pic, counting frames in Update.
@@ -136,9 +137,19 @@ public class AdsSystem : MonoBehaviour {
 		WWW www = new WWW( "file:///"+fullpath);
         yield return www;
 
-        Rect myTextureRect = new Rect(0, 0, www.texture.width, www.texture.height);
-        if (c_adsshowpic != null)
-		    c_adsshowpic.GetComponent<Image>().sprite = Sprite.Create(www.texture, myTextureRect, new Vector2(0,0));//把圖片強制套用在 iamge上面
+        Texture2D tex = www.texture;
+        Rect myTextureRect = new Rect(0, 0, tex.width, tex.height);
+        if (c_adsshowpic != null) {
+            Sprite old = m_adssprite;
+            m_adssprite = Sprite.Create(tex, myTextureRect, new Vector2(0,0));
+		    c_adsshowpic.GetComponent<Image>().sprite = m_adssprite;//把圖片強制套用在 iamge上面
+            if (old != null) {
+                Destroy(old.texture);
+                Destroy(old);
+            }
+        } else {
+            Destroy(tex);
+        }
 	}
 
 }
