@@ -66,8 +66,8 @@ public class BGRandom : MonoBehaviour {
 		List<int> usedNumber = new List<int> { 0, 1, 2, 3};
 		for (int i = 0; i < 4; i++) {
 			// Draws from the shrinking list of unused indices, so no two players share a
-			// background; maxrandom above 4 can index past that list.
-			int randomNumber = Random.Range (0, (maxrandom-i));	
+			// background; the draw is bounded by the list's current size.
+			int randomNumber = Random.Range (0, usedNumber.Count);	
 			playerBackgroundNumber [i] = usedNumber[randomNumber];
             usedNumber.RemoveAt(randomNumber);
 		}
