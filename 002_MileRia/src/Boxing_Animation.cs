@@ -132,7 +132,7 @@ public class Boxing_Animation : MonoBehaviour {
 		for (int i = 0; i < dead_monster_animation.Count; i++) 
 		{
 			dead_monster_animation [i].SetActive (true);
-			dead_monster_animation[i].GetComponent<Animator>().Play(dead_animation_name[i], -1, 0f);
+			dead_monster_animation[i].GetComponent<Animator>().Play(dead_animation_name[System.Array.IndexOf(dead_animation, dead_monster_animation[i])], -1, 0f);
 			Play_Monster_Dead_Adio (i);
 
 		}
