@@ -5,6 +5,7 @@ public class Bull_Effect : MonoBehaviour {
 
 	public GameObject[] bull_animation;
 	public Coroutine play_effect;
+	private int playing_index;
 	void Start () {
 	}
 
@@ -16,7 +17,7 @@ public class Bull_Effect : MonoBehaviour {
 		object[] args=(object[])obj;
 		int attach_type =(int)args[1],player_score= (int)args[0] ,index=(int)args[2];
 		
-		Stop_Effect ();
+		Stop_Effect (playing_index);
 
 		if (play_effect != null) 
 		{
@@ -27,6 +28,7 @@ public class Bull_Effect : MonoBehaviour {
 		{
 			if (player_score == 25) {
 				bull_animation [index].SetActive (true);
+				playing_index = index;
 				play_effect = StartCoroutine (bull_effect (index));
 
 			}
