@@ -490,7 +490,7 @@ public class CalsaTroPKSystem : MonoBehaviour
                         KeyOK();
                         break;
                 }
-                if (GamePK.CynoNixPKGameNowRound == GamePK.CynoNixPKGameMaxRound + 1 || GamePK.getTeamWinCount1() == GamePK.winMax && GamePK.getTeamWinCount2() == GamePK.winMax)
+                if (GamePK.CynoNixPKGameNowRound == GamePK.CynoNixPKGameMaxRound + 1 || GamePK.getTeamWinCount1() == GamePK.winMax || GamePK.getTeamWinCount2() == GamePK.winMax)
                 {
                     _PelroNexPKView.openLastView();
                 }
