@@ -215,10 +215,10 @@ public class CalsatroRankData {
 		if(_PPD > _PPD_List[(maxRank/2)-1].rankDataMinPPD) {
 			rank = (maxRank/2)-1;
 		}
-		// A value inside no band, past the table or in a gap between two bounds, keeps the start
-		// index 0 or 13.
+		// A value in a gap between two bounds joins the band below it, and a value past the table
+		// joins the last band.
 		for (int i=rank; i<maxRank; i++) {
-			if (_PPD <= _PPD_List[i].rankDataMaxPPD && _PPD >= _PPD_List[i].rankDataMinPPD) {
+			if (_PPD >= _PPD_List[i].rankDataMinPPD && (_PPD <= _PPD_List[i].rankDataMaxPPD || i == maxRank-1 || _PPD < _PPD_List[i+1].rankDataMinPPD)) {
 				rank = i;
 				break;
 			}
@@ -227,7 +227,7 @@ public class CalsatroRankData {
 		float ppd_minppd = _PPD-_PPD_List[rank].rankDataMinPPD;
 		// Fraction through the band. For example, PPD 11.0 in band 1 (10.45–11.69) gives 0.55/1.24
 		// ≈ 0.44.
-		percent = (ppd_minppd/maxppd_minppd);
+		percent = Mathf.Min(ppd_minppd/maxppd_minppd, 1f);
 		
 		// A value at the band's top, or any value in the last band, shows the whole rank only.
 		if(percent == 1 || rank+1 == 28)
@@ -246,14 +246,14 @@ public class CalsatroRankData {
 			rank = (maxRank/2)-1;
 		}
 		for (int i=rank; i<maxRank; i++) {
-			if (_MPR <= _MPR_List[i].rankDataMaxMPR && _MPR >= _MPR_List[i].rankDataMinMPR) {
+			if (_MPR >= _MPR_List[i].rankDataMinMPR && (_MPR <= _MPR_List[i].rankDataMaxMPR || i == maxRank-1 || _MPR < _MPR_List[i+1].rankDataMinMPR)) {
 				rank = i;
 				break;
 			}
 		}
 		float maxmpr_minmpr = _MPR_List[rank].rankDataMaxMPR-_MPR_List[rank].rankDataMinMPR;
 		float mpr_minmpr = _MPR-_MPR_List[rank].rankDataMinMPR;
-		percent = (mpr_minmpr/maxmpr_minmpr);
+		percent = Mathf.Min(mpr_minmpr/maxmpr_minmpr, 1f);
 		
 		if(percent == 1 || rank+1 == 28)
 			percent = 0;
@@ -312,7 +312,7 @@ public class CalsatroRankData {
 		float AverageScore = totalScore / elementCount;
 		// Empty entries are skipped and not counted. Example: "C5.20" and "B10.40" average 7.8,
 		// index 6, giving "CC7.80".
-		string averageRating = rankCode[(int)(totalScore/elementCount-1)]+AverageScore.ToString("0.00");
+		string averageRating = rankCode[Mathf.Max(0, (int)(totalScore/elementCount-1))]+AverageScore.ToString("0.00");
 		return averageRating;
 	}
 
@@ -328,7 +328,7 @@ public class CalsatroRankData {
 	}
 
 	public string GetRatingString(float p_ratingNumber) {
-		return rankCode[(int)p_ratingNumber-1];
+		return rankCode[Mathf.Max(0, (int)p_ratingNumber-1)];
 	}
 	
 	public int CalsaTroToDartsLiveRating(int p_ratingNumber){
