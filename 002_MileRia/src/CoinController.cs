@@ -52,6 +52,8 @@ public class CoinController : MonoBehaviour
     static public int GamePayMoney(int _GameUid, int _MaxPlayer)
     {
         PlayerObject[] pt = Game.Player;
+        int[] gftCut = new int[pt.Length];
+        int[] vchCut = new int[pt.Length];
         bool Balanceok = true;
         string SparTokentemp = String.Empty;
         Card SparCardtemp = new Card(String.Empty, false, 0, 0);
@@ -130,12 +132,12 @@ public class CoinController : MonoBehaviour
                                 if (Game.Player[j].gft >= _PriceGf)
                                 {
                                     // pt is the same array as Game.Player, so these deductions
-                                    // change the live player balances.
-                                    pt[j].gft -= _PriceGf;
+                                    // are held here and applied once the charge goes through.
+                                    gftCut[j] += _PriceGf;
                                 }
                                 else if (Game.Player[j].vch >= _PriceVo)
                                 {
-                                    pt[j].vch -= _PriceVo;
+                                    vchCut[j] += _PriceVo;
                                 }
                             }
                         }
@@ -150,11 +152,11 @@ public class CoinController : MonoBehaviour
                             giftvoc++;
                             if (Game.Player[i].gft >= _PriceGf)
                             {
-                                pt[i].gft -= _PriceGf;
+                                gftCut[i] += _PriceGf;
                             }
                             else if (Game.Player[i].vch >= _PriceVo)
                             {
-                                pt[i].vch -= _PriceVo;
+                                vchCut[i] += _PriceVo;
                             }
                         }
                         else if (Game.Player[i].id != null)
@@ -223,8 +225,16 @@ public class CoinController : MonoBehaviour
             if (giftvoc > 0)
             {
                 Money.MemberConsume(_GameUid, temp);
-                // Gift and voucher balances were already reduced during the loop, even if the
-                // balance check then failed.
+                // Gift and voucher deductions held during the loop are applied now that the
+                // charge went through.
+                for (int k = 0; k < pt.Length; k++)
+                {
+                    if (gftCut[k] > 0 || vchCut[k] > 0)
+                    {
+                        pt[k].gft -= gftCut[k];
+                        pt[k].vch -= vchCut[k];
+                    }
+                }
                 Game.Player = pt;
                 if (AICount > 0)
                 {
@@ -294,14 +304,6 @@ public class CoinController : MonoBehaviour
                         string python = (giftvoc == 0 ? "" : ",");
                         temp = temp + python + Game.Player[i].token;
                         giftvoc++;
-                        if (Game.Player[i].gft >= _PriceGf)
-                        {
-                            playerObject[i].gft -= _PriceGf;
-                        }
-                        else if (Game.Player[i].vch >= _PriceVo)
-                        {
-                            playerObject[i].vch -= _PriceVo;
-                        }
                     }
                 }
                 else
@@ -345,7 +347,7 @@ public class CoinController : MonoBehaviour
         {
             for (int i = 0; i < _MaxPlayer; ++i)
             {
-                if (_Player[i].gft >= price[0])
+                if (_Player[i] == null || _Player[i].gft >= price[0])
                 {
 
                 }
