@@ -55,8 +55,8 @@ public class CountUpView : MonoBehaviour
 		else if (_currentRound == Game.MaxRound)
 		{
 			PromptRoundNumber.GetComponent<MeshRenderer>().enabled = false;
-			PromptRoundNumber.GetComponent<MeshRenderer>().enabled = false;
-			PromptRoundTxt.GetComponent<TextMesh>().text = I2.Loc.ScriptLocalization.Get("AllGame_TxtFinalRound");
+			PromptRoundTxt.GetComponent<MeshRenderer>().enabled = false;
+			PromptFinalRound.GetComponent<TextMesh>().text = I2.Loc.ScriptLocalization.Get("AllGame_TxtFinalRound");
 			PromptFinalRound.GetComponent<MeshRenderer>().enabled = true;
 		}
         iTween.ScaleTo(PromptRound.gameObject, iTween.Hash(
