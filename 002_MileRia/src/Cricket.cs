@@ -341,7 +341,7 @@ public class Cricket : MonoBehaviour {
 	/// <summary>
 	/// Sets lockPlane while the round banner runs. If a name is given, nextPlayerPlane starts and
 	/// sets lockPlane again before its first yield, so the flag stays true through the player
-	/// banner even though this method clears it afterwards.
+	/// banner after this method clears it.
 	/// </summary>
 	public IEnumerator roundPlane(int n,string name)
 	{
@@ -358,14 +358,14 @@ public class Cricket : MonoBehaviour {
 		yield return new WaitForSeconds(700 * 0.001f);
 		iTween.ScaleTo(GameObject.Find("/UI/RoundTips"),iTween.Hash("x",0,"y",0,"z",0,"time",600 * 0.001f));
 
+		lockPlane = false;
 		if(name != string.Empty)
 		{
 			// StartCoroutine runs nextPlayerPlane up to its first yield right away, so its
-			// lockPlane = true happens before the line below clears it. That is why the flag
+			// lockPlane = true happens after the line above clears it. That is why the flag
 			// survives.
 			StartCoroutine(nextPlayerPlane(name));
 		}
-		lockPlane = false;
 	}
 	
 	public IEnumerator nextPlayerPlane(string n)
@@ -452,7 +452,7 @@ public class Cricket : MonoBehaviour {
 
 	public void cricketBigStart()
 	{
-		StartCoroutine(cricketBigOpen());
+		StartCoroutine("cricketBigOpen");
 	}
 
 	/// <summary>
