@@ -185,7 +185,14 @@ public class CricketSetting : MonoBehaviour
             {
                 m_gameobj.GetComponent<cricketSystem>().player[loc].setAdditional(j, 0);
             }
-            Game.isAutoHandicapScore[loc] = false;
+            if (GamePK.IsChanged)
+            {
+                Game.isAutoHandicapScore[Game.IsTeam ? 1 - loc : (loc + Game.MaxPlayer / 2) % Game.MaxPlayer] = false;
+            }
+            else
+            {
+                Game.isAutoHandicapScore[loc] = false;
+            }
         }
         ReFresh();
     }
@@ -227,6 +234,10 @@ public class CricketSetting : MonoBehaviour
     public void SetHandicapManually(int zone,int times)
     {
         int player_loc = m_cursor / SETTINGNUM;
+        if (Game.IsTeam)
+        {
+            player_loc = player_loc % 2;
+        }
         int num_loc = m_cursor % SETTINGNUM;
         if(num_loc!=SET_HANDICAP)
         {

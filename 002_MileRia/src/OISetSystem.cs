@@ -189,7 +189,11 @@ public class OISetSystem : MonoBehaviour {
         } else
         {
 			setScore = 0;
-			Game.isAutoHandicapScore [thisPlayer] = false;
+			if (GamePK.IsChanged) {
+				Game.isAutoHandicapScore [Game.IsTeam ? thisPlayer ^ 1 : (thisPlayer + (Game.MaxPlayer / 2)) % Game.MaxPlayer] = false;
+			} else {
+				Game.isAutoHandicapScore [thisPlayer] = false;
+			}
         }
         Obj.GetComponent<OISystem>().player[thisPlayer].setAdditional(6, setScore);
         playerBtn[HandiCapPlay].GetChild(2).GetChild(0).GetComponent<Text>().text = Obj.GetComponent<OISystem>().player[thisPlayer].getAdditional(6).ToString();
