@@ -123,6 +123,7 @@ public class CustomBG : MonoBehaviour {
 
         for (int _count = 0; _count < m_SpritesBG.Length; _count++)
         {
+            isDBG[_count] = false;
             if (_count < bgdirs.Length)
             {
                 // A dynamic key is stored as its prefab name, for example "fx_.dbg.002" becomes
@@ -198,6 +199,17 @@ public class CustomBG : MonoBehaviour {
         string loadbgdir = string.Empty;
         for (int _count = 0; _count < m_CustomBG.Length; _count++)
         {
+            if (m_defaultBackground[_count] != null)
+            {
+                Destroy(m_defaultBackground[_count]);
+                m_defaultBackground[_count] = null;
+            }
+            if (m_SpritesBG[_count] != null)
+            {
+                Destroy(m_SpritesBG[_count].texture);
+                Destroy(m_SpritesBG[_count]);
+                m_SpritesBG[_count] = null;
+            }
             //動的背景か
             if (isDBG[_count])
             {
@@ -222,9 +234,9 @@ public class CustomBG : MonoBehaviour {
                 //スケール調整
                 SetDynamicBackgroundScale(m_defaultBackground[_count]);
 
-                // Player 0's slot is loaded first, so a player chosen before loading is shown as
-                // soon as that slot is ready.
-                if (_count == 0 && m_currentplayer != -1)
+                // A player chosen before loading is shown as soon as that player's slot is
+                // ready.
+                if (_count == m_currentplayer && m_currentplayer != -1)
                 {
                     SetCurrentPlayer(m_currentplayer, true);
                 }
@@ -250,7 +262,7 @@ public class CustomBG : MonoBehaviour {
                 //スケール調整
                 SetDynamicBackgroundScale(m_defaultBackground[_count]);
 
-                if (_count == 0 && m_currentplayer != -1)
+                if (_count == m_currentplayer && m_currentplayer != -1)
                 {
                     SetCurrentPlayer(m_currentplayer, true);
                 }
@@ -277,8 +289,9 @@ public class CustomBG : MonoBehaviour {
 
                 ttx = null;
                 loader.Dispose();
+                m_UseDefaultBackground[_count] = false;
 
-                if (_count == 0 && m_currentplayer != -1)
+                if (_count == m_currentplayer && m_currentplayer != -1)
                 {
                     SetCurrentPlayer(m_currentplayer, true);
                 }
