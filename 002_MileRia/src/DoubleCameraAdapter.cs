@@ -172,6 +172,11 @@ public class DoubleCameraAdapter:MonoBehaviour
                 catch (System.Exception error)
                 {
                     Debug.Log(error.Message);
+                    m_connectstu = 0;
+                    if (m_listener != null)
+                    {
+                        m_listener.onConnectionChange(0);
+                    }
                 }
 
                 // Several complete frames may be in the buffer after one read, so each one is
@@ -237,6 +242,7 @@ public class DoubleCameraAdapter:MonoBehaviour
             try
             {
                 m_targetClient.GetStream().Write(tdata, 0, tdata.Length);
+                resu = true;
             }
             catch (System.Exception error)
             {
@@ -545,6 +551,7 @@ public class DoubleCameraAdapter:MonoBehaviour
             // Moves the rest of the buffer down over the consumed frame; the fill level shrinks by
             // the frame length loc2 + 4 - loc1.
             System.Buffer.BlockCopy(readdata, loc2 + 4, readdata, loc1, readdata.Length - (loc2 + 4));
+            System.Buffer.BlockCopy(nulldata, 0, readdata, readdata.Length - (loc2 + 4 - loc1), loc2 + 4 - loc1);
             m_buffloc -= loc2 + 4 - loc1;
             Debug.Log("[buffloc]" + m_buffloc.ToString());
         }
