@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Copies the per-platform settings table in PD.DATA into GlobalData once at Start, so anything
@@ -43,25 +44,25 @@ public class EditorSettingToGlobalData : MonoBehaviour {
 
 	void Adverising()
 	{
-		// float.Parse and int.Parse throw on a missing or non-numeric entry, and they follow the
-		// current culture, so a value like "1.5" can fail where the decimal separator is a comma.
-		GlobalData.ADVERTISINGTEXTURETIME = float.Parse(PD.DATA ["Advertising"] [platform] ["ADVERTISINGTEXTURETIME"].ToString ());
-		GlobalData.ADVERTISINGRESENDTIME = float.Parse(PD.DATA ["Advertising"] [platform] ["ADVERTISINGRESENDTIME"].ToString ());
-		GlobalData.ADVERTISING_REFLASH_ADVERTISINGFILENAME_TIME = float.Parse(PD.DATA ["Advertising"] [platform] ["ADVERTISINGREFLASHADVERTISINGFILENAMETIME"].ToString ());
+		// float.Parse and int.Parse throw on a missing or non-numeric entry. The floats are read
+		// with the invariant culture, so a value like "1.5" parses whatever the machine's culture.
+		GlobalData.ADVERTISINGTEXTURETIME = float.Parse(PD.DATA ["Advertising"] [platform] ["ADVERTISINGTEXTURETIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.ADVERTISINGRESENDTIME = float.Parse(PD.DATA ["Advertising"] [platform] ["ADVERTISINGRESENDTIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.ADVERTISING_REFLASH_ADVERTISINGFILENAME_TIME = float.Parse(PD.DATA ["Advertising"] [platform] ["ADVERTISINGREFLASHADVERTISINGFILENAMETIME"].ToString (), CultureInfo.InvariantCulture);
 	}
 	void CustomizeTheme()
 	{
-		GlobalData.Efx_RESENDTIME = float.Parse(PD.DATA ["CustomizeTheme"] [platform] ["EfxRESENDTIME"].ToString ());
-		GlobalData.Efx_REFLASH_ADVERTISINGFILENAME_TIME = float.Parse(PD.DATA ["CustomizeTheme"] [platform] ["EfxREFLASHADVERTISINGFILENAMETIME"].ToString ());
+		GlobalData.Efx_RESENDTIME = float.Parse(PD.DATA ["CustomizeTheme"] [platform] ["EfxRESENDTIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.Efx_REFLASH_ADVERTISINGFILENAME_TIME = float.Parse(PD.DATA ["CustomizeTheme"] [platform] ["EfxREFLASHADVERTISINGFILENAMETIME"].ToString (), CultureInfo.InvariantCulture);
 	}
 	void Game()
 	{
-		GlobalData.BLOCK_HIT_DELAY_TIME = float.Parse(PD.DATA ["Game"] [platform] ["BLOCKHITDELAYTIME"].ToString ());
-		GlobalData.BLOCK_MISS_DELAY_TIME = float.Parse(PD.DATA ["Game"] [platform] ["BLOCKMISSDELAYTIME"].ToString ());
-		GlobalData.WEBCAMERA_PAUSE_TIME = float.Parse(PD.DATA ["Game"] [platform] ["WEBCAMERAPAUSETIME"].ToString ());		
-		GlobalData.ONLINE_FISRT_IDLETIME = float.Parse(PD.DATA ["Game"] [platform] ["ONLINEFISRTIDLETIME"].ToString ());
-		GlobalData.ONLINE_NOTFIRST_IDLETIME = float.Parse(PD.DATA ["Game"] [platform] ["ONLINENOTFIRSTIDLETIME"].ToString ());
-		GlobalData.GameBull_DBull_Time = float.Parse(PD.DATA ["Game"] [platform] ["GameBullDBullTime"].ToString ());
+		GlobalData.BLOCK_HIT_DELAY_TIME = float.Parse(PD.DATA ["Game"] [platform] ["BLOCKHITDELAYTIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.BLOCK_MISS_DELAY_TIME = float.Parse(PD.DATA ["Game"] [platform] ["BLOCKMISSDELAYTIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.WEBCAMERA_PAUSE_TIME = float.Parse(PD.DATA ["Game"] [platform] ["WEBCAMERAPAUSETIME"].ToString (), CultureInfo.InvariantCulture);		
+		GlobalData.ONLINE_FISRT_IDLETIME = float.Parse(PD.DATA ["Game"] [platform] ["ONLINEFISRTIDLETIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.ONLINE_NOTFIRST_IDLETIME = float.Parse(PD.DATA ["Game"] [platform] ["ONLINENOTFIRSTIDLETIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.GameBull_DBull_Time = float.Parse(PD.DATA ["Game"] [platform] ["GameBullDBullTime"].ToString (), CultureInfo.InvariantCulture);
 
 		// TryParseHtmlString returns false on a bad colour string and its result is ignored here,
 		// so that colour is left as whatever the failed parse wrote into c.
@@ -82,34 +83,34 @@ public class EditorSettingToGlobalData : MonoBehaviour {
 	}
 	void GameOver()
 	{
-		GlobalData.GameOverAutoExitTime = float.Parse(PD.DATA ["GameOver"] [platform] ["GameOverAutoExitTime"].ToString ());
+		GlobalData.GameOverAutoExitTime = float.Parse(PD.DATA ["GameOver"] [platform] ["GameOverAutoExitTime"].ToString (), CultureInfo.InvariantCulture);
 	}
 	void Idle()
 	{
-		GlobalData.MAXIDLETIME_NOTMENU = float.Parse(PD.DATA ["Idle"] [platform] ["MAXIDLETIMENOTMENU"].ToString ());
+		GlobalData.MAXIDLETIME_NOTMENU = float.Parse(PD.DATA ["Idle"] [platform] ["MAXIDLETIMENOTMENU"].ToString (), CultureInfo.InvariantCulture);
 	}
 	void League()
 	{
-		GlobalData.UPDATE_LEAGUERANKINGDATA_TIME = float.Parse(PD.DATA ["League"] [platform] ["UPDATELEAGUERANKINGDATATIME"].ToString ());
+		GlobalData.UPDATE_LEAGUERANKINGDATA_TIME = float.Parse(PD.DATA ["League"] [platform] ["UPDATELEAGUERANKINGDATATIME"].ToString (), CultureInfo.InvariantCulture);
 	}
 	void Ranking()
 	{
-		GlobalData.RANKINGS_REFLASH_TIME = float.Parse(PD.DATA ["Ranking"] [platform] ["RANKINGSREFLASHTIME"].ToString ());
-		GlobalData.RANKINGS_RESEND_TIME = float.Parse(PD.DATA ["Ranking"] [platform] ["RANKINGSRESENDTIME"].ToString ());
-		GlobalData.RANKINGS_PER_SHOW_TIME = float.Parse(PD.DATA ["Ranking"] [platform] ["RANKINGSPERSHOWTIME"].ToString ());
+		GlobalData.RANKINGS_REFLASH_TIME = float.Parse(PD.DATA ["Ranking"] [platform] ["RANKINGSREFLASHTIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.RANKINGS_RESEND_TIME = float.Parse(PD.DATA ["Ranking"] [platform] ["RANKINGSRESENDTIME"].ToString (), CultureInfo.InvariantCulture);
+		GlobalData.RANKINGS_PER_SHOW_TIME = float.Parse(PD.DATA ["Ranking"] [platform] ["RANKINGSPERSHOWTIME"].ToString (), CultureInfo.InvariantCulture);
 		// Parsed as a whole count, so a value such as "10.0" throws rather than rounding.
 		GlobalData.SAVE_PLAYER_COUNT = int.Parse(PD.DATA ["Ranking"] [platform] ["SAVEPLAYERCOUNT"].ToString ());
 	}
 	void Robot()
 	{
-		GlobalData.RobotDeley = float.Parse(PD.DATA ["Robot"] [platform] ["RobotDeley"].ToString ());
+		GlobalData.RobotDeley = float.Parse(PD.DATA ["Robot"] [platform] ["RobotDeley"].ToString (), CultureInfo.InvariantCulture);
 	}
 	void System()
 	{
-		GlobalData.PING_SEVER_TIME = float.Parse(PD.DATA ["System"] [platform] ["PINGSEVERTIME"].ToString ());
+		GlobalData.PING_SEVER_TIME = float.Parse(PD.DATA ["System"] [platform] ["PINGSEVERTIME"].ToString (), CultureInfo.InvariantCulture);
 		// Whole minutes, parsed as int, unlike the float time settings around it.
 		GlobalData.MAXOFFLINETIMEMINUTES =  int.Parse(PD.DATA ["System"] [platform] ["MAXOFFLINETIMEMINUTES"].ToString ());
-		GlobalData.UPDATE_MONEY_TIME = float.Parse(PD.DATA ["System"] [platform] ["UPDATEMONEYTIME"].ToString ());
+		GlobalData.UPDATE_MONEY_TIME = float.Parse(PD.DATA ["System"] [platform] ["UPDATEMONEYTIME"].ToString (), CultureInfo.InvariantCulture);
 	}
 	
 
