@@ -151,7 +151,8 @@ public class FinalTotalScoreView : MonoBehaviour {
 		// Rounding to two decimals first keeps 8.999 as 9.00 and so picks the same rank as the
 		// printed figure.
 		float p_AverageRating3 = Single.Parse (p_AverageRating2);
-		string new_score_text = rankCode [Convert.ToInt32 (((int)Math.Floor (p_AverageRating3)) - 1)] + (p_AverageRating).ToString ("0.00");
+		int rankIndex = Convert.ToInt32 (((int)Math.Floor (p_AverageRating3)) - 1);
+		string new_score_text = (rankIndex >= 0 && rankIndex < rankCode.Length ? rankCode [rankIndex] : string.Empty) + (p_AverageRating).ToString ("0.00");
 		return new_score_text;
 	}
 	public static float GetAverageRatingScore (string[] p_Score){
