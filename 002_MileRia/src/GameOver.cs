@@ -199,9 +199,9 @@ public class GameOver : MonoBehaviour
             GameObject.Find("/GameOver2D/Players/P4/AwardText").GetComponent<RectTransform>().localPosition = new Vector3(-115, -289, 0);
             GameObject.Find("/GameOver2D/Players/WinnerShow/Eff0").GetComponent<RectTransform>().localPosition = new Vector3(-83, 692, 0);
             GameObject.Find("/GameOver2D/Players/WinnerShow/WinnerImg").GetComponent<RectTransform>().localPosition = new Vector3(-79, 550, 0);
-            // In team play only scene position "1" maps to the first team slot; every other value,
-            // including "3", uses the second slot.
-            if (int.Parse(playerPosInScene) == 1)
+            // In team play scene positions "1" and "3" map to the first team slot; every other value
+            // uses the second slot.
+            if (int.Parse(playerPosInScene) == 1 || int.Parse(playerPosInScene) == 3)
             {
                 GameObject.Find("/GameOver2D/Players/WinnerShow").transform.localPosition = teamView.GetChild(0).localPosition;
             }
