@@ -677,7 +677,7 @@ public class GameOverSystem : MonoBehaviour
 
         // The league result must be written before KeyOK can run, because KeyOK reads these scores
         // and ratings.
-        if (Game.IsLeague)
+        if (Game.IsLeague && !BackToScoreUI.isBackToGameOver)
             SetLeagueWinData();
 
         StartCoroutine(IE_GetLottery());
