@@ -36,9 +36,9 @@ public class GameResPicManager : MonoBehaviour {
 	public byte[] GetGameResPicDatas(int loc) {
 		byte[] tmpbyte=null;
 		string path=string.Format ("{0}/{1}{2}", m_resdir, loc,PICFORMAT);
-		// Only slots below m_currentnum are returned. For example, after a wrap with m_currentnum
-		// 3, slot 50 gives null even if its file exists.
-		if (loc < m_currentnum && File.Exists (path)) {
+		// Only slots below m_totalnum are returned. For example, after a wrap with m_currentnum
+		// 3, slot 50 is still returned if its file exists.
+		if (loc < m_totalnum && File.Exists (path)) {
 			tmpbyte=System.IO.File.ReadAllBytes (path);
 		}
 		return tmpbyte;
