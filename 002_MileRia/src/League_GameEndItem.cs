@@ -43,10 +43,9 @@ public class League_GameEndItem : MonoBehaviour
             {
                 winLose[i].texture = winTexture;
             }
-            else if ( p_winTeam == 2)
+            else if ( p_winTeam == 1 || p_winTeam == 2)
             {
-                // Only reached for slot 0 after a team 2 win. After a team 1 win, slot 1 keeps its
-                // earlier texture.
+                // Reached for the losing slot after a team 1 or team 2 win.
                 winLose[i].texture = loseTexture;
             }
          }
