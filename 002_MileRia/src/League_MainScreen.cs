@@ -893,6 +893,12 @@ public class League_MainScreen : League_ScreenBase
                 _ratingStr = LeagueSystem.DATA.team2.member[i].rating;
             }
         }
+        //聯賽玩家不屬於任何隊伍就不能登入
+        if (_nowTeamNumber == 0)
+        {
+            PopupSystem.DisplayHintMessage(ScriptLocalization.Get("League_NotBelongTeam"), null);
+            yield break;
+        }
         I2.Loc.SimpleJSON.JSONNode _ratingJson = I2.Loc.SimpleJSON.JSON.Parse(_ratingStr);
         //優先聯動等級,再來動態等級
         string _string_1 = string.Empty;
