@@ -162,9 +162,9 @@ public class League_TossCionScreen : League_ScreenBase {
         Invoke("PlayTossCionMovie", 0.05f);
 
         // Random.Range with ints excludes the upper bound, so this gives 0 or 1. A result of 1
-        // flips nowFirst from its current value rather than setting Guest directly.
+        // sets nowFirst to Guest.
         if (Random.Range(0, 2) >= 1) {// 如果隨機到訪客
-            nowFirst = nowFirst.GetHashCode() == 0 ? FirstType.Guest : FirstType.Host;// 轉換先攻方
+            nowFirst = FirstType.Guest;// 轉換先攻方
             ChangeFirstType(nowFirst);
             whichFirst.gameObject.SetActive(true);
             firstText.gameObject.SetActive(true);
