@@ -27,6 +27,9 @@ public class LocalTimeCorrection : MonoBehaviour {
 	IEnumerator IE_SaveLocalTimeCorrection(){
 		//聯網取得時間
 		yield return StartCoroutine(IE_GetSeverTime ());
+		if (serverTime == DateTime.MinValue) {
+			yield break;
+		}
 		//本機與聯網時間校正
 		correctionTime = GetCorrectionTime ();
 		//將本機時間校正設置於setting中
