@@ -195,6 +195,7 @@ public class Mall_FourItem : MonoBehaviour {
     /// the current texture as it is.
     /// </summary>
     private void ChangePreview() {
+        StopAllCoroutines();
         // Textures loaded from disk were created at runtime and are destroyed before being
         // replaced; the built-in music texture comes from Resources and is never destroyed here.
         if (m_key.Contains("fx_.wav")) {
