@@ -409,7 +409,9 @@ namespace MileRia.Assets.Script.Init.Common
                             int currentleg = int.Parse((string)json["currentleg"]);
                             // Resume happens only when 0 < currentleg < Legs. For Legs = 3,
                             // currentleg must be 1 or 2. A finished or empty match does not
-                            // resume, and m_preroud keeps its earlier value.
+                            // resume, and play starts at leg 0 without exchange.
+                            m_preexchanged = false;
+                            m_preroud = 0;
                             if ((currentleg > 0) && (currentleg < m_match.Legs))
                             {
                                 if (json["isexchange"].AsBool)
