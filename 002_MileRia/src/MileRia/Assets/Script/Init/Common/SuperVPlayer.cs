@@ -92,13 +92,12 @@ namespace MileRia.Assets.Script.Init.Common
         }
 
         /// <summary>
-        /// The "&amp;" is added only when the history is longer than 1 character. A
-        /// single-character first entry such as "5" is therefore joined to the next entry with no
-        /// separator.
+        /// The "&amp;" is added only when the history is not empty, so every entry, including a
+        /// single-character first entry such as "5", is kept apart from the next one.
         /// </summary>
         public void AddRatingRec(string ratingstr)
         {
-            if (m_ratingrec.Length > 1) m_ratingrec += "&";
+            if (m_ratingrec.Length > 0) m_ratingrec += "&";
             m_ratingrec += ratingstr;
         }
 
