@@ -32,7 +32,7 @@ namespace MileRia.Assets.Script.Init.Network
 			APIDat req = new APIDat();
 			req.url = "/login.php";
 			req.data = string.Format("account={0}&password={1}&member_login={2}",
-					account, password, 1);
+					System.Uri.EscapeDataString(account), System.Uri.EscapeDataString(password), 1);
 			req.timeout = timeout;
 
 			return s_apiCore.Request(req);
