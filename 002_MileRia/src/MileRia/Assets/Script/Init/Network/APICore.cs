@@ -282,11 +282,14 @@ namespace MileRia.Assets.Script.Init.Network
 			HttpWebRequest oldReq = dat.request;
 			dat.retry--;
 			dat.state = 10;
-			dat.request = (HttpWebRequest)WebRequest.Create(APIHost(dat.is_java,0) + dat.url);
+			string url = dat.url.StartsWith("http") ? dat.url : APIHost(dat.is_java,0) + dat.url;
+			if(dat.method == "GET") {url += "?" + dat.data;}
+			dat.request = (HttpWebRequest)WebRequest.Create(url);
 			dat.request.Method = dat.method;
 			if(dat.method != "GET") {dat.request.ContentType = "application/x-www-form-urlencoded";}
 			dat.timeStart = MileRia.Assets.Script.Init.Common.Timer.GetStampSeconds();
-			dat.request.BeginGetRequestStream(RequestCallback, dat);
+			if(dat.method == "GET") {dat.request.BeginGetResponse(ResponseCallback, dat);}
+			else {dat.request.BeginGetRequestStream(RequestCallback, dat);}
 			oldReq.Abort();
 			oldReq = null;
 		}
@@ -495,10 +498,7 @@ namespace MileRia.Assets.Script.Init.Network
 				return false;
 			}
 			
-			if(sslPolicyErrors == System.Net.Security.SslPolicyErrors.None
-				|| (certification.Issuer != null && certification.Issuer.IndexOf("Let's Encrypt") > 0)
-				|| (certification.Issuer != null && certification.Issuer.IndexOf("letswinvdarts") > 0)
-				|| (certification.Subject != null && certification.Subject.IndexOf("letswinvdarts") > 0))
+			if(sslPolicyErrors == System.Net.Security.SslPolicyErrors.None)
 			{
 				return true;
 			}
