@@ -78,8 +78,7 @@ namespace MileRia.Assets.Script.Init.Network
                 // or nearly empty never replaces the current one.
                 if (res != null && res.Length > 3)
                 {
-                    isGetAllEfxName = true;
-                    SetFxBakList(fileList);
+                    isGetAllEfxName = SetFxBakList(fileList);
                 }
                 else
                 {
