@@ -289,7 +289,7 @@ namespace MileRia.Assets.Script.Init.Network
             int c1 = 0, _conn = 0;
             for (c1 = 1; c1 < 254; c1++)
             {
-                if (clients[c1] == null)
+                if (clients[c1] == null || clients[c1].Client == null)
                     continue;
                 if (clients[c1].Connected)
                 {
@@ -315,7 +315,7 @@ namespace MileRia.Assets.Script.Init.Network
             int c1 = 0;
             for (c1 = 1; c1 < 254; c1++)
             {
-                if (clients[c1] == null)
+                if (clients[c1] == null || clients[c1].Client == null)
                     continue;
                 if (clients[c1].Connected)
                 {
