@@ -191,7 +191,7 @@ public class NewMenu2D : MonoBehaviour
 
     /// <summary>
     /// Connectivity probe. CheckOnline stays 0 until it finishes, then becomes 1 if any bytes
-    /// arrive, or 3 if the request finishes empty.
+    /// arrive, or 2 if the request finishes empty.
     /// </summary>
     IEnumerator AAA()
     {
@@ -203,7 +203,7 @@ public class NewMenu2D : MonoBehaviour
         }
         else if (www.isDone && www.bytesDownloaded == 0)
         {
-            CheckOnline = 3;
+            CheckOnline = 2;
         }
     }
     public bool search()
@@ -1026,6 +1026,7 @@ public class NewMenu2D : MonoBehaviour
         {
             Debug.Log("~~~~~~~~~~~~~~~~~~~~~~~~~~" + www.error);
             PopupSystem.LoadingDisable();
+            m_isgamekeychecking = false;
         }
         else
         {
@@ -1237,7 +1238,7 @@ public class NewMenu2D : MonoBehaviour
                 }
             case "OpenMatch":
                 {
-                    // Only the value 2 blocks entry; 0, 1 and 3 let the player through.
+                    // Only the value 2 blocks entry; 0 and 1 let the player through.
                     if (CheckOnline == 2)
                     {
                         OnNetWorkMsgOPEN();

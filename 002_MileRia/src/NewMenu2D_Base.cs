@@ -87,9 +87,8 @@ public class NewMenu2D_Base : MonoBehaviour
         thridGroup = transform.Find("ThirdItem/Group").GetComponent<RectTransform>();
     }
     /// <summary>
-    /// 0 while the connectivity check is pending, 1 when it got data, 3 when it got none. Only 2
-    /// triggers the dimmed styling, and nothing shown sets 2, so those branches never run from this
-    /// file alone.
+    /// 0 while the connectivity check is pending, 1 when it got data, 2 when it got none. Only 2
+    /// triggers the dimmed styling.
     /// </summary>
     protected int CheckOnline = 0;
     IEnumerator LinkTest()
@@ -102,7 +101,7 @@ public class NewMenu2D_Base : MonoBehaviour
         }
         else if (www.isDone && www.bytesDownloaded == 0)
         {
-            CheckOnline = 3;
+            CheckOnline = 2;
         }
 
         // Lookups repeat those in Awake, so the main tier is rebound after the check.
