@@ -431,9 +431,8 @@ public class NewMenu2D_Base : MonoBehaviour
         if (p_previewOpen)
         {
             NewMenu2D.instance.OpenPreviewImage();
-            // Uses this instance's currentItem rather than the p_currentItem argument to pick the
-            // preview text.
-            NewMenu2D.instance.ChangePreviewImageAndText(NewMenu2D.instance.Main.previewsText[currentItem]);
+            // Uses the p_currentItem argument to pick the preview text.
+            NewMenu2D.instance.ChangePreviewImageAndText(NewMenu2D.instance.Main.previewsText[p_currentItem]);
             NewMenu2D.instance.CloseThridItem();
         }
         else
