@@ -113,7 +113,8 @@ public class NewMenu2D_BusinessConvert : MonoBehaviour
 				i++;
 				continue;
 			} else if (resstr.Length < 10) {
-				// This path leaves the method without calling LoadingDisable.
+				// This path leaves the method early, so the loading overlay is disabled here.
+				PopupSystem.LoadingDisable ();
 				PopupSystem.DisplayHintMessage ("Register timeout.");
 				yield break;
 			} else {
