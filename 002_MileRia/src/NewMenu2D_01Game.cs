@@ -162,9 +162,9 @@ public class NewMenu2D_01Game : NewMenu2D_Base {
 				OnNetWorkMsgOPEN() ;
 				return ;
 			}
-			// Rankings opens only once data for the current Game.Type has arrived; otherwise the
-			// press does nothing.
-			if(!Rankings.isGetRankingsData[Rankings.GameTypeToArray(Game.Type)])return ;
+			// Rankings opens only once data for type_701, the type it shows, has arrived; otherwise
+			// the press does nothing.
+			if(!Rankings.isGetRankingsData[Rankings.GameTypeToArray(GameType.type_701)])return ;
 			NewMenu2D.instance.OpenRankingsItem();
 			NewMenu2D.instance.CloseSecondItem();
 			NewMenu2D.instance.CloseThridItem();

@@ -174,9 +174,9 @@ public class NewMenu2D_Cricket : NewMenu2D_Base {
 				OnNetWorkMsgOPEN ();
 				return;
 			}
-			// Rankings open only once data for the current game type has been fetched; it is
-			// looked up by Game.Type, which may still hold the last game chosen.
-			if (Rankings.isGetRankingsData [Rankings.GameTypeToArray (Game.Type)] == false) {
+			// Rankings open only once data for the shown game type has been fetched; it is
+			// looked up by CR01, the type the rankings display.
+			if (Rankings.isGetRankingsData [Rankings.GameTypeToArray (GameType.CR01)] == false) {
 				return;
 			}
 			NewMenu2D.instance.OpenRankingsItem ();
