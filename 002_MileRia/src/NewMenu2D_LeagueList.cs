@@ -238,6 +238,7 @@ public class NewMenu2D_LeagueList :NewMenu2D_Base {
 			return;
 		}
 		else{
+			nowPage = 0;
 			ItemString = new string[str.Length];
 			leagueID = new string[str.Length];
 			for(int i = 0; i < str.Length ; i++){
