@@ -75,8 +75,8 @@ public class NewMenu2D_LeagueRankList :NewMenu2D_Base {
 	}
 	
 	public void SetLeagueListShow(LeagueDataCtrl.LeagueRankDataForm p_data){
-		// The array is sized to the full season count, but only the first six entries are filled.
-		ItemString = new string[p_data.list.Length];
+		// The array holds at most the first six seasons.
+		ItemString = new string[Mathf.Min(p_data.list.Length, 6)];
 		for(int i = 0; i < p_data.list.Length; i++){
 			if(i>=6){
 				break;
