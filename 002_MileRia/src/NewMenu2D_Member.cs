@@ -233,7 +233,7 @@ public class NewMenu2D_Member : MonoBehaviour, CustomEventRecver
         else
         {   //伺服器有回覆json
             JSONNode resjson = JSON.Parse(res);
-            string Error = resjson["error_msg"];
+            string Error = resjson == null ? null : (string)resjson["error_msg"];
 
             if (resjson == null)
             {
