@@ -158,6 +158,7 @@ public class OISystem : MonoBehaviour
     private Transform freezingEffect_front;
 
     private int m_openflag;
+    private bool m_gameoverprocessed;
     private DateTime lessMoneyStart;
     public bool m_waitEffPlayFlag;
 
@@ -3244,6 +3245,12 @@ public class OISystem : MonoBehaviour
 
     private void GameOverProcess()
     {
+        if (m_gameoverprocessed)
+        {
+            return;
+        }
+        m_gameoverprocessed = true;
+
         EffectObject.Stop();
 
         // Player data is written back before ranking and upload.
@@ -3970,7 +3977,7 @@ public class OISystem : MonoBehaviour
 
             if (Game.IsTeam)
             {
-                if (GameParams.GetInstance().RankingStrToInt(Game.Player[Game.TeamPlayer[i]].ratingOI) < 3)
+                if (GameParams.GetInstance().RankingStrToInt(Game.IsLeague ? Game.Player[Game.TeamPlayer[i]].rankarg : Game.Player[Game.TeamPlayer[i]].ratingOI) < 3)
                 {
                     return;
                 }

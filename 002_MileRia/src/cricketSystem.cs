@@ -3010,7 +3010,7 @@ public class cricketSystem : MonoBehaviour
 				return;
 			}
 			if(Game.IsTeam) {
-				if(GameParams.GetInstance().RankingStrToInt(Game.Player[Game.TeamPlayer[i]].ratingCR) < 3) {
+				if(GameParams.GetInstance().RankingStrToInt(Game.IsLeague ? Game.Player[Game.TeamPlayer[i]].rankarg : Game.Player[Game.TeamPlayer[i]].ratingCR) < 3) {
 					return;
 				}
 				if(Game.IsLeague) {
