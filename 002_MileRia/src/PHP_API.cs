@@ -89,7 +89,7 @@ public class PHP_API : MonoBehaviour {
             Debug.Log("error!!");
             Debug.Log(www.error);
 
- 
+            if (on_error != null) { on_error(); }
 
         }
         else
