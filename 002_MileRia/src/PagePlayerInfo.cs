@@ -202,6 +202,7 @@ public class PagePlayerInfo : PageBase
 
                 yield return tplayerdata;
                 ShowLog(tplayerdata.text);
+                PopupSystem.LoadingDisable();
 
                 if (UIManager.UI_MANAGER.GetComponent<PlayerInfo>().GetJsonField(tplayerdata.text, "account") != String.Empty)
                 {
@@ -257,7 +258,7 @@ public class PagePlayerInfo : PageBase
         catch (Exception err)
         {
             ShowLog(err.Message);
-
+            PopupSystem.DisplayHintMessage("Server connect error");
         }
     }
 }
