@@ -84,6 +84,10 @@ public class PlayObject {
         Animator anim = AnimObject.GetComponent<Animator>(); 
         if (anim != null) {
             AnimatorClipInfo[] clipInfo = anim.GetCurrentAnimatorClipInfo(0);
+            if (clipInfo.Length == 0) {
+                yield return null;
+                clipInfo = anim.GetCurrentAnimatorClipInfo(0);
+            }
             RuntimeAnimatorController ac = anim.runtimeAnimatorController;
             float clipLength = anim.GetCurrentAnimatorStateInfo(0).length;
             float clipLength1 = anim.GetCurrentAnimatorClipInfo(0).Length;
@@ -92,7 +96,7 @@ public class PlayObject {
             // Waits the current clip length once for every controller clip named itemName, and one
             // frame for each other clip.
             for (int i = 0; i < ac.animationClips.Length; i++) {
-                if (ac.animationClips[i].name == itemName) {
+                if (ac.animationClips[i].name == itemName && clipInfo.Length > 0) {
                     yield return new WaitForSeconds(clipInfo[0].clip.length);
                 } else {
                     yield return null;
