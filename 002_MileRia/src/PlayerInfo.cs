@@ -105,7 +105,13 @@ public class PlayerInfo : MonoBehaviour
 		loginData.Token[PlayerInfoPool.playerAmount] = token;
 		loginData.Code[PlayerInfoPool.playerAmount] = password.text;
 		dataSaver.Save(loginData);
+		int amountBefore = PlayerInfoPool.playerAmount;
 		yield return StartCoroutine(GetMemberData(token, account.text, password.text));
+		if (PlayerInfoPool.playerAmount == amountBefore)
+		{
+			result(1);
+			yield break;
+		}
 		PopupSystem.DisplayHintMessage(ScriptLocalization.Get("Login_LoginSuccess"));
 		result(2);
 	}
