@@ -34,7 +34,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
 		WWW dataUrl = new WWW (ServerIpControl.BIG_BOARD_SERVER_IP + "/member", null, Online.BuildTokenHeader (token));
 		yield return dataUrl;
 
-		if (dataUrl.text != null) {
+		if (dataUrl.text != null && (string.IsNullOrEmpty (dataUrl.error) || dataUrl.responseHeaders.Count > 0)) {
 			// A member_id in the reply means the token is still accepted, so nothing is removed.
 			if (Online.GetJsonField (dataUrl.text, "member_id") != string.Empty) {
 				yield break;
