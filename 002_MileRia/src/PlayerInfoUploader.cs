@@ -47,7 +47,7 @@ public class PlayerInfoUploader : MonoBehaviour {
 	public int GetGroupId() {
 		int id = 0;
 		StartCoroutine(StartGetGroupId((returnValue) => {
-			if (returnValue == 0) {
+			if (returnValue != 0) {
 				id = returnValue;
 			}
 		}));
