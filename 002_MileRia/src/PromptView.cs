@@ -114,12 +114,12 @@ public class PromptView : MonoBehaviour {
 
 	public IEnumerator setNextPlayer(string n){
 
-		TxtName.gameObject.SetActive (false);
+		TxtName.gameObject.SetActive (true);
 		PromptPlayerName.gameObject.SetActive (true);
 		PromptReMoveDarts.gameObject.SetActive (false);
 
 
-		RoundNumberText.GetComponent<Text> ().text = n.ToString();
+		TxtName.GetComponent<Text> ().text = n.ToString();
 
 		iTween.ScaleTo(PromptPlayerImage.gameObject,iTween.Hash("x",1.786025,"y",0.00106311,"z",0.3338165,"time",0.5f));
 		iTween.FadeTo(PromptPlayerImage.gameObject,iTween.Hash("alpha",1,"time",0.5f));
