@@ -90,9 +90,11 @@ public class RobotSimulation : MonoBehaviour {
 			// largest sector not above the remainder.
 			if (_gameNowScore >= 50) {
 				int[] _tempData = robot.TestGetData (2, 25); //DBull
-				_gameScore += _tempData [0] * _tempData [1];
-				_gameScore_II += _tempData [0] * _tempData [1];
-				_gameNowScore -= _tempData [0] * _tempData [1];
+				if ((_tempData [0] * _tempData [1]) <= _gameNowScore) {
+					_gameScore += _tempData [0] * _tempData [1];
+					_gameScore_II += _tempData [0] * _tempData [1];
+					_gameNowScore -= _tempData [0] * _tempData [1];
+				}
 			} else {
 				int _targetTimesArea = 0;
 				int _targetZone = 0;
