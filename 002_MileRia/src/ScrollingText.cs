@@ -63,6 +63,10 @@ public class ScrollingText : MonoBehaviour {
 			}
 			// Only the first item's title is shown.
 			_ScrollingText = (string)_json["data"][0]["title"];
+			if (string.IsNullOrEmpty(_ScrollingText)) {
+				Invoke ("StartScrollingText", 300);
+				yield break;
+			}
 			char[] _charArray = _ScrollingText.ToCharArray ();
 			AnnouncementTitleCount = _charArray.Length+1;
 
