@@ -370,9 +370,11 @@ public class OnlineTests
 			record.SendOk();
 			record.SendOk();
 			var clip = Field<AudioSource>(record, "tragetAudioSource").clip; // the microphone records silence
-			byte[] sent = SoundRecord.wav_encode_f(new float[clip.samples * clip.channels]), got = null;
+			byte[] got = null;
 			Until(() => (got = Http.GetByteArrayAsync("http://" + Server + "/?id=" + other.MemberId).Result).Length > 0);
-			Assert.Equal(sent, got);
+			float[] heard = SoundRecord.wav_decode_f(got); // the moment recorded and SaveAudio's 0.05 s, not the whole 10 s clip
+			Assert.InRange(heard.Length, clip.frequency / 20, clip.frequency);
+			Assert.All(heard, s => Assert.Equal(0f, s));
 
 			// The other machine's recording (a short ramp), posted for this machine's member (player 0) as MicrophoneServer.SendLine
 			// posts it: form file "data", its names quoted as the form writes them.

@@ -249,7 +249,7 @@ public class SoundRecord : MonoBehaviour
 
     private void RegisterAudio()
     {
-        tragetAudioSource.clip = Microphone.Start(deviceName, true, 10, 8000);
+        tragetAudioSource.clip = Microphone.Start(deviceName, false, 10, 8000);
         startTime = DateTime.Now;
     }
 
@@ -268,7 +268,7 @@ public class SoundRecord : MonoBehaviour
             TotalSeconds = 10;
         }
 
-        float[] samples = new float[tragetAudioSource.clip.samples * tragetAudioSource.clip.channels];
+        float[] samples = new float[Math.Min((int)(TotalSeconds * tragetAudioSource.clip.frequency), tragetAudioSource.clip.samples) * tragetAudioSource.clip.channels];
         tragetAudioSource.clip.GetData(samples, 0);
 
         MicrophoneServer.SendLine(wav_encode_f(samples));
