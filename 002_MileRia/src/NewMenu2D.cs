@@ -2148,11 +2148,10 @@ public class NewMenu2D : MonoBehaviour
         string _localVersion = "01.61.11";
         string _version = _json["ver"];
         string _localversions = Regex.Replace(_localVersion, "[^0-9]", "");
-        string _latestVersions = Regex.Replace(_version, "[^0-9]", "");
+        string _latestVersions = Regex.Replace(_version, "[^0-9]", "").PadRight(_localversions.Length, '0');
 
-        // Versions are compared as plain integers after the dots are dropped, so "01.61.11"
-        // becomes 16111. This orders correctly only while every segment keeps its digit count;
-        // "1.7.0" would become 170 and count as older.
+        // Versions are compared as plain integers after the dots are dropped, the latest padded
+        // with zeros to the local length, so "01.61.11" becomes 16111 and "01.62" 16200.
         if (int.Parse(_localversions) < int.Parse(_latestVersions))
         {
             latestVersion.gameObject.SetActive(true);

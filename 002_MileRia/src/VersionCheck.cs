@@ -60,7 +60,7 @@ public class VersionCheck : MonoBehaviour {
 		for (int i = 0 ; i < sArrays.Length ; i++) {
 			tmp_string += sArrays [i];
 		}
-		tmp_string = tmp_string.PadRight (5, '0');
+		tmp_string = tmp_string.PadRight (Mathf.Max (5, (LOCALVERSION + PATCHVERSION).Replace (".", "").Length), '0');
 		tmp_int = int.Parse (tmp_string);
 		return tmp_int;
 	}
