@@ -258,6 +258,7 @@ public class ViewMenu : MonoBehaviour
 			return 0.01f;
 		}
 		else {
+			GameObject.Find ("/WC").GetComponent<Animation> () ["start"].speed = 1f;
 			GameObject.Find ("/WC").GetComponent<Animation> ().Play ("start");
 			GameObject.Find ("/allMenuItem/group0/BC0").GetComponent<Animation> ().Play ("start");
 			return 1.3f;

@@ -144,6 +144,7 @@ public class viewmenu : MonoBehaviour {
 	}
 	public void playopenisland()
 	{
+		GameObject.Find("/WC").GetComponent<Animation>()["start"].speed = 1f;
 		GameObject.Find("/WC").GetComponent<Animation>().Play("start");
 		GameObject.Find("/allMenuItem/group0/BC0").GetComponent<Animation>().Play("start");
 		
