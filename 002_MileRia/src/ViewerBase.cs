@@ -147,8 +147,7 @@ public abstract class ViewerBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Descends only into the first child that has children and returns that result, so later
-    /// siblings after it are never searched.
+    /// Searches depth-first through every child and returns the first match, or null.
     /// </summary>
     Transform GetChildRecursive(Transform parent, string name)
     {
@@ -162,7 +161,9 @@ public abstract class ViewerBase : MonoBehaviour
             }
             else if (parent.GetChild(i).childCount > 0)
             {
-                return GetChildRecursive(parent.GetChild(i), name);
+                var found = GetChildRecursive(parent.GetChild(i), name);
+                if (found != null)
+                    return found;
             }
         }
 
@@ -183,10 +184,10 @@ public abstract class ViewerBase : MonoBehaviour
             int i = 0;
             try
             {
-                // Counts leading active darts; stops at the first inactive one.
+                // Counts leading hidden darts; stops at the first shown one.
                 for (; i < darts.childCount; i++)
                 {
-                    if (!darts.GetChild(i).gameObject.activeSelf)
+                    if (darts.GetChild(i).gameObject.activeSelf)
                     {
                         break;
                     }
@@ -224,13 +225,14 @@ public abstract class ViewerBase : MonoBehaviour
     public virtual void SetDartText(int dart, string Dartstxt)
     {
         darts.transform.GetChild(dart).GetChild(0).GetComponent<Text>().text = Dartstxt;
-        darts.transform.GetChild(dart).GetComponent<Image>().gameObject.SetActive(false);
+        darts.transform.GetChild(dart).GetComponent<Image>().enabled = false;
     }
 
 
     public virtual void SetDartImage(int dart)
     {
         darts.transform.GetChild(dart).GetChild(0).GetComponent<Text>().text = string.Empty;
+        darts.transform.GetChild(dart).GetComponent<Image>().enabled = true;
         darts.transform.GetChild(dart).GetComponent<Image>().gameObject.SetActive(true);
     }
 
