@@ -34,10 +34,8 @@ public class ViewerBigBull : ViewerBase
 	{
 		get
 		{
-			// The getter expects the "Round XX" style text and reads the digit after the first six
-			// characters, but the setters here write only the bare number, so reading this after
-			// any set throws FormatException or ArgumentOutOfRangeException.
-			return int.Parse(txtRound.text.Remove(0, 6).Remove(1, 2));
+			// The getter reads the bare round number that the setters here write.
+			return int.Parse(txtRound.text);
 		}
 		set
 		{
@@ -327,8 +325,9 @@ public class ViewerBigBull : ViewerBase
             {
                 try
                 {
-                    // Darts below value are already thrown and stay still, dart number value spins
-                    // as the next throw, the rest hide their image; with value 0 dart 0 spins.
+                    // Darts after value are still to throw and stay still, dart number value spins
+                    // as the next throw, the thrown ones hide their image for their text; with value
+                    // 0 dart 0 spins.
                     if (value < i)
                     {
                         darts.GetChild(i).GetChild(0).GetComponent<Image>().enabled = true;
