@@ -33,11 +33,8 @@ using UnityEngine.UI;
 		/// </summary>
 		public int		roundCount
 		{
-			// Parses the round from the text by dropping the first 6 characters and then the 2
-			// characters after the first digit left. This only works with a one-digit round in
-			// that exact layout; the setter writes just the number, so get after set does not
-			// round-trip.
-			get{ return int.Parse(txtRound.text.Remove(0,6).Remove(1,2)); }
+			// The setter writes just the number, which is read back as it is.
+			get{ return int.Parse(txtRound.text); }
 			set{ txtRound.text = string.Concat(value, string.Empty); }
 		}
 
@@ -375,8 +372,8 @@ using UnityEngine.UI;
                 {
                     try
                     {
-                        // Darts before the current index keep their image shown and stop whirling.
-                        // The dart at the index whirls, and darts after it are hidden.
+                        // Darts after the current index keep their image shown and stop whirling.
+                        // The dart at the index whirls, and thrown darts hide it for their text.
                         if (value < i)
                         {
                             darts.GetChild(i).GetChild(0).GetComponent<Image>().enabled = true;
