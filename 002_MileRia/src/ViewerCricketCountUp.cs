@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -117,7 +118,7 @@ public class ViewerCricketCountUp : ViewerBase
         MPR = hitZoneTotalScore / koun;
         MPR *= 3;
 
-        string MPText = MPR.ToString("0.00");
+        string MPText = MPR.ToString("0.00", CultureInfo.InvariantCulture);
 
         // MPText always has two decimals here, so index 1 exists; "3.00" is shown as "3" and
         // "2.50" stays "2.50".
