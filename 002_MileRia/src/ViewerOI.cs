@@ -32,10 +32,8 @@ public class ViewerOI : ViewerBase
     {
         get
         {
-            // Depends on the label's exact layout: it drops six leading characters and then the
-            // two after the first digit, so only a single-digit round parses. The setter writes
-            // the bare number, which this getter cannot read back.
-            return int.Parse(txtRound.text.Remove(0, 6).Remove(1, 2));
+            // The setter writes the bare number, so the label text is read back as it is.
+            return int.Parse(txtRound.text);
         }
         set
         {
@@ -248,9 +246,9 @@ public class ViewerOI : ViewerBase
             {
                 try
                 {
-                    // Darts before the current one stay visible and still, the current one spins,
-                    // and later ones are hidden. With value 0, dart 0 spins and the rest are
-                    // hidden.
+                    // Darts after the current one stay visible and still, the current one spins,
+                    // and thrown ones are hidden for their text. With value 0, dart 0 spins and the
+                    // rest stay visible.
                     if (value < i)
                     {
                         darts.GetChild(i).GetChild(0).GetComponent<Image>().enabled = true;
