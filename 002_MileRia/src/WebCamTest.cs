@@ -297,7 +297,7 @@ public class WebCamTest : MonoBehaviour
                 byteJpgFlag2 = false;
                 // Frames of 1400 bytes or less count as no picture, so CameraObj_2 falls back to
                 // the own camera.
-                if (onlineTexture_2_Byte.Length > 1400)
+                if (onlineTexture_2_Byte != null && onlineTexture_2_Byte.Length > 1400)
                 {
                     if (CameraObj_2 != null)
                     {
