@@ -1118,13 +1118,13 @@ public class cardPlayerSystem : MonoBehaviour, MouseEvent.MouseEventRecver {
     private void AddSuperVPlayer(int playerloc, SuperVPlayer tplayer) {
         Debug.Log("AddSuperVPlayer");
         Game.Player[playerloc] = new PlayerObject(Game.MaxRound, PlayerType.Human, tplayer.GetNickName());
-        Game.Player[playerloc].photoMaterial.mainTexture = (Texture)Resources.Load("p" + (5 - playerKey));
+        Game.Player[playerloc].photoMaterial.mainTexture = (Texture)Resources.Load("p" + (5 - playerloc));
         Game.Player[playerloc].token = string.Empty;
         Game.Player[playerloc].vch = 0;
         Game.Player[playerloc].gft = 0;
         Game.Player[playerloc].card.number = tplayer.GetCardNum();
         Game.Player[playerloc].rankarg = tplayer.GetRatingStr();
-        playerKey_II[playerKey] = 1;
+        playerKey_II[playerloc] = 1;
         showPlayerData(playerloc, string.Empty, string.Empty, string.Empty, string.Empty);
         CardPlayer[playerloc].GetComponent<cardLoginSystem>().SetPlayerPic(Game.Player[playerloc].photoMaterial.mainTexture);
         RefreshPlayerKey();
@@ -1447,9 +1447,7 @@ public class cardPlayerSystem : MonoBehaviour, MouseEvent.MouseEventRecver {
                     yield break;
                 }
             }
-            // Stored under the first free slot, which can differ from splayerloc when a SuperV
-            // card is seated at its fixed place.
-            memberCard[playerKey] = cardnum;
+            memberCard[splayerloc] = cardnum;
 
             // The pool index is the count taken before AddPlayerInfo, which makes it the index of
             // the entry added next.
@@ -1469,7 +1467,7 @@ public class cardPlayerSystem : MonoBehaviour, MouseEvent.MouseEventRecver {
             Game.Player[playernum].ratingOI = loginjson["card_login"]["rank"]["2"].Value;
             Game.Player[playernum].ratingCR = loginjson["card_login"]["rank"]["3"].Value;
             Game.Player[playernum].nation = loginjson["card_login"]["nation"].Value;
-            Game.Player[playernum].order = playerKey;
+            Game.Player[playernum].order = playernum;
 
             if (GameParams.GetInstance().IsSuperV && m_supervmatch != null) {
                 // In SuperV, the roster name and rating take the place of the server's, so that
@@ -1495,7 +1493,7 @@ public class cardPlayerSystem : MonoBehaviour, MouseEvent.MouseEventRecver {
                 }
             }
 
-            playerKey_II[playerKey] = 1;
+            playerKey_II[playernum] = 1;
             if (loginjson["card_type"].Value.CompareTo("crd.mem") == 0) {
                 Debug.Log(loginjson["card_login"]["balance"].ToString());
                 // A balance shorter than 10 characters is treated as empty, and both balances
