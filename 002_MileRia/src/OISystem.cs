@@ -2182,7 +2182,9 @@ public class OISystem : MonoBehaviour
                 }
                 else if (i == 1)
                 {
-                    Game.PlayerWinnerId = i + 1;
+                    Game.PlayerWinnerId = 0;
+                    player[0].rank = 0;
+                    player[1].rank = 1;
                     return;
                 }
             }

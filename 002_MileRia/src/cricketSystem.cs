@@ -887,7 +887,7 @@ public class cricketSystem : MonoBehaviour
 		if(m_gameoverflag || m_gameendflag) {
 			if(Data == 87) {
 				if(m_gameoverflag) {
-					StopCoroutine("GameOver_wait");
+					StopAllCoroutines();
 					GameOverProcess();
 				}else {
 					EffectObject.Stop();
@@ -1648,7 +1648,7 @@ public class cricketSystem : MonoBehaviour
 				// again after an undo), that set is restored so the numbers do not change.
 				if(zoneBackup[currentRound][0] != -1) {
 					//已有該輪記錄時直接回復
-					zone = zoneBackup[currentRound];
+					zone = (int[])zoneBackup[currentRound].Clone();
 				}else {
 					
 					for(int j = 0; j <= 6; j++) {
@@ -1833,7 +1833,9 @@ public class cricketSystem : MonoBehaviour
 							Game.PlayerWinnerId = i+1;
 							return;
 						}else if(i==1) {
-							Game.PlayerWinnerId = i+1;
+							Game.PlayerWinnerId = 0;
+							player[0].rank = 0;
+							player[1].rank = 1;
 							return;
 						}
 					}
@@ -2171,14 +2173,7 @@ public class cricketSystem : MonoBehaviour
 				
 				CancelInvoke();
 				if(WaitToUpdateWaitCoroutine!=null) StopCoroutine(WaitToUpdateWaitCoroutine);
-				lockInvoke = 0;							
-				if(Game.Type == GameType.Cricket_cutthroat) {			
-					for(int i = 0 ; i < Game.MaxPlayer ; i++) {				
-						// Cut-throat points given out by the undone dart are cleared for every
-						// player.
-						player[i].SetCTCricketScore(currentPlayer, currentRound, currentDart-1, 0);		
-					}			
-				}							
+				lockInvoke = 0;
 				EffectObject.Stop();
 				Game.PlayAudio(AudioName.Back_External);
 				// Undoing the winning dart clears both end flags and hides the winner panel, so
@@ -2207,7 +2202,7 @@ public class cricketSystem : MonoBehaviour
 						if(Game.Type == GameType.Bob_s27) {
 							// Stepping back into an earlier Bob's 27 round restores that round's
 							// saved zone numbers before the marks are taken off.
-							zone = zoneBackup[currentRound];
+							zone = (int[])zoneBackup[currentRound].Clone();
 							for(int i = 0; i <= 6; i++) {
 								if(zone[i] == 25) {
 									cricketView.numberShow(i, "Bull");
@@ -2240,6 +2235,13 @@ public class cricketSystem : MonoBehaviour
 					}
 				}
 
+				if(Game.Type == GameType.Cricket_cutthroat) {
+					for(int i = 0 ; i < Game.MaxPlayer ; i++) {
+						// Cut-throat points given out by the undone dart are cleared for every
+						// player.
+						player[i].SetCTCricketScore(currentPlayer, currentRound, currentDart, 0);
+					}
+				}
 				player[currentPlayer].ReduceEffCount(currentRound, currentDart);
 				player[currentPlayer].setData(currentRound, currentDart, -1);
 				// The back flag redraws every player's marks, not just the current one, because
