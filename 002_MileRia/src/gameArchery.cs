@@ -32,7 +32,7 @@ public class gameArchery : gameSystem {
             int tmp, idTmp;
             for (int i = 0; i < Game.MaxPlayer; i++)
                 for (int j = i + 1; j < Game.MaxPlayer; j++)
-                    if ((playersPoint[i] < playersPoint[j]) || (playersPoint[i] == playersPoint[j] && getTimes(j) > getTimes(i)))
+                    if ((playersPoint[i] < playersPoint[j]) || (playersPoint[i] == playersPoint[j] && getTimes(id[j]) > getTimes(id[i])))
                     {
                         tmp = playersPoint[j];
                         playersPoint[j] = playersPoint[i];
