@@ -99,9 +99,9 @@ public class gameDoublePractice : gameSystem
 			value = value + "hit" + player_targetHits[playerId];
 			value += "\n";
 			
-			// Float division, because dartcounts is float. Example: 3 hits over a count of 6 is
-			// 0.5, shown as "hit Rate50%".
-			float hitRate  = player_targetHits[playerId] / dartcounts[playerId];
+			// Float division, because dartcounts is float. The initial 1 is taken off the count.
+			// Example: 3 hits over 6 darts is 0.5, shown as "hit Rate50%".
+			float hitRate  = player_targetHits[playerId] / Mathf.Max(1f, dartcounts[playerId] - 1);
 			value = value + "hit Rate" + (float)(System.Math.Round(hitRate,2 ))*100 + "%";
 			value += "\n";
 		}
@@ -165,8 +165,8 @@ public class gameDoublePractice : gameSystem
 		
 		player_hit_turn[playerId,1] = str[1];
 		player_hit_turn[playerId,2] = str[2];
-		// The hit total is restored into currentPlayer, while the other fields go to playerId.
-		player_targetHits[currentPlayer] = (int)dcmd["player_targetHits"];
+		// The hit total is restored into playerId, like the other fields.
+		player_targetHits[playerId] = (int)dcmd["player_targetHits"];
 		roundOfHits = (int)dcmd["round_of_hits"];
 		
 		int [] temp = (int[])dcmd["hit_dart_status"];
@@ -410,7 +410,7 @@ public class gameDoublePractice : gameSystem
 	
 	protected override void returnDartProcess ()
 	{
-		// Cleared with the 0-based currentDart, while RuleProcess writes at currentDart-1.
+		// returnDart has already stepped currentDart back, so it is the index RuleProcess wrote at.
 		player_Is_Hit [currentPlayer, currentRound, currentDart] = false;
 		base.returnDartProcess ();
 		SetTargetLED (currentPlayer, player_target_score[currentPlayer]);
