@@ -294,7 +294,7 @@ public class gameFightingSeven : gameSystem
 		// Random.value is in [0,1], so the product spans 0..2^32; the cast and the 24-bit mask
 		// keep the value non-negative before the modulo. Result is base_score + [0, m-1], e.g.
 		// m=380, base=100 gives 100..479.
-		int iRVal = (int)(UnityEngine.Random.value * 4294967296);
+		int iRVal = (int)(long)(UnityEngine.Random.value * 4294967296);
 		iRVal = iRVal & 0xffffff;
 		iRVal %= m;
 		iRVal = iRVal + base_score;
