@@ -344,7 +344,7 @@ public class GameModesTests
 		Engine.Step(150);
 		AssertResultScene();
 		Assert.Contains("Damge : " + (120 + (digit == 0 ? 10 : digit)), Game.Player[0].gameOverString);
-		Assert.Equal(1, Game.PlayerWinnerId);   // the ranking runs from the least damage
+		Assert.Equal(0, Game.PlayerWinnerId);   // the ranking runs from the most damage
 	}
 
 	// ---- 4. Take-back ----

@@ -155,13 +155,13 @@ public class gameRPG : gameSystem {
 
         int t_temp;
         int t_temp1;
-        // Exchange sort, ascending by total damage, moving player ids alongside, so rank 0 goes to
-        // the lowest damage.
+        // Exchange sort, descending by total damage, moving player ids alongside, so rank 0 goes to
+        // the highest damage.
         for (int i = 0; i < Game.MaxPlayer; i++)
         {
             for (int j = i + 1; j < Game.MaxPlayer; j++)
             {
-                if (damge[i] > damge[j])
+                if (damge[i] < damge[j])
                 {
                     t_temp = damge[j];
                     damge[j] = damge[i];
@@ -226,7 +226,8 @@ public class gameRPG : gameSystem {
         ((ViewerRPG)viewerScript).UpdateCurrentRoundDamge(tDamge);
 
         //Boss 血量更新
-        UpdateBossHp(currentRound - 1);
+        boss[nowBossArray].damaged[currentRound, currentPlayer] = 0;
+        UpdateBossHp(currentRound);
 
     }
 
