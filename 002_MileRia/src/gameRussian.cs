@@ -49,7 +49,7 @@ public class gameRussian : gameSystem
                     m_zonestu[tempint] = 1;
                     break;
                 }
-            } while (m_zonestu[tempint] == 0);
+            } while (m_zonestu[tempint] != 0);
         }
 
         for (i = 0; i < Game.MaxPlayer; i++)
