@@ -190,7 +190,7 @@ public class gameTicTacToe : gameSystem
         base.processData(data, message);
         bool isSingleDefault = false;
         // message[0] is the board number and message[1] is the multiplier.
-        if (message[1] == -1) return;   //Not on zone or on the black zone
+        if (message[1] == -1) { DataSave(); return; }   //Not on zone or on the black zone
         // A double bull counts as one mark, the same as a single bull.
         if (message[1] == 4) message[1] = 1;    //Double Bull's eye
 
@@ -488,7 +488,7 @@ public class gameTicTacToe : gameSystem
 
         // When the last colour sent differs from the current player's colour, the player's colour
         // is restored afterwards.
-        if(lastcolor != (int)currentPlayer && lastcolor > -1)
+        if(lastcolor != (int)currentPlayer + 1 && lastcolor > -1)
         {       
             switch ((int)currentPlayer)
             {
