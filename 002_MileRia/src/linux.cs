@@ -112,17 +112,16 @@ public class linux : MonoBehaviour
 			}
 			else
 			{
-				if (msg == -1)
+				if (msg == -1 && m_zeroflag > 0 && (Time.time - m_lastZeroTime > m_zerodelay))
 				{
-					if (m_zeroflag > 0 && (Time.time - m_lastZeroTime > m_zerodelay))
-					{
-						Message.Recv = 0;
-						m_zeroflag = 0;
-					}
+					Message.Recv = 0;
+					m_zeroflag = 0;
 				}
-				// This assignment runs after the Recv = 0 above, so when a -1 clears a pending
-				// zero, Recv ends up holding the -1.
-				Message.Recv = msg;
+				else
+				{
+					// When a -1 clears a pending zero, Recv keeps the 0; otherwise it holds the reading.
+					Message.Recv = msg;
+				}
 			}
 		}
 
