@@ -294,10 +294,10 @@ public class menuEvent : MonoBehaviour {
 				Game.LoadLevel (SceneMenu.Cricket);
 			}
 
-			// Any label ending in "01" is treated as a 01 countdown game, so this check must stay
-			// after the named modes. Labels shorter than two characters would make Substring
-			// throw.
-			if (gameName.Substring (gameName.Length - 2) == "01") {
+			// Any label other than the chase mode ending in "01" is treated as a 01 countdown game,
+			// so this check must stay after the named modes. Labels shorter than two characters
+			// would make Substring throw.
+			if (gameName != "追殺301" && gameName.Substring (gameName.Length - 2) == "01") {
 				// The whole label must be digits. If parsing fails, MaxScore becomes 0, no case in
 				// the switch matches, and Type and MaxRound keep whatever values they had before.
 				int.TryParse (gameName, out Game.MaxScore);
