@@ -156,7 +156,11 @@ public class onlineOISetting : MonoBehaviour {
 				//確認金額足夠押注vcoin
 				if(onlineMenuSystem.PlayerVpoint < StakeVpoint_bet) {
 					this.isStake = false;
+					onlineMenuEvent.isStakeGames = false;
 					this.blackMask.gameObject.SetActive(false);
+					for (int i = 0; i < 7; i++) {
+						closeListCollider [i].GetComponent<BoxCollider> ().enabled = true;
+					}
 					PopupSystem.DisplayHintMessage(I2.Loc.ScriptLocalization.Get("Gambling_HostNotEnoughVcoin"),null);
 				} else {
 					//正常機制
