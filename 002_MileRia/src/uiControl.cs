@@ -95,7 +95,7 @@ public class uiControl : MonoBehaviour {
 	/// </summary>
 	public void setGameName(int i){
         GameObject.Find("/btn/gameName/GameObject").GetComponent<TextMesh>().text = ((string)gamename[i]).ToString();
-        GameObject.Find("/btn/gameName/Txt").GetComponent<TextMesh>().text = gameNameKey[i];
+        GameObject.Find("/btn/gameName/Txt").GetComponent<TextMesh>().text = (i < gameNameKey.Length) ? gameNameKey[i] : string.Empty;
         int _cardCoin = 0;
         int _vCoin = 0;
 		switch(i){
