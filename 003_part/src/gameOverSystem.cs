@@ -154,7 +154,7 @@ public class gameOverSystem : MonoBehaviour {//Called when the script starts
 		// Reset for each player, since effectString is a shared field read right after this call.
 		effectString = string.Empty;
 		
-		effectCount = Game.Player[k].getEffCount();
+		effectCount = (Game.Type == GameType.CalsaTroPK) ? GamePK.Player[k].getEffCount() : Game.Player[k].getEffCount();
 		for (int h = 0;h < 9;h++) {
 			// Index 5 is never listed and zero counts are skipped. Two bulls and one Ton80 give
 			// the lines "Bull x 2" and "Ton80 x 1", each ending in a newline. No hits give an
