@@ -154,16 +154,13 @@ public class ViewMenu : MonoBehaviour
 		GameObject.Find ("/MainCamera/leftSprite").GetComponent<BoxCollider2D> ().enabled = true;
 	}
 	
-	/// <summary>
-	/// Only the sprites are hidden here. The colliders are set to true just as in openMenuBtn.
-	/// </summary>
 	public void closeMenuBtn ()
 	{
 		GameObject.Find ("/MainCamera/rightSprite").GetComponent<SpriteRenderer> ().enabled = false;
 		GameObject.Find ("/MainCamera/leftSprite").GetComponent<SpriteRenderer> ().enabled = false;
 		
-		GameObject.Find ("/MainCamera/rightSprite").GetComponent<BoxCollider2D> ().enabled = true;
-		GameObject.Find ("/MainCamera/leftSprite").GetComponent<BoxCollider2D> ().enabled = true;
+		GameObject.Find ("/MainCamera/rightSprite").GetComponent<BoxCollider2D> ().enabled = false;
+		GameObject.Find ("/MainCamera/leftSprite").GetComponent<BoxCollider2D> ().enabled = false;
 	}
 	/// <summary>
 	/// The step is read once before any change, so each call advances at most one stage even though

@@ -86,8 +86,8 @@ public class viewmenu : MonoBehaviour {
 	{
 		GameObject.Find("/MainCamera/rightSprite").GetComponent<SpriteRenderer>().enabled = false;
 		GameObject.Find("/MainCamera/leftSprite").GetComponent<SpriteRenderer>().enabled = false;
-		GameObject.Find("/MainCamera/rightSprite").GetComponent<BoxCollider2D>().enabled = true;
-		GameObject.Find("/MainCamera/leftSprite").GetComponent<BoxCollider2D>().enabled = true;
+		GameObject.Find("/MainCamera/rightSprite").GetComponent<BoxCollider2D>().enabled = false;
+		GameObject.Find("/MainCamera/leftSprite").GetComponent<BoxCollider2D>().enabled = false;
 	}
 	public void btndown()
 	{
