@@ -231,6 +231,30 @@ public class GamesTests
         NoErrors();
     }
 
+    // The next leg starts with no awards: a take-back there takes off none of the leg before's (Player 1's
+    // Ton80 of leg 1 was on the same round and dart).
+    [Fact]
+    public void ATakeBackInTheNextLegLeavesNoAwardBelowNothing()
+    {
+        Boot(GameType.CalsaTroOther6to17, 301);
+        CalsaTroPKSystem.startOpenMatch(false, 3, (int)GameType.CalsaTroPK704v4);
+        Engine.Step(30);
+        Enter();                                // leg 1: 301, Player 1's 180 in the first round
+        Engine.Step(90);
+        FirstPlayerChecksOut();
+        Engine.Step(120);
+        Enter();
+        Enter();                                // leg 2: Cricket, Player 2 first
+        Engine.Step(90);
+        Darts(1, 1, 1);
+        Next();
+        Darts(1, 1, 1);                         // Player 1's first round: its third dart taken back
+        Message.Recv = Up;
+        Engine.Step(5);
+        Assert.Equal(new int[14], Game.Player.Single(p => p.name == "Player 1").getEffCount());
+        NoErrors();
+    }
+
     // ---- 7. A guest seat's record ----
 
     // A 301 of a member and a guest: OISystem uploads the member's record by id and the guest's as member "9";
