@@ -220,6 +220,34 @@ public class MenuTests
 		finally { Home(); }
 	}
 
+	// 5c. A member's gift pays a game only when it starts: a start refused for a short credit leaves the
+	// member's gift as it was, and the start that goes through takes it once.
+	[Fact]
+	public void AMembersGiftIsTakenOnlyByTheStartThatGoesThrough()
+	{
+		try
+		{
+			Boot(true);
+			string card = Guid.NewGuid().ToString("N").Substring(0, 10), server = "http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "127.0.0.1:5080") + "/_admin/";
+			var http = new System.Net.Http.HttpClient();
+			http.PostAsync(server + "members", new System.Net.Http.StringContent("{\"account\":\"" + card + "\",\"nickname\":\"Gina\",\"card\":\"" + card + "\"}", System.Text.Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+			http.PostAsync(server + "credit", new System.Net.Http.StringContent("{\"account\":\"" + card + "\",\"pay.gft\":3}", System.Text.Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+			PriceForm.upDataPriceForm("[{\"game\":\"202\",\"cost\":{\"pay.gft\":\"3\",\"pay.vch\":\"3\",\"pay.coi\":\"2\"}}]");
+			Coins(-Money.Get());
+			Keys(Down, Down, Down, Next, Down, Next, Down, OK);
+			PublicStuShow.Card = card;
+			Seated(1);
+			Engine.Step(60);
+			Assert.Equal(3, Game.Player[0].gft);
+			Assert.Equal(2, CoinController.GamePayMoney((int)Game.Type, Game.MaxPlayer)); // the other seat's coins are short
+			Assert.Equal(3, Game.Player[0].gft);
+			Coins(2);
+			Assert.Equal(0, CoinController.GamePayMoney((int)Game.Type, Game.MaxPlayer));
+			Assert.Equal((0, 0), (Game.Player[0].gft, Money.Get()));
+		}
+		finally { Home(); }
+	}
+
 	// The card login answers on the server's time: frames run until the seats are taken.
 	static void Seated(int players)
 	{
