@@ -551,4 +551,44 @@ public class OnlineTests
 		Assert.Equal((GameType)301, Game.Type);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// In a league whose match names no players yet, a member of neither team who swipes a card is told so, and the
+	// home player's card then logs in.
+	[Fact]
+	public void LeagueTellsAMemberOfNeitherTeam()
+	{
+		Boot(name =>
+		{
+			if (name != "CalsaTroLeague") return;
+			Add<TossCoinMovie>("/TossCoinMovie");
+			Add<LeagueSystem>("/LeagueSystem");
+			At("/LeagueSystem/mainScreen/rank_1V1/UpperLimit/UpperLimitText", "/LeagueSystem/mainScreen/rank_1V1/LowerLimit/LowerLimitText");
+		});
+		Engine.Build(() => Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect")));
+		foreach (JsonNode l in JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/_admin/data").Result)["leagues"]?.AsArray() ?? new JsonArray())
+			if (l["mac"]?.ToString() == Game.GetMachine() && l["name"]?.ToString() == "Cup")
+				Http.PostAsync("http://" + Server + "/MemberAPI/leagueMatch.php", new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
+					{ ["mac"] = Game.GetMachine(), ["id"] = l["id"].ToString(), ["data"] = "{\"mac\":\"played\"}" })).Result.EnsureSuccessStatusCode();
+		var (home, away, other) = (NewMember("Ann"), NewMember("Bob"), NewMember("Cid"));
+		string id = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		string member(string n, string c) => "{\"name\":\"" + n + "\",\"account\":\"" + c + "\",\"cardnumber\":\"" + c + "\",\"rating\":\"{\\\"average\\\":\\\"5\\\"}\"}";
+		Admin("leagues", ("id", id), ("mac", Game.GetMachine()), ("season", "S" + id), ("name", "Cup"),
+			("team1", "{\"name\":\"Home " + id + "\",\"logo\":\"\",\"member\":[" + member("Ann", home.card) + "]}"),
+			("team2", "{\"name\":\"Away " + id + "\",\"logo\":\"\",\"member\":[" + member("Bob", away.card) + "]}"),
+			("match_detail", "[{\"order\":1,\"player_count\":1,\"rating_limit_max\":\"28\",\"rating_limit_min\":\"1\",\"team1\":[{\"name\":\"\"}],\"team2\":[{\"name\":\"\"}],\"legs\":[{\"order\":1,\"game\":201,\"setting\":{\"g01_in\":\"open\",\"g01_out\":\"open\"},\"rating_1\":[],\"rating_2\":[]}]}]"));
+		Until(() => LeagueDataCtrl.S_GetLeagueIDArray()?.Contains(id) == true);
+
+		var list = new GameObject("LeagueList");
+		list.SetActive(false);
+		var page = list.AddComponent<NewMenu2D_LeagueList>();
+		page.SetLeagueListShow(LeagueDataCtrl.S_GetLeagueNameArray(), LeagueDataCtrl.S_GetLeagueIDArray());
+		page.currentItem = Array.IndexOf(LeagueDataCtrl.S_GetLeagueIDArray(), id);
+		page.Next();
+		Until(() => Application.loadedLevelName == "CalsaTroLeague");
+		PublicStuShow.Card = other.card;
+		Until(() => PopupSystem.HINTMESSAGE.text == I2.Loc.ScriptLocalization.Get("League_NotBelongTeam"));
+		PublicStuShow.Card = home.card;
+		Until(() => PlayerInfoPool.playerAmount == 1);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
