@@ -129,10 +129,19 @@ public class ServerTests
 
 		Start(keepData: true);
 		Assert.Equal(0, PlayerInfoPool.playerAmount);
-		MemberPage();
+		form = MemberPage().m_login.GetComponent<NewMenu2D_MemberLogin>();
 		Until(() => PlayerInfoPool.playerAmount == 1 && PlayerInfoPool.logoSprites[0] != null);
 		Assert.Equal("acc" + card, PlayerInfoPool.loginedAccounts[0]);
 		Assert.Equal("Ada", PlayerInfoPool.GetInfo(0, "nickname"));
+
+		// a password with '&' and '+' reaches the server as typed
+		string card2 = Uid();
+		Admin("members", "{\"account\":\"acc" + card2 + "\",\"password\":\"a&b+" + card2 + "\",\"nickname\":\"Bo\",\"nation\":\"TW\",\"address\":\"1 Road\",\"phone\":\"555\",\"card\":\"" + card2 + "\"}");
+		form.m_account.text = "acc" + card2;
+		form.m_password.text = "a&b+" + card2;
+		form.OnClickLogin();
+		Until(() => PlayerInfoPool.playerAmount == 2);
+		Assert.Equal("Bo", PlayerInfoPool.GetInfo(1, "nickname"));
 	}
 
 	// Job 9: the member page (PagePlayerInfo) of a member logged in on the login page (PlayerInfo): a taken nickname
