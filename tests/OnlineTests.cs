@@ -415,6 +415,10 @@ public class OnlineTests
 		Assert.Equal("Ann", kept["name1"].ToString());
 		superv.SetRefreshTime(0);
 		Until(() => superv.GetPreLeg() == 1);
+		superv.WriteMatchRes(1, 1, 2, 2, false, new[] { "10", "9" }, false); // leg 2 to Bob: his rating is the mean of 8 and 9
+		Until(() => (kept = JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/_admin/data").Result)["superv_results"]?.AsArray()
+			.LastOrDefault(r => r["result"]["title"]?.ToString() == title)?["result"]) != null && kept["score2"].ToString() == "1");
+		Assert.Equal("8.5", kept["rating2"].ToString());
 		Assert.Empty(Engine.Exceptions);
 	}
 
