@@ -378,6 +378,31 @@ public class MenuTests
 		Assert.Equal("PlayerLogin", Engine.LoadedScenes.Last());
 	}
 
+	// 9. The league list of the business menu: paged on (Up wraps to its last page), left and opened again, it is on its
+	// first page, where OK starts the first league.
+	[Fact]
+	public void TheLeagueListOpensAgainOnItsFirstPage()
+	{
+		string[] ids = Enumerable.Range(0, 8).Select(i => "P" + Guid.NewGuid().ToString("N").Substring(0, 8)).ToArray();
+		try
+		{
+			Boot(true);
+			foreach (string id in ids)
+				ServerTests.Admin("leagues", "{\"id\":\"" + id + "\",\"mac\":\"" + Game.GetMachine() + "\",\"season\":\"S\",\"name\":\"Page\",\"team1\":{\"name\":\"A\"},\"team2\":{\"name\":\"B\"},\"match_detail\":[]}");
+			for (int i = 0; i < 1000 && !ids.All(id => LeagueDataCtrl.S_GetLeagueIDArray()?.Contains(id) == true); i++) { Engine.Step(); System.Threading.Thread.Sleep(10); }
+			LeagueSystem.id = null;
+			Keys(Down, Next, Next, Up, Back, Next, OK);
+			Assert.Equal(LeagueDataCtrl.S_GetLeagueIDArray()[0], LeagueSystem.id);
+		}
+		finally
+		{
+			foreach (string id in ids) // to another machine, as a kept result may name it
+				new System.Net.Http.HttpClient().PostAsync("http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "127.0.0.1:5080") + "/MemberAPI/leagueMatch.php", new System.Net.Http.FormUrlEncodedContent(
+					new Dictionary<string, string> { ["mac"] = Game.GetMachine(), ["id"] = id, ["data"] = "{\"mac\":\"played\"}" })).Result.EnsureSuccessStatusCode();
+			Home();
+		}
+	}
+
 	// 10. Matches: on the Open Match page SuperV, and 301 singles best of three, go through the player login (which
 	// seats two); the open competition's OpenGameSystem (the legacy menu's scene) takes singles, best of three and
 	// the game it shows first. Each loads the match, where OK starts leg 1.
