@@ -363,6 +363,11 @@ public class ServerTests
 			new GameObject("version").AddComponent<VersionCheck>();
 			Until(() => VersionCheck.serverVersion == "99.01.01");
 			Assert.StartsWith("V99.01.01", GameObject.Find("PopupManager/HintMessage").GetComponent<Text>().text);
+			Admin("versions", "{\"machine_type\":\"1\",\"version\":\"01.62\"}"); // fewer digits than this build's 01.61.11, yet newer
+			VersionCheck.isChecked = false;
+			new GameObject("version").AddComponent<VersionCheck>();
+			Until(() => VersionCheck.serverVersion == "01.62");
+			Assert.StartsWith("V01.62", GameObject.Find("PopupManager/HintMessage").GetComponent<Text>().text);
 
 			NewMenu2D_Feedback_1 feedback = new GameObject("feedback").AddComponent<NewMenu2D_Feedback_1>();
 			feedback.m_feedbackTypeList = new GameObject("types").AddComponent<Dropdown>();
