@@ -127,6 +127,23 @@ public class GamesTests
         }
     }
 
+    // A take-back at the start of a turn takes off the cut-throat points of the dart before it.
+    [Fact]
+    public void CutThroatTakeBackAcrossATurnTakesOffItsPoints()
+    {
+        Boot(GameType.Cricket_cutthroat, 0, "A", "B");
+        Load(SceneMenu.Cricket);
+        Darts(1, 1, 1);
+        Next();
+        Darts(1, 38, 38);                       // B: T18 closes 18, the next T18 gives A 54
+        Assert.Equal("54", Txt("/UI/Players/Player1/Score"));
+        Next();
+        Message.Recv = Up;                      // back to B's last dart
+        Engine.Step(5);
+        Assert.Equal("0", Txt("/UI/Players/Player1/Score"));
+        NoErrors();
+    }
+
     // ---- 4. The robot ----
 
     [Fact]
