@@ -218,6 +218,7 @@ public class GameModesTests
 		AssertResultScene();
 		Assert.Equal(2, Game.Player[0].getTotalScore(0, 0));
 		Assert.StartsWith("hit2", Game.Player[0].gameOverString[1]);
+		Assert.EndsWith("hit Rate67%\n", Game.Player[0].gameOverString[1]);   // 2 hits in 3 darts
 	}
 
 	// ---- 3. The fun modes, each to its end ----
