@@ -348,6 +348,27 @@ public class MenuTests
 		finally { Game.isopensetting = 0; }
 	}
 
+	// The legacy menu's chase item ("追殺301", its label ending in 01 too) starts the chase mode in the game manager.
+	[Fact]
+	public void TheLegacyMenuStartsTheChaseGameInTheGameManager()
+	{
+		try
+		{
+			Boot();
+			Press("BtnSetting");
+			Press("To3DMenu");
+			Engine.Step(60);
+			GameObject item = GameObject.Find("/allMenuItem/group1/BC_01/secondmenu/1");
+			item.GetComponent<SecondItemControl>().secondItemTitle = "追殺301";
+			Engine.Click(item);
+			Engine.Click(GameObject.Find("/allMenuItem/group1/BC_01/2P"));
+			Engine.Step(5);
+			Assert.Equal(GameType.DT_Chase, Game.Type);
+			Assert.Equal("GameManager_resource", Engine.LoadedScenes.Last());
+		}
+		finally { Game.isopensetting = 0; }
+	}
+
 	// 9. The latest version: the server keeps the game's own from its first start, so the menu starts with no
 	// panel and no error in reading it; when it keeps a newer one, the menu's next start shows that version's notes.
 	// (On a server with no announcement the announcement panel's own errors come too: not this job's.)
