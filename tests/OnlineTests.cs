@@ -268,6 +268,19 @@ public class OnlineTests
 		NoOtherExceptions();
 	}
 
+	// The game key steps through every game of the lobby, past the last one and round to the first.
+	[Fact]
+	public void TheGameKeyStepsThroughEveryLobbyGame()
+	{
+		using (var other = EnterLobby())
+		{
+			var name = GameObject.Find("/btn/gameName/GameObject").GetComponent<TextMesh>();
+			var shown = Enumerable.Range(0, 7).Select(_ => { Message.Recv = Message.KeyLeft; Engine.Step(); return name.text; }).ToArray();
+			Assert.Equal(new[] { "Cricket", "Count Up", "Sniper", "TicTacToe", "701", "SHANGAI", "501" }, shown);
+		}
+		NoOtherExceptions();
+	}
+
 	// This machine accepts: the other machine invites it, waiting in the OnlineMenu scene, to that 701; the popup
 	// names the game, Left accepts and the game plays Double Out. More than the invite's 10 s later the other
 	// machine leaves, and the robot plays on in its seat.
