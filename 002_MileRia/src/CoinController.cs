@@ -126,8 +126,8 @@ public class CoinController : MonoBehaviour
 
                             if (Game.Player[j].gft >= _PriceGf || Game.Player[j].vch >= _PriceVo)
                             {
-                                string python = (giftvoc == 0 ? "" : ",");
-                                temp = temp + python + Game.Player[j].token;
+                                string separator = (giftvoc == 0 ? "" : ",");
+                                temp = temp + separator + Game.Player[j].token;
                                 giftvoc++;
                                 if (Game.Player[j].gft >= _PriceGf)
                                 {
@@ -147,8 +147,8 @@ public class CoinController : MonoBehaviour
                     {
                         if (Game.Player[i].gft >= _PriceGf || Game.Player[i].vch >= _PriceVo)
                         {
-                            string python = (giftvoc == 0 ? "" : ",");
-                            temp = temp + python + Game.Player[i].token;
+                            string separator = (giftvoc == 0 ? "" : ",");
+                            temp = temp + separator + Game.Player[i].token;
                             giftvoc++;
                             if (Game.Player[i].gft >= _PriceGf)
                             {
@@ -301,8 +301,8 @@ public class CoinController : MonoBehaviour
                     }
                     else if (Game.Player[i].gft >= _PriceGf || Game.Player[i].vch >= _PriceVo)
                     {
-                        string python = (giftvoc == 0 ? "" : ",");
-                        temp = temp + python + Game.Player[i].token;
+                        string separator = (giftvoc == 0 ? "" : ",");
+                        temp = temp + separator + Game.Player[i].token;
                         giftvoc++;
                     }
                 }
