@@ -24,7 +24,7 @@ public class BleTest : MonoBehaviour
         _bluetoothAndroid = GameObject.Find("/bluetoothObject").GetComponent<bluetoothAndroid>();
 
         testt = GetComponent<Text>();
-        InvokeRepeating("AAA",1f,1f);
+        InvokeRepeating("CountBleLoss",1f,1f);
     }
 
     // Update is called once per frame
@@ -33,7 +33,7 @@ public class BleTest : MonoBehaviour
 
     }
 
-    void AAA()
+    void CountBleLoss()
     {
 
         // A loss counts only on a change from connected to not connected, so a link that is down

@@ -186,14 +186,14 @@ public class NewMenu2D : MonoBehaviour
         // through it.
         instance = this;
         ledctrl.ResetCMD();
-        StartCoroutine(AAA());
+        StartCoroutine(LinkTest());
     }
 
     /// <summary>
     /// Connectivity probe. CheckOnline stays 0 until it finishes, then becomes 1 if any bytes
     /// arrive, or 2 if the request finishes empty.
     /// </summary>
-    IEnumerator AAA()
+    IEnumerator LinkTest()
     {
         WWW www = new WWW(System.Environment.GetEnvironmentVariable("DARTS_SERVER") is string server ? "http://" + server + "/" : "https://www.baidu.com");
         yield return www;
