@@ -892,21 +892,17 @@ public class gameBoxing : gameSystem
         }
         for (int i = 0; i < Game.MaxPlayer; i++)
         {
-            int[] aaa = new int[localarray[i].Count];
             SetPlayerLedLight(i);
 
             for (int j = 0; j < localarray[i].Count; j++)
             {
-                aaa[j] = localarray[i][j];
-                ledctrl.sendcmd(0x24, 0x15, 0x05, 100 + ledctrl.zoneconvert(aaa[j])); //LED指定區域亮燈閃爍
+                ledctrl.sendcmd(0x24, 0x15, 0x05, 100 + ledctrl.zoneconvert(localarray[i][j])); //LED指定區域亮燈閃爍
             }
         }
-        int[] bbb = new int[doublewrongarray.Count];
         ledctrl.sendcmd(0xFC, 0xFF, 0xFF, 0xFF);
         ledctrl.sendcmd(0x25, 0x45, 0x03, 0x03); //播放double聲音
         for (int i = 0; i < doublewrongarray.Count; i++)
         {
-            bbb[i] = doublewrongarray[i];
             ledctrl.sendcmd(0x24, 0x15, 0x05, 100 + ledctrl.zoneconvert(doublewrongarray[i])); //LED文字版亮燈
         }
         ledctrl.sendcmd(0x24, 0x15, 0x05, 80); //放電圈
