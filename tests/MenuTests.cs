@@ -228,10 +228,9 @@ public class MenuTests
 		try
 		{
 			Boot(true);
-			string card = Guid.NewGuid().ToString("N").Substring(0, 10), server = "http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "127.0.0.1:5080") + "/_admin/";
-			var http = new System.Net.Http.HttpClient();
-			http.PostAsync(server + "members", new System.Net.Http.StringContent("{\"account\":\"" + card + "\",\"nickname\":\"Gina\",\"card\":\"" + card + "\"}", System.Text.Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
-			http.PostAsync(server + "credit", new System.Net.Http.StringContent("{\"account\":\"" + card + "\",\"pay.gft\":3}", System.Text.Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+			string card = ServerTests.Uid();
+			ServerTests.NewMember("Gina", card);
+			ServerTests.Admin("credit", "{\"account\":\"acc" + card + "\",\"pay.gft\":3}");
 			PriceForm.upDataPriceForm("[{\"game\":\"202\",\"cost\":{\"pay.gft\":\"3\",\"pay.vch\":\"3\",\"pay.coi\":\"2\"}}]");
 			Coins(-Money.Get());
 			Keys(Down, Down, Down, Next, Down, Next, Down, OK);
@@ -410,7 +409,7 @@ public class MenuTests
 			Boot(true);
 			foreach (string id in ids)
 				ServerTests.Admin("leagues", "{\"id\":\"" + id + "\",\"mac\":\"" + Game.GetMachine() + "\",\"season\":\"S\",\"name\":\"Page\",\"team1\":{\"name\":\"A\"},\"team2\":{\"name\":\"B\"},\"match_detail\":[]}");
-			for (int i = 0; i < 1000 && !ids.All(id => LeagueDataCtrl.S_GetLeagueIDArray()?.Contains(id) == true); i++) { Engine.Step(); System.Threading.Thread.Sleep(10); }
+			OnlineTests.Until(() => ids.All(id => LeagueDataCtrl.S_GetLeagueIDArray()?.Contains(id) == true));
 			LeagueSystem.id = null;
 			Keys(Down, Next, Next, Up, Back, Next, OK);
 			Assert.Equal(LeagueDataCtrl.S_GetLeagueIDArray()[0], LeagueSystem.id);
@@ -418,8 +417,7 @@ public class MenuTests
 		finally
 		{
 			foreach (string id in ids) // to another machine, as a kept result may name it
-				new System.Net.Http.HttpClient().PostAsync("http://" + (Environment.GetEnvironmentVariable("DARTS_SERVER") ?? "127.0.0.1:5080") + "/MemberAPI/leagueMatch.php", new System.Net.Http.FormUrlEncodedContent(
-					new Dictionary<string, string> { ["mac"] = Game.GetMachine(), ["id"] = id, ["data"] = "{\"mac\":\"played\"}" })).Result.EnsureSuccessStatusCode();
+				ServerTests.LeagueToAnotherMachine(id);
 			Home();
 		}
 	}

@@ -28,7 +28,7 @@ public class OnlineTests
 	}
 
 	// Steps frames (the network runs beside them) until the condition holds, for at most ten seconds.
-	static void Until(Func<bool> done)
+	internal static void Until(Func<bool> done)
 	{
 		for (int i = 0; !done(); i++)
 		{
@@ -497,12 +497,10 @@ public class OnlineTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// A league: its match list and team ranking load from the server (LeagueDataCtrl); chosen in the menu's
-	// list it opens in the league scene, where both players log in by card and the coin toss starts the first
-	// leg (the list's first game). The leg ends with a win for the home player: the results screen keeps it in
-	// the league (saved on the machine), and the next leg's game is the list's second.
-	[Fact]
-	public void LeagueLegsFollowTheServersList()
+	// Boots with the league scene's objects and the card login's effect. The machine's leagues that earlier runs left
+	// on the server move to another machine (as a kept result may name it): the list is fetched one league at a time,
+	// so they would hold up this one.
+	static void BootLeague(Action<string> scene = null)
 	{
 		Boot(name =>
 		{
@@ -512,25 +510,34 @@ public class OnlineTests
 				Add<LeagueSystem>("/LeagueSystem");
 				At("/LeagueSystem/mainScreen/rank_1V1/UpperLimit/UpperLimitText", "/LeagueSystem/mainScreen/rank_1V1/LowerLimit/LowerLimitText");
 			}
-			if (name == "GameOver") GamesTests.GameOverScene();
+			scene?.Invoke(name);
 		});
-		Engine.Build(() => Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect"))); // the card login's effect
-		// The machine's leagues that earlier runs left on the server move to another machine (as a kept result may
-		// name it): the list is fetched one league at a time, so they would hold up this one.
+		Engine.Build(() => Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect")));
 		foreach (JsonNode l in JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/_admin/data").Result)["leagues"]?.AsArray() ?? new JsonArray())
 			if (l["mac"]?.ToString() == Game.GetMachine() && l["name"]?.ToString() == "Cup")
-				Http.PostAsync("http://" + Server + "/MemberAPI/leagueMatch.php", new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
-					{ ["mac"] = Game.GetMachine(), ["id"] = l["id"].ToString(), ["data"] = "{\"mac\":\"played\"}" })).Result.EnsureSuccessStatusCode();
+				ServerTests.LeagueToAnotherMachine(l["id"].ToString());
+	}
+
+	// A team member as the league's data names one: name, card and a rating of 5.
+	static string LeagueMember(string name, string card) => "{\"name\":\"" + name + "\",\"account\":\"" + card + "\",\"cardnumber\":\"" + card + "\",\"rating\":\"{\\\"average\\\":\\\"5\\\"}\"}";
+
+	// A league: its match list and team ranking load from the server (LeagueDataCtrl); chosen in the menu's
+	// list it opens in the league scene, where both players log in by card and the coin toss starts the first
+	// leg (the list's first game). The leg ends with a win for the home player: the results screen keeps it in
+	// the league (saved on the machine), and the next leg's game is the list's second.
+	[Fact]
+	public void LeagueLegsFollowTheServersList()
+	{
+		BootLeague(name => { if (name == "GameOver") GamesTests.GameOverScene(); });
 		var (home, away) = (NewMember("Ann"), NewMember("Bob"));
 		foreach (var m in new[] { home, away }) Admin("credit", ("member_id", m.id), ("pay.gft", "20")); // the legs are paid from this
 		string id = "L" + Guid.NewGuid().ToString("N").Substring(0, 8), team = "Home " + id;
-		string member(string n, string c) => "{\"name\":\"" + n + "\",\"account\":\"" + c + "\",\"cardnumber\":\"" + c + "\",\"rating\":\"{\\\"average\\\":\\\"5\\\"}\"}";
 		string leg(int order, int game) => "{\"order\":" + order + ",\"game\":" + game + ",\"setting\":{\"g01_in\":\"open\",\"g01_out\":\"open\"},\"rating_1\":[],\"rating_2\":[]}";
 		Admin("leagues", ("id", id), ("mac", Game.GetMachine()), ("season", "S" + id), ("name", "Cup"),
-			("team1", "{\"name\":\"" + team + "\",\"logo\":\"\",\"member\":[" + member("Ann", home.card) + "]}"),
-			("team2", "{\"name\":\"Away " + id + "\",\"logo\":\"\",\"member\":[" + member("Bob", away.card) + "]}"),
+			("team1", "{\"name\":\"" + team + "\",\"logo\":\"\",\"member\":[" + LeagueMember("Ann", home.card) + "]}"),
+			("team2", "{\"name\":\"Away " + id + "\",\"logo\":\"\",\"member\":[" + LeagueMember("Bob", away.card) + "]}"),
 			("match_detail", "[{\"order\":1,\"player_count\":1,\"rating_limit_max\":\"28\",\"rating_limit_min\":\"1\",\"team1\":["
-				+ member("Ann", home.card) + "],\"team2\":[" + member("Bob", away.card) + "],\"legs\":[" + leg(1, 201) + "," + leg(2, 301) + "," + leg(3, 201) + "]}]"));
+				+ LeagueMember("Ann", home.card) + "],\"team2\":[" + LeagueMember("Bob", away.card) + "],\"legs\":[" + leg(1, 201) + "," + leg(2, 301) + "," + leg(3, 201) + "]}]"));
 
 		Until(() => LeagueDataCtrl.S_GetLeagueIDArray()?.Contains(id) == true);
 		Until(() => LeagueDataCtrl.RankData?.list.Any(l => l.season == "S" + id && l.rankings.Any(r => r.team == team)) == true);
@@ -574,24 +581,12 @@ public class OnlineTests
 	[Fact]
 	public void LeagueTellsAMemberOfNeitherTeam()
 	{
-		Boot(name =>
-		{
-			if (name != "CalsaTroLeague") return;
-			Add<TossCoinMovie>("/TossCoinMovie");
-			Add<LeagueSystem>("/LeagueSystem");
-			At("/LeagueSystem/mainScreen/rank_1V1/UpperLimit/UpperLimitText", "/LeagueSystem/mainScreen/rank_1V1/LowerLimit/LowerLimitText");
-		});
-		Engine.Build(() => Engine.AddPrefab("Prefabs/LoginEffect", new GameObject("LoginEffect")));
-		foreach (JsonNode l in JsonNode.Parse(Http.GetStringAsync("http://" + Server + "/_admin/data").Result)["leagues"]?.AsArray() ?? new JsonArray())
-			if (l["mac"]?.ToString() == Game.GetMachine() && l["name"]?.ToString() == "Cup")
-				Http.PostAsync("http://" + Server + "/MemberAPI/leagueMatch.php", new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
-					{ ["mac"] = Game.GetMachine(), ["id"] = l["id"].ToString(), ["data"] = "{\"mac\":\"played\"}" })).Result.EnsureSuccessStatusCode();
+		BootLeague();
 		var (home, away, other) = (NewMember("Ann"), NewMember("Bob"), NewMember("Cid"));
 		string id = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
-		string member(string n, string c) => "{\"name\":\"" + n + "\",\"account\":\"" + c + "\",\"cardnumber\":\"" + c + "\",\"rating\":\"{\\\"average\\\":\\\"5\\\"}\"}";
 		Admin("leagues", ("id", id), ("mac", Game.GetMachine()), ("season", "S" + id), ("name", "Cup"),
-			("team1", "{\"name\":\"Home " + id + "\",\"logo\":\"\",\"member\":[" + member("Ann", home.card) + "]}"),
-			("team2", "{\"name\":\"Away " + id + "\",\"logo\":\"\",\"member\":[" + member("Bob", away.card) + "]}"),
+			("team1", "{\"name\":\"Home " + id + "\",\"logo\":\"\",\"member\":[" + LeagueMember("Ann", home.card) + "]}"),
+			("team2", "{\"name\":\"Away " + id + "\",\"logo\":\"\",\"member\":[" + LeagueMember("Bob", away.card) + "]}"),
 			("match_detail", "[{\"order\":1,\"player_count\":1,\"rating_limit_max\":\"28\",\"rating_limit_min\":\"1\",\"team1\":[{\"name\":\"\"}],\"team2\":[{\"name\":\"\"}],\"legs\":[{\"order\":1,\"game\":201,\"setting\":{\"g01_in\":\"open\",\"g01_out\":\"open\"},\"rating_1\":[],\"rating_2\":[]}]}]"));
 		Until(() => LeagueDataCtrl.S_GetLeagueIDArray()?.Contains(id) == true);
 

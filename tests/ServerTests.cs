@@ -30,6 +30,10 @@ public class ServerTests
 
 	internal static string Uid() => Guid.NewGuid().ToString("N").Substring(0, 10);
 
+	// A league's result kept as played on another machine, so that this machine's list no longer holds it.
+	internal static void LeagueToAnotherMachine(string id) => Http.PostAsync("http://" + Server + "/MemberAPI/leagueMatch.php", new FormUrlEncodedContent(
+		new System.Collections.Generic.Dictionary<string, string> { ["mac"] = Game.GetMachine(), ["id"] = id, ["data"] = "{\"mac\":\"played\"}" })).Result.EnsureSuccessStatusCode();
+
 	internal static JsonNode NewMember(string name, string card) => Admin("members", "{\"account\":\"acc" + card + "\",\"password\":\"secret" + card + "\",\"nickname\":\"" + name + "\",\"nation\":\"TW\",\"address\":\"1 Road\",\"phone\":\"555\",\"card\":\"" + card + "\"}");
 
 	// Each test starts as the Init scene does: a clean engine, no members logged in, the PopupManager.
