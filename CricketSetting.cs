@@ -187,7 +187,7 @@ public class CricketSetting : MonoBehaviour
             }
             if (GamePK.IsChanged)
             {
-                Game.isAutoHandicapScore[Game.IsTeam ? 1 - loc : (loc + Game.MaxPlayer / 2) % Game.MaxPlayer] = false;
+                Game.isAutoHandicapScore[Game.IsTeam ? loc ^ 1 : (loc + Game.MaxPlayer / 2) % Game.MaxPlayer] = false;
             }
             else
             {

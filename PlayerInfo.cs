@@ -198,8 +198,15 @@ public class PlayerInfo : MonoBehaviour
 			{
 				dataUrl = new WWW(PlayerInfoPool.GetInfo(PlayerInfoPool.playerAmount, "logo"));
 				yield return dataUrl;
-				texture = string.IsNullOrEmpty(dataUrl.error) ? new Texture2D(100, 100) : Resources.Load("p5") as Texture2D;
-				if (string.IsNullOrEmpty(dataUrl.error)) dataUrl.LoadImageIntoTexture(texture);
+				if (string.IsNullOrEmpty(dataUrl.error))
+				{
+					texture = new Texture2D(100, 100);
+					dataUrl.LoadImageIntoTexture(texture);
+				}
+				else
+				{
+					texture = Resources.Load("p5") as Texture2D;
+				}
 				Log.Show("UserIcon Saved!");
 			}
 			else
