@@ -1267,7 +1267,7 @@ public class NewMenu2D : MonoBehaviour
                     }
                     else
                     {
-                        curState = MainItemState.OnlinePK;
+                        curState = MainItemState.FunZone;
                     }
                     break;
                 }
@@ -1279,7 +1279,7 @@ public class NewMenu2D : MonoBehaviour
                     }
                     else
                     {
-                        curState = MainItemState.OnlinePK;
+                        curState = MainItemState.Practice;
                     }
                     break;
                 }
