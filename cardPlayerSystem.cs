@@ -430,7 +430,7 @@ public class cardPlayerSystem : MonoBehaviour, MouseEvent.MouseEventRecver {
                 }
 
             } else if (getKey == Message.CardLogin) {
-                if (!m_qrloginflag) {
+                if (!m_qrloginflag && playerKey < Game.MaxPlayer) {
                     OnQRLogin();
                 }
             }

@@ -179,6 +179,9 @@ public class MenuTests
 			Keys(OK, OK, OK);
 			Assert.Equal("cardLogin", Engine.LoadedScenes.Last());
 			Assert.Equal(I2.Loc.ScriptLocalization.Get("CardLogin_txtNoCoin"), GameObject.Find("PopupManager/HintMessage").GetComponent<Text>().text);
+			// both seats are taken: the QR key starts no phone login, which would have no seat to fill
+			Keys(Message.CardLogin);
+			Assert.False(GameObject.Find("cardLogin/c_qrlogin").activeSelf);
 			Coins(3);
 			Keys(OK, OK);
 			Assert.Equal("GameManager_resource", Engine.LoadedScenes.Last());
@@ -563,6 +566,7 @@ public class MenuTests
 		var seats = PutAll<cardLoginSystem>(root, "CardPlayer/[0-3]");
 		var system = root.gameObject.AddComponent<cardPlayerSystem>();
 		system.CardPlayer = seats.Select(s => s.gameObject).ToArray();
+		Add<QRLogin>(root, "c_qrlogin").gameObject.SetActive(false);
 		Fill(system);
 		At(root, "gameCardText");
 	}
