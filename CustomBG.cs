@@ -371,7 +371,10 @@ public class CustomBG : MonoBehaviour {
         }
         
         // カスタム背景設置されていたら非表示
-        SetExtraViewVisible(HasPlayerCustomBG(player));
+        if (player > -1 && player < m_CustomBG.Length)
+        {
+            SetExtraViewVisible(HasPlayerCustomBG(player));
+        }
     }
 
     bool HasPlayerCustomBG(int player)

@@ -192,6 +192,8 @@ public class AdsAnnouncementsTests
 		bg.SetBGList(new[] { Game.Player[0].customBG.Game01, "", "", "" }, new[] { Game.Player[0].customBG.dbg_01, false, false, false });
 		Wait(1);
 		bg.SetCurrentPlayer(0);
+		// a seat out of range changes nothing, as for the pictures
+		bg.SetCurrentPlayer(-1);
 		Assert.True(bgImage.enabled);
 		Assert.Equal(6, bgImage.sprite.texture.width);
 		Assert.Empty(Engine.Exceptions);
