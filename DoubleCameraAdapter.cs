@@ -354,7 +354,19 @@ public class DoubleCameraAdapter:MonoBehaviour
                     byte[] tdata = Encoding.UTF8.GetBytes("mac \n");
 
                     NetworkStream tstrame = m_targetClient.GetStream();
-                    tstrame.Write(tdata, 0, tdata.Length);
+                    try
+                    {
+                        tstrame.Write(tdata, 0, tdata.Length);
+                    }
+                    catch (System.Exception error)
+                    {
+                        // The module closed the connection: the next host is tried.
+                        Debug.Log(error.Message);
+                        m_targetClient.Close();
+                        m_targetClient = null;
+                        m_connectstu = 0;
+                        continue;
+                    }
 
                     byte[] recvdata = new byte[1024];
                     // The handshake reply is read once after 1 s; a reply that arrives later is
