@@ -211,11 +211,12 @@ namespace MileRia.Assets.Script.Init.Network
 		}
 
 		// no php-api
-		public static string DownLoadTeamTexture(string p_texturePath)
+		public static string DownLoadTeamTexture(string p_texturePath, string local_full_path)
 		{
 			APIDat req = new APIDat();
 			req.url = "/download/team/" + p_texturePath;
 			req.method = "GET";
+			req.save_file = local_full_path;
 			
 			return s_apiCore.Request(req);		
 		}
